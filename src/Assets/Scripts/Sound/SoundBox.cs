@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class SoundBox : MonoBehaviour
+{
+    public const int kCilpMax = 30;
+
+    public AudioClip[] BmgClip;
+    public AudioClip[] FxClip;
+    public GameObject SoundAudioSource;
+
+    void Awake()
+    {
+        DontDestroyOnLoad(this);
+    }
+}

@@ -1,0 +1,73 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+using PelbeLor.Library.Unity;
+using PelbeLor.Library;
+
+public class Unagi : EnemyBase, IEffect
+{
+    // Use this for initialization
+    void Awake()
+    {
+        InitBasicInfo();
+        SetDestinationAngle = 120.0f;
+    }
+
+    public override void Initialize()
+    {
+        base.Initialize();
+        m_doEffect = false;
+        PaticleSetActive(false);
+        SoundManager.Instance.PlaySound(SoundType.kFxFishTossSpecial);
+    }
+
+	public void DoEffect(Collider2D collider)
+	{
+		SoundManager.Instance.PlaySound(SoundType.kFxFishCutSpecial);
+        GameManager.Instance.gameWorld.GetEffectCreateBox.SetEffectPosition(transform.position);
+
+        int _score = 0;
+		string 	_animator = string.Empty;
+
+		if(isPerfect())
+		{
+			_animator = "Die_Perfect";
+			GameManager.Instance.gameWorld.GetEffectCreateBox.PopEffectPerfect();
+			_score 	=	DataManager.Instance.gameDataStorage.GetGameData(1).SalmonPerfectScore;
+		}
+		else
+		{
+			_animator = "Die";
+			GameManager.Instance.gameWorld.GetEffectCreateBox.PopSmashEffectNomal();
+			_score 	=	DataManager.Instance.gameDataStorage.GetGameData(1).SalmonNomalScore;
+		}
+        GetRigidbody.velocity = new Vector2(0, 0);
+        GetAnimator.Play(_animator);
+        PaticleSetActive(true);
+
+        GameManager.Instance.gameWorld.AddScore(_score);
+        GameManager.Instance.gameWorld.IncreaseFishCount();
+        GameManager.Instance.gameWorld.GetInputSystem.IncreaseComboCount();
+        GameManager.Instance.gameWorld.GetInputSystem.IncreaseContinuosComboCnt();
+
+        // Add Time
+		float	_addTime = DataManager.Instance.gameDataStorage.GetGameData(1).UnagiAddPlayTime;
+
+		// Count
+		GameManager.Instance.gameWorld.SpecialFishCountDict[AchievementType.kUnagi]++;
+		GameManager.Instance.gameWorld.MissionCountDict[MissionType.Unagi]++;
+		
+		GameManager.Instance.gameWorld.AddTime(_addTime);
+
+        m_doEffect = true;
+		
+		GetRigidbody.gravityScale = 1.0f;
+		
+		IsSlashed = true;
+	}
+	
+	public override SpawnType GetSpawnType()
+	{
+		return SpawnType.kTime;
+	}
+}

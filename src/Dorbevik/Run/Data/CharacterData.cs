@@ -1,0 +1,14 @@
+using PelbeLor.Library.Data;
+
+public class CharacterData
+{
+    public int characterHP;
+    public int characterPower;
+    public float surpriseTime;
+
+    public static CharacterData LoadFromPlist(PelbeLor.Library.Data.PList plist)
+    {
+        return new CharacterData { characterHP = (int)plist["characterHP"], characterPower = (int)plist["attack"],
+            surpriseTime = (float)plist["surpriseTime"] };
+    }
+}

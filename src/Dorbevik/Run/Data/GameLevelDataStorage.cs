@@ -1,0 +1,37 @@
+using System.Collections.Generic;
+using PelbeLor.Library.Data;
+
+public class GameLevelDataStorage : LogicDataStorageBase
+{
+    Dictionary<int, GameLevelData> m_gameLevelDataPack;
+
+    public GameLevelDataStorage(string path)
+    {
+        string fileName = "GameLevelData";
+
+        Load(path + fileName);
+    }
+
+    public override void Load(PelbeLor.Library.Data.PList plist)
+    {
+        m_gameLevelDataPack = new Dictionary<int, GameLevelData>();
+
+        foreach(var data in plist)
+        {
+            int key = int.Parse(data.Key);
+            GameLevelData value = GameLevelData.LoadFromPlist((PelbeLor.Library.Data.PList)data.Value);
+
+            m_gameLevelDataPack.Add(key, value);
+        }
+    }
+
+    public GameLevelData GetDataPerLevel(int key)
+    {
+        return m_gameLevelDataPack[key];
+    }
+
+    public int GetMaxLevel()
+    {
+        return m_gameLevelDataPack.Count;
+    }
+}

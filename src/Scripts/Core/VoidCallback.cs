@@ -1,0 +1,6 @@
+using UnityEngine;
+
+namespace PelbeLor
+{
+	public delegate void VoidCallback ();
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace PelbeLor.Library {
+	public interface IObjectPool {
+
+		bool isReusable ();
+
+	};
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+
+namespace PelbeLor.Library {
+	public interface IProcess {
+
+		void Process (System.Action callback = null);
+
+		void Stop ();
+	};
+}

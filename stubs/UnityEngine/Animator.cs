@@ -44,7 +44,7 @@ namespace UnityEngine
         [NonSerialized] string m_state;
         [NonSerialized] float m_time, m_eventTime;
 
-        static Animator() { Engine.AfterUpdate += () => { foreach (var a in Engine.Active<Animator>()) a.Advance(); }; }
+        internal static void AdvanceAll() { foreach (var a in Engine.Active<Animator>()) a.Advance(); }
 
         public void Play(string stateName) => Play(stateName, 0, 0);
         public void Play(string stateName, int layer) => Play(stateName, layer, 0);

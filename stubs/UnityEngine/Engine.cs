@@ -32,8 +32,8 @@ namespace UnityEngine
         static readonly List<(Object obj, double time)> s_destroy = new List<(Object, double)>();
         static readonly Dictionary<(Type, string), MethodInfo> s_methods = new Dictionary<(Type, string), MethodInfo>();
 
-        /// <summary> Frame hooks of engine parts (input, physics, animation). </summary>
-        internal static event Action BeforeUpdate, AfterUpdate, OnReset;
+        /// <summary> Reset hook of the plug-in stand-ins. </summary>
+        internal static event Action OnReset;
 
         /// <summary> Starts an empty world: no objects, time 0, fresh random seed and prefs from DataPath. </summary>
         public static void Reset()
@@ -47,6 +47,8 @@ namespace UnityEngine
             Time.Reset();
             Random.Reset(Seed);
             PlayerPrefs.Load();
+            Input.Reset();
+            Physics2D.Reset();
             OnReset?.Invoke();
         }
 
@@ -59,7 +61,8 @@ namespace UnityEngine
         static void Frame()
         {
             Time.Advance();
-            BeforeUpdate?.Invoke();
+            Input.NextFrame();
+            Physics2D.Step();
             // Start before the first Update (scripts started during this loop are started too)
             for (bool any = true; any;)
             {
@@ -72,7 +75,7 @@ namespace UnityEngine
             RunInvokes();
             foreach (var co in s_coroutines.ToArray())
                 if (!co.m_done && !co.m_endOfFrame && co.Ready()) Advance(co);
-            AfterUpdate?.Invoke();
+            Animator.AdvanceAll();
             foreach (var mb in Behaviours())
                 if (mb.m_started && mb.m_enabled && mb.m_onEnabled) CallMessage(mb, "LateUpdate", null);
             foreach (var co in s_coroutines.ToArray())

@@ -1,0 +1,177 @@
+// Stand-in for Unity's 2D physics: bodies move by velocity under gravity; colliders overlap as boxes and circles in world space.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum ForceMode2D { Force = 0, Impulse = 1 }
+
+    public class Rigidbody2D : Component
+    {
+        public float gravityScale = 1f;
+        public float mass = 1f;
+        public bool isKinematic;
+        [NonSerialized] public Vector2 velocity;
+        [NonSerialized] public float angularVelocity;
+        [NonSerialized] Vector2 m_force;
+
+        public Vector2 position { get { return transform.position; } set { transform.position = new Vector3(value.x, value.y, transform.position.z); } }
+
+        public void AddForce(Vector2 force) => AddForce(force, ForceMode2D.Force);
+        public void AddForce(Vector2 force, ForceMode2D mode)
+        {
+            if (mode == ForceMode2D.Impulse) velocity += force / mass;
+            else m_force += force;
+        }
+
+        internal void Simulate(float dt)
+        {
+            if (isKinematic) return;
+            if (m_force != Vector2.zero) { velocity += m_force / mass * Physics2D.FixedStep; m_force = Vector2.zero; }
+            velocity += Physics2D.gravity * gravityScale * dt;
+            var t = transform;
+            t.position += (Vector3)(velocity * dt);
+            if (angularVelocity != 0) t.rotation = Quaternion.Euler(0, 0, t.eulerAngles.z + angularVelocity * dt);
+        }
+    }
+
+    public class Collider2D : Behaviour
+    {
+        public bool isTrigger;
+        public Vector2 offset;
+
+        public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
+
+        /// <summary> World-space corners of a box, or a circle (center, radius). </summary>
+        internal virtual Vector2[] Corners() => null;
+        internal virtual (Vector2 center, float radius) Circle() => default;
+
+        internal Vector2 World(Vector2 local) => transform.TransformPoint(local);
+
+        public bool OverlapPoint(Vector2 p)
+        {
+            var corners = Corners();
+            if (corners == null) { var c = Circle(); return (p - c.center).magnitude <= c.radius; }
+            return Physics2D.Inside(corners, p);
+        }
+    }
+
+    public class BoxCollider2D : Collider2D
+    {
+        public Vector2 size = Vector2.one;
+        internal override Vector2[] Corners()
+        {
+            Vector2 h = size * 0.5f;
+            return new[] { World(offset + new Vector2(-h.x, -h.y)), World(offset + new Vector2(h.x, -h.y)), World(offset + new Vector2(h.x, h.y)), World(offset + new Vector2(-h.x, h.y)) };
+        }
+    }
+
+    public class CircleCollider2D : Collider2D
+    {
+        public float radius = 0.5f;
+        internal override (Vector2, float) Circle()
+        {
+            var s = transform.lossyScale;
+            return (World(offset), radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y)));
+        }
+    }
+
+    public struct RaycastHit2D
+    {
+        public Collider2D collider;
+        public Vector2 point;
+        public Transform transform => collider != null ? collider.transform : null;
+    }
+
+    /// <summary>
+    /// Each frame before Update: bodies move; when two colliders start to overlap, one of them a trigger and one with
+    /// a rigidbody, OnTriggerEnter2D(other) goes to the scripts on both objects (and on their bodies' objects).
+    /// </summary>
+    public static class Physics2D
+    {
+        public static Vector2 gravity = new Vector2(0, -9.81f);
+        internal const float FixedStep = 0.02f;
+        static readonly HashSet<(Collider2D, Collider2D)> s_touching = new HashSet<(Collider2D, Collider2D)>();
+
+        internal static void Reset() { s_touching.Clear(); gravity = new Vector2(0, -9.81f); }
+
+        internal static void Step()
+        {
+            float dt = Time.deltaTime;
+            if (dt > 0) foreach (var rb in Engine.Active<Rigidbody2D>()) rb.Simulate(dt);
+            var colliders = Engine.Active<Collider2D>().ToArray();
+            var now = new HashSet<(Collider2D, Collider2D)>();
+            for (int i = 0; i < colliders.Length; i++)
+                for (int j = i + 1; j < colliders.Length; j++)
+                {
+                    Collider2D a = colliders[i], b = colliders[j];
+                    if (!(a.isTrigger || b.isTrigger)) continue;
+                    Rigidbody2D ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+                    if ((ra == null && rb == null) || ra == rb || !Overlap(a, b)) continue;
+                    now.Add((a, b));
+                    if (s_touching.Contains((a, b))) continue;
+                    Send(a, b, ra); Send(b, a, rb);
+                }
+            s_touching.Clear(); s_touching.UnionWith(now);
+        }
+
+        static void Send(Collider2D self, Collider2D other, Rigidbody2D body)
+        {
+            if (!self || !other) return;
+            self.gameObject.SendMessage("OnTriggerEnter2D", other);
+            if (body != null && body.gameObject != self.gameObject && other) body.gameObject.SendMessage("OnTriggerEnter2D", other);
+        }
+
+        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction) =>
+            Engine.Active<Collider2D>().Where(c => c.OverlapPoint(origin)).Select(c => new RaycastHit2D { collider = c, point = origin }).ToArray();
+
+        #region Geometry
+        static bool Overlap(Collider2D a, Collider2D b)
+        {
+            var pa = a.Corners(); var pb = b.Corners();
+            if (pa != null && pb != null) return !Separated(pa, pb) && !Separated(pb, pa);
+            if (pa == null && pb == null)
+            {
+                var ca = a.Circle(); var cb = b.Circle();
+                return (ca.center - cb.center).magnitude <= ca.radius + cb.radius;
+            }
+            var poly = pa ?? pb; var circle = pa == null ? a.Circle() : b.Circle();
+            if (Inside(poly, circle.center)) return true;
+            for (int i = 0; i < poly.Length; i++)
+                if (Distance(circle.center, poly[i], poly[(i + 1) % poly.Length]) <= circle.radius) return true;
+            return false;
+        }
+
+        static bool Separated(Vector2[] p, Vector2[] q)
+        {
+            for (int i = 0; i < p.Length; i++)
+            {
+                var e = p[(i + 1) % p.Length] - p[i];
+                var n = new Vector2(-e.y, e.x);
+                float minP = p.Min(v => Dot(v, n)), maxP = p.Max(v => Dot(v, n));
+                float minQ = q.Min(v => Dot(v, n)), maxQ = q.Max(v => Dot(v, n));
+                if (maxP < minQ || maxQ < minP) return true;
+            }
+            return false;
+        }
+
+        internal static bool Inside(Vector2[] poly, Vector2 p)
+        {
+            bool inside = false;
+            for (int i = 0, j = poly.Length - 1; i < poly.Length; j = i++)
+                if ((poly[i].y > p.y) != (poly[j].y > p.y) && p.x < (poly[j].x - poly[i].x) * (p.y - poly[i].y) / (poly[j].y - poly[i].y) + poly[i].x)
+                    inside = !inside;
+            return inside;
+        }
+
+        static float Dot(Vector2 a, Vector2 b) => a.x * b.x + a.y * b.y;
+        static float Distance(Vector2 p, Vector2 a, Vector2 b)
+        {
+            var ab = b - a; float len = Dot(ab, ab);
+            float t = len == 0 ? 0 : Math.Clamp(Dot(p - a, ab) / len, 0, 1);
+            return (p - (a + ab * t)).magnitude;
+        }
+        #endregion
+    }
+}

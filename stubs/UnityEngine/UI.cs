@@ -1,0 +1,73 @@
+// Stand-in for Unity's UI (UnityEngine.UI, Canvas): components that hold their values and draw nothing.
+namespace UnityEngine
+{
+    public class Canvas : Behaviour
+    {
+        public Camera worldCamera;
+        public int sortingOrder;
+    }
+}
+
+namespace UnityEngine.UI
+{
+    public class Graphic : MonoBehaviour
+    {
+        public Color color = Color.white;
+        public Material material;
+    }
+
+    public class Text : Graphic
+    {
+        public string text = "";
+        public Font font;
+        public int fontSize = 14;
+    }
+
+    public class Image : Graphic
+    {
+        public Sprite sprite;
+        public float fillAmount = 1f;
+    }
+
+    public class RawImage : Graphic
+    {
+        public Texture texture;
+        public Rect uvRect = new Rect(0, 0, 1, 1);
+        public void SetNativeSize()
+        {
+            if (texture != null && transform is RectTransform rt) rt.sizeDelta = new Vector2(texture.width, texture.height);
+        }
+    }
+
+    public struct SpriteState
+    {
+        public Sprite highlightedSprite, pressedSprite, disabledSprite;
+    }
+
+    public class Selectable : MonoBehaviour
+    {
+        public bool interactable = true;
+        public SpriteState spriteState;
+        public Image image => GetComponent<Image>();
+    }
+
+    /// <summary> Clicks come from the host's "click Type.Method", which calls the handler as the button's wiring does. </summary>
+    public class Button : Selectable { }
+
+    public class InputField : Selectable
+    {
+        public string text = "";
+        public Text textComponent;
+    }
+
+    public class ScrollRect : MonoBehaviour
+    {
+        public RectTransform content;
+        public float horizontalNormalizedPosition, verticalNormalizedPosition;
+    }
+
+    public class CanvasScaler : MonoBehaviour
+    {
+        public Vector2 referenceResolution = new Vector2(720, 1280);
+    }
+}

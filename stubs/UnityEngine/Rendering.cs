@@ -15,6 +15,8 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Bounds bounds => new Bounds(Vector3.zero, new Vector3(1, 1, 0));
+        public Texture2D texture { get; private set; }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, name = texture.name };
     }
 
     public class Font : Object { }

@@ -283,7 +283,7 @@ public class GameWorld : MonoBehaviour
     if (GameManager.Instance.IsBossBattle())
     {
       
-        if((E_TUTORIAL_STATE.E_TUTORIAL_STATE_CLEAR) == TMonoSingleton<TutorialManager>.Instance.CurrentTutorialState)
+        if((TutorialState.kInvalid) == TMonoSingleton<TutorialManager>.Instance.CurrentTutorialState)
       {
         m_bossTimer += Time.deltaTime;
       }

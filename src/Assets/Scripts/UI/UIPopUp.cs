@@ -7,6 +7,14 @@ public class UIPopUp : IUIPopUp
     int m_depth;
     Action m_backPressed;
 
+    // OnEscapDown, EscActionType 팝업의 깊이는 2: 결과·아이템 화면(0, 1) 위, 옵션(4)·상점(10)·메시지(14) 아래
+    public enum OnEscapDown { Close, Allow }
+    public enum EscActionType { Close }
+
+    public UIPopUp(GameObject _obj, PopUpButtonType _type, Action _backPressed) : this(_obj, (int)_type, _backPressed) { }
+    public UIPopUp(GameObject _obj, OnEscapDown _escDown, Action _backPressed) : this(_obj, 2, _backPressed) { }
+    public UIPopUp(GameObject _obj, EscActionType escActionType, Action closeCallBack) : this(_obj, 2, closeCallBack) { }
+
     public UIPopUp(GameObject _obj, int _depth, Action _backPressed)
     {
         m_obj = _obj;

@@ -255,7 +255,7 @@ public class UIEffect : UIBase
 		m_effect [EffectState.kIce].LastAnimation ();
 	}
 
-	public void DisableAll(bool _isBossAct)
+	public void DisableAll(bool _isBossAct = false)
 	{
 		foreach(KeyValuePair<EffectState, AnimatorEffect> _effect in m_effect)
 		{

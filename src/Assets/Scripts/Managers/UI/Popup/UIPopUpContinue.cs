@@ -153,7 +153,7 @@ public class UIPopUpContinue : UIBase
 	private void playGameBossSetting()
 	{
 		UIManager.Instance.uiEffect.EffectSetActive(EffectState.kResult, false);
-		GameManager.Instance.gameWorld.character.Initialize(CharacterState.kIdle);
+		GameManager.Instance.gameWorld.character.Initialize((int)CharacterState.kIdle);
 
 		Boss currentBoss = GameManager.Instance.GetCurrentBoss();
 

@@ -32,7 +32,7 @@ public class UIGacha : UIBase
 		m_btBack = transform.Find( "BtBack" ).gameObject;
 		m_btReGacha = transform.Find( "BtReGacha" ).gameObject;
 		m_textGachaGold = m_btReGacha.transform.Find( "TextGold" ).GetComponent<Text>();
-		UIGameData gameData = TMonoSingleton<DataManager>.Instance.gameDataStorage.GetGameData( 1 );
+		GameData gameData = TMonoSingleton<DataManager>.Instance.gameDataStorage.GetGameData( 1 );
 		m_textGachaGold.text = gameData.blindGiftCoin.ToString();
 
 		TMonoSingleton<UIManager>.Instance.CheckIphoneXTransform( m_btBack.transform );
@@ -115,7 +115,7 @@ public class UIGacha : UIBase
 	{
 		TMonoSingleton<SoundManager>.Instance.PlaySound( SoundType.kFxButton );
 
-		UIGameData gameData = TMonoSingleton<DataManager>.Instance.gameDataStorage.GetGameData( 1 );
+		GameData gameData = TMonoSingleton<DataManager>.Instance.gameDataStorage.GetGameData( 1 );
 
 		if( TMonoSingleton<UserManager>.Instance.ChangeCoin( -gameData.blindGiftCoin ) == true )
 		{

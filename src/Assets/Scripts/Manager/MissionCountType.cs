@@ -1,0 +1,4 @@
+public enum MissionCountType
+{
+    kMax = MissionManager.kMissionCount,
+}

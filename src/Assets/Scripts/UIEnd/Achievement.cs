@@ -1,0 +1,5 @@
+// UserManager.AchievementList 의 번호
+public enum Achievement
+{
+    EndBossClear = (int)AchievementType.kBossCount,
+}

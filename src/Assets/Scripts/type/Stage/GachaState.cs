@@ -1,0 +1,7 @@
+public enum GachaState
+{
+	kInvalid = 0,
+	kTap,
+	kGetItem,
+	kBingo,
+}

@@ -1,0 +1,5 @@
+public enum BuffType {
+  kDouble,
+  kFever,
+  kSlow,
+}

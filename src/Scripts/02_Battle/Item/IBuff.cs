@@ -1,0 +1,4 @@
+public interface IBuff {
+  BuffType GetType();
+  bool IsFinish();
+}

@@ -1,0 +1,44 @@
+using UnityEngine;
+
+namespace PelbeLor.Library.Unity {
+	/// <summary>
+	/// 자기 이름의 GameObject 하나에 붙는 매니저 싱글톤.
+	/// Create()로 만들기 전에는 Instance가 null이다.
+	/// </summary>
+	public abstract class TMonoSingleton<T> : MonoBehaviour where T : TMonoSingleton<T> {
+		#region Static Method
+		public static T Create () {
+			s_instance = new GameObject (typeof (T).Name).AddComponent<T> ();
+			s_instance.Initialize ();
+
+			return s_instance;
+		}
+		#endregion
+
+
+		#region Virtual Method
+		/// <summary> Create() 직후에 호출된다. </summary>
+		public virtual void Initialize () {}
+
+		/// <summary> 매니저의 GameObject가 파괴될 때 호출된다. </summary>
+		public virtual void Destroy () {}
+		#endregion
+
+
+		void OnDestroy () {
+			Destroy ();
+		}
+
+
+		#region Property
+		public static T Instance {
+			get { return s_instance; }
+		}
+		#endregion
+
+
+		#region Member Variable
+		private static T s_instance;
+		#endregion
+	}
+}

@@ -56,6 +56,8 @@ namespace UnityEngine
                 if (c is T t && c.gameObject.activeInHierarchy) return t;
             return null;
         }
+        public static T[] FindObjectsOfType<T>() where T : Object =>
+            System.Linq.Enumerable.ToArray(System.Linq.Enumerable.OfType<T>(System.Linq.Enumerable.Where(Engine.Components(), c => c.gameObject.activeInHierarchy)));
         #endregion
     }
 

@@ -1,0 +1,120 @@
+using System;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Plays Unity's part: starts the first scene, steps frames and carries out the player's commands
+/// (wait, click, touch, move, release, back, suspend, resume, show, quit).
+/// </summary>
+public static class Host
+{
+    /// <summary> Steps frames in real time (play/), or as fast as possible (tests). </summary>
+    public static bool Paced;
+    static readonly Stopwatch s_clock = new Stopwatch();
+    static long s_frames;
+
+    public static void Boot(string dataPath, int? seed = null)
+    {
+        Engine.DataPath = dataPath;
+        Engine.Seed = seed;
+        Engine.Reset();
+        s_clock.Restart(); s_frames = 0;
+        FirstScene.Load();
+    }
+
+    public static void Step(int frames)
+    {
+        for (int i = 0; i < frames && !Engine.QuitRequested; i++)
+        {
+            if (Paced)
+            {
+                var due = TimeSpan.FromSeconds(s_frames / 60.0) - s_clock.Elapsed;
+                if (due > TimeSpan.Zero) System.Threading.Thread.Sleep(due);
+            }
+            Engine.Step();
+            s_frames++;
+        }
+    }
+
+    /// <summary> Carries out one command line; what it prints goes to output. False when the game has quit. </summary>
+    public static bool Execute(string line, TextWriter output)
+    {
+        var words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0 || words[0].StartsWith("#")) return true;
+        float F(int i) => float.Parse(words[i], CultureInfo.InvariantCulture);
+        switch (words[0])
+        {
+            case "wait": Step((int)Math.Round(F(1) * 60)); break;
+            case "click": output.Write(Click(words[1], words.Skip(2).ToArray())); Step(1); break;
+            case "touch": Input.HostTouch(new Vector2(F(1), F(2))); Step(1); break;
+            case "move": Input.HostMove(new Vector2(F(1), F(2))); Step(1); break;
+            case "release": Input.HostRelease(); Step(1); break;
+            case "back": Input.HostKey(KeyCode.Escape); Step(1); break;
+            case "suspend": Engine.Broadcast("OnApplicationPause", true); break;
+            case "resume": Engine.Broadcast("OnApplicationPause", false); Step(1); break;
+            case "show": output.Write(Show()); break;
+            case "quit": Application.Quit(); break;
+            default: output.WriteLine($"unknown command: {words[0]}"); break;
+        }
+        return !Engine.QuitRequested;
+    }
+
+    /// <summary> A button press: calls the public handler Type.Method on the active component of that type. </summary>
+    static string Click(string target, string[] args)
+    {
+        int dot = target.LastIndexOf('.');
+        if (dot < 0) return $"click needs Type.Method\n";
+        string typeName = target.Substring(0, dot), methodName = target.Substring(dot + 1);
+        var component = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(c => c.GetType().Name == typeName);
+        if (component == null) return $"no active {typeName}\n";
+        var method = component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
+            .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length >= args.Length && m.GetParameters().Skip(args.Length).All(p => p.HasDefaultValue));
+        if (method == null) return $"{typeName} has no public {methodName} taking {args.Length} argument(s)\n";
+        var ps = method.GetParameters();
+        var values = ps.Select((p, i) => i < args.Length ? Parse(args[i], p.ParameterType) : p.DefaultValue).ToArray();
+        try { method.Invoke(component, values); }
+        catch (TargetInvocationException ex) { UnityEngine.Debug.LogException(ex.InnerException); }
+        return "";
+    }
+
+    static object Parse(string s, Type t) =>
+        t.IsEnum ? Enum.Parse(t, s) : t == typeof(string) ? s : Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
+
+    /// <summary> The active screens and popups with their texts, and the fish, boss and points on screen. </summary>
+    public static string Show()
+    {
+        var sb = new StringBuilder();
+        foreach (var rootName in new[] { "Main UI", "PopUp UI" })
+        {
+            var root = GameObject.Find(rootName);
+            if (root == null) continue;
+            foreach (Transform child in root.transform)
+            {
+                var ui = child.GetComponent<UIBase>();
+                if (ui == null || !child.gameObject.activeInHierarchy) continue;
+                var texts = child.GetComponentsInChildren<Text>().Select(t => t.text).Where(t => !string.IsNullOrEmpty(t)).Select(t => "\"" + t.Replace("\n", " ") + "\"");
+                sb.AppendLine($"{(rootName == "Main UI" ? "screen" : "popup")} {child.name}: {string.Join(" ", texts)}");
+            }
+        }
+        foreach (var label in UnityEngine.Object.FindObjectsOfType<UILabel>()) sb.AppendLine($"label {label.name}: \"{label.text}\"");
+        var camera = Camera.main;
+        if (camera != null)
+        {
+            string At(Transform t) { var p = camera.WorldToScreenPoint(t.position); return $"({p.x:0}, {p.y:0})"; }
+            foreach (var enemy in UnityEngine.Object.FindObjectsOfType<EnemyBase>()) sb.AppendLine($"fish {enemy.name} {enemy.GetSpawnType()} at {At(enemy.transform)}");
+            foreach (var boss in UnityEngine.Object.FindObjectsOfType<Boss>()) sb.AppendLine($"boss {boss.name} HP {boss.GetBossHP:0.#} {boss.StateController.CurrentState} at {At(boss.transform)}");
+            foreach (var ball in UnityEngine.Object.FindObjectsOfType<Ball>()) sb.AppendLine($"ball at {At(ball.transform)}");
+            foreach (var point in UnityEngine.Object.FindObjectsOfType<Point>())
+                foreach (Transform p in point.transform)
+                    if (p.gameObject.activeInHierarchy) sb.AppendLine($"point {p.name}{(p.Find("Bomb")?.gameObject.activeSelf == true ? " red" : "")} at {At(p)}");
+        }
+        if (sb.Length == 0) sb.AppendLine("(nothing)");
+        return sb.ToString();
+    }
+}

@@ -7,8 +7,9 @@ namespace PelbeLor.Library.Unity {
 	/// </summary>
 	public abstract class TMonoSingleton<T> : MonoBehaviour where T : TMonoSingleton<T> {
 		#region Static Method
+		/// <summary> 씬에 이미 놓여 있으면(인스펙터 값과 함께) 그것을 쓴다. </summary>
 		public static T Create () {
-			s_instance = new GameObject (typeof (T).Name).AddComponent<T> ();
+			s_instance = FindObjectOfType<T> () ?? new GameObject (typeof (T).Name).AddComponent<T> ();
 			s_instance.Initialize ();
 
 			return s_instance;

@@ -79,11 +79,11 @@ public class DataTests : IDisposable
     {
         Start();
         var user = TMonoSingleton<UserManager>.Instance;
-        user.ChangeCoin(500);
         user.AddGetItem(7);
         user.IncreaseScoreBonus();
         user.IncreaseAttackDamage();
         user.IncreaseAttackDamage();
+        user.ChangeCoin(500);
 
         Start();
         user = TMonoSingleton<UserManager>.Instance;

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 public enum TutorialBossState
 {
     kTryOneHandAttackAvoide,    // 한 손 공격: 공을 반대쪽으로 끌어 피하기

@@ -1,4 +1,3 @@
-using UnityEngine;
 using PelbeLor.Library.Unity;
 
 /// <summary>

@@ -95,6 +95,13 @@ namespace UnityEngine
             foreach (var ev in clip.m_events.ToArray())
             {
                 if (ev.time <= from || ev.time > to + 1e-6f) continue;
+                if (ev.method[0] == '=')
+                {
+                    // an animated property: the object at the path (relative to the animator) turns active or inactive
+                    var target = ev.method == "=." ? transform : transform.Find(ev.method.Substring(1));
+                    target?.gameObject.SetActive(ev.arg == "true");
+                    continue;
+                }
                 bool received = false;
                 foreach (var mb in gameObject.GetComponents<MonoBehaviour>())
                     if (Engine.FindMethod(mb.GetType(), ev.method) != null) { received = true; Engine.CallMessage(mb, ev.method, ev.arg); }

@@ -17,6 +17,7 @@ namespace UnityEngine
     /// #RRGGBB[AA], [a, b, c], Name*N (N blank assets), @path (an object of this prefab or the field's component
     /// on it), a prefab path for a GameObject field, {field=value ...} for a plain serializable object.
     /// An Animator lists its clips: Animator(name length [loop] [@time Method[(arg)]]..., name length ...);
+    /// "@time path.active=false" animates an object's active state instead (path relative to the animator, "." itself);
     /// a leading "unscaled;" runs it on unscaled time.
     /// </summary>
     internal static class PrefabLoader
@@ -192,6 +193,12 @@ namespace UnityEngine
                 {
                     if (words[i] == "loop") { clip.isLooping = true; continue; }
                     var m = words[++i];
+                    if (m.EndsWith(".active=true") || m.EndsWith(".active=false"))
+                    {
+                        int dot = m.LastIndexOf(".active=");
+                        clip.m_events.Add((float.Parse(words[i - 1].Substring(1), CultureInfo.InvariantCulture), "=" + m.Substring(0, dot), m.Substring(dot + 8)));
+                        continue;
+                    }
                     int paren = m.IndexOf('(');
                     clip.m_events.Add((float.Parse(words[i - 1].Substring(1), CultureInfo.InvariantCulture),
                         paren < 0 ? m : m.Substring(0, paren), paren < 0 ? null : m.Substring(paren + 1, m.Length - paren - 2).Trim('"')));

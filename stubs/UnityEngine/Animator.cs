@@ -9,6 +9,8 @@ namespace UnityEngine
     {
         public float length = 1f;
         public bool isLooping;
+        /// <summary> The state that follows when the clip ends (the controller's exit transition), or null. </summary>
+        [NonSerialized] internal string m_next;
         [NonSerialized] internal List<(float time, string method, string arg)> m_events = new List<(float, string, string)>();
     }
 
@@ -88,6 +90,7 @@ namespace UnityEngine
             m_time = end;
             if (clip != null) Fire(clip, m_eventTime, end);
             if (m_clip == clip) m_eventTime = end;
+            if (m_clip == clip && clip?.m_next != null && m_time >= clip.length && !m_destroyed) Play(clip.m_next);
         }
 
         void Fire(AnimationClip clip, float from, float to)

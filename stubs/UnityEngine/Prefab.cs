@@ -17,6 +17,7 @@ namespace UnityEngine
     /// #RRGGBB[AA], [a, b, c], Name*N (N blank assets), @path (an object of this prefab or the field's component
     /// on it), a prefab path for a GameObject field, {field=value ...} for a plain serializable object.
     /// An Animator lists its clips: Animator(name length [loop] [@time Method[(arg)]]..., name length ...);
+    /// ">state" after a clip's length goes on to that state when the clip ends (an exit transition);
     /// "@time path.active=false" animates an object's active state instead (path relative to the animator, "." itself);
     /// a leading "unscaled;" runs it on unscaled time.
     /// </summary>
@@ -192,6 +193,7 @@ namespace UnityEngine
                 for (int i = 2; i < words.Count; i++)
                 {
                     if (words[i] == "loop") { clip.isLooping = true; continue; }
+                    if (words[i][0] == '>') { clip.m_next = words[i].Substring(1); continue; }
                     var m = words[++i];
                     if (m.EndsWith(".active=true") || m.EndsWith(".active=false"))
                     {

@@ -45,6 +45,7 @@ namespace UnityEngine
         [NonSerialized] AnimationClip m_clip;
         [NonSerialized] string m_state;
         [NonSerialized] float m_time, m_eventTime;
+        const float Eps = 1e-5f;
 
         internal static void AdvanceAll() { foreach (var a in Engine.Active<Animator>()) a.Advance(); }
 
@@ -55,7 +56,7 @@ namespace UnityEngine
             m_state = stateName;
             m_clip = runtimeAnimatorController?.m_clips.FirstOrDefault(c => c.name == stateName);
             m_time = normalizedTime * Length;
-            m_eventTime = m_time - 1e-6f;
+            m_eventTime = m_time - 2 * Eps;
         }
 
         public void Rebind() => PlayDefault();
@@ -82,10 +83,10 @@ namespace UnityEngine
             float end = m_time + dt;
             if (clip != null && clip.isLooping && clip.length > 0 && end >= clip.length)
             {
-                Fire(clip, m_eventTime, clip.length + 1e-6f);
+                Fire(clip, m_eventTime, clip.length);
                 if (m_clip != clip) return;
                 end -= clip.length;
-                m_eventTime = -1e-6f;
+                m_eventTime = -2 * Eps;
             }
             m_time = end;
             if (clip != null) Fire(clip, m_eventTime, end);
@@ -97,7 +98,8 @@ namespace UnityEngine
         {
             foreach (var ev in clip.m_events.ToArray())
             {
-                if (ev.time <= from || ev.time > to + 1e-6f) continue;
+                // an event at t fires in the frame whose time passes t (times compared a little early, against rounding)
+                if (ev.time - Eps <= from || ev.time - Eps > to) continue;
                 if (ev.method[0] == '=')
                 {
                     // an animated property: the object at the path (relative to the animator) turns active or inactive

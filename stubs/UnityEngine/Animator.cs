@@ -9,6 +9,8 @@ namespace UnityEngine
     {
         public float length = 1f;
         public bool isLooping;
+        /// <summary> The state that follows when the clip ends (the controller's exit transition), or null. </summary>
+        [NonSerialized] internal string m_next;
         [NonSerialized] internal List<(float time, string method, string arg)> m_events = new List<(float, string, string)>();
     }
 
@@ -88,6 +90,7 @@ namespace UnityEngine
             m_time = end;
             if (clip != null) Fire(clip, m_eventTime, end);
             if (m_clip == clip) m_eventTime = end;
+            if (m_clip == clip && clip?.m_next != null && m_time >= clip.length && !m_destroyed) Play(clip.m_next);
         }
 
         void Fire(AnimationClip clip, float from, float to)
@@ -95,6 +98,13 @@ namespace UnityEngine
             foreach (var ev in clip.m_events.ToArray())
             {
                 if (ev.time <= from || ev.time > to + 1e-6f) continue;
+                if (ev.method[0] == '=')
+                {
+                    // an animated property: the object at the path (relative to the animator) turns active or inactive
+                    var target = ev.method == "=." ? transform : transform.Find(ev.method.Substring(1));
+                    target?.gameObject.SetActive(ev.arg == "true");
+                    continue;
+                }
                 bool received = false;
                 foreach (var mb in gameObject.GetComponents<MonoBehaviour>())
                     if (Engine.FindMethod(mb.GetType(), ev.method) != null) { received = true; Engine.CallMessage(mb, ev.method, ev.arg); }

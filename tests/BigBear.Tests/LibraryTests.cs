@@ -9,7 +9,6 @@ using UnityEngine;
 using Xunit;
 
 // the engine stand-in is one static world
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 public class LibraryTests
 {

@@ -341,6 +341,7 @@ public class GameManager : TMonoSingleton<GameManager>, IPreloadable {
 
     public void ClearBoss()
     {
+        m_gameWorld.ClearBoss();
         nextStage();
     }
     #endregion

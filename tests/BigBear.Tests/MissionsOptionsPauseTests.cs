@@ -24,7 +24,7 @@ public class MissionsOptionsPauseTests
     {
         using var game = Player(missionLevel: 13);   // 1: finish without slashing a bottle, 2: 15 green salmon, 3: 2300 points
         game.Run("click UIMenu.OnClickStart", "wait 2", "click UIBoost.OnClickStart");
-        game.Until(() => Open("UIPopUpMissionResult"), 120);
+        game.Until(() => Open("UIPopUpMissionResult"), 90);
         Assert.True(Open("UIPopUpMissionResult/MissionPanel/CheckIcon0"));
         Assert.False(Open("UIPopUpMissionResult/MissionPanel/CheckIcon1"));
         game.Until(() => !Open("UIPopUpMissionResult"), 5);
@@ -177,7 +177,7 @@ public class MissionsOptionsPauseTests
     {
         using var game = Player();
         game.Run("click UIMenu.OnClickStart", "wait 2", "click UIBoost.OnClickStart");
-        game.Until(() => Open("UIResult/BandBtSet/BtDailyFreeCoin"), 120);
+        game.Until(() => Open("UIResult/BandBtSet/BtDailyFreeCoin"), 90);
         Assert.False(Open("UIResult/BandBtSet/BtFreeCoin"));
         int coins = UserManager.Instance.GetCoin;
         game.Run("click UIResult.OnClickFreeCoin true");
@@ -196,7 +196,7 @@ public class MissionsOptionsPauseTests
     public void TheGoldSalmonOnTheMenu_GivesAVideosCoins_AndComesBackOnlyAfterItsTime()
     {
         using var first = Player();
-        PlayerPrefs.SetInt("LastGoldSalmonTime", PelbeLor.Library.Utility.ConvertToUnixTimestamp(System.DateTime.UtcNow.AddMinutes(-6)));   // seen 6 minutes ago (every 5)
+        PlayerPrefs.SetInt("LastGoldSalmonTime", PelbeLor.Library.Utility.ConvertToUnixTimestamp(System.DateTime.UtcNow.AddMinutes(-11)));   // last seen 11 minutes ago
         using var game = new Game(first.DataPath).ToMenu();
         Assert.True(Open("UIMenu/Bottom/BtGoldSalmon"));
         game.Run("click UIMenu.OnClickGoldSalmon");
@@ -236,7 +236,7 @@ public class MissionsOptionsPauseTests
         user.UpdateDailyFreeCoinTime();                              // today's free coins taken
         game.Run("click UIMenu.OnClickStart", "wait 2", "click UIBoost.OnClickStart", "wait 4");
         Slash(game, () => GameManager.Instance.gameWorld.GetBossCount == 1);
-        game.Until(() => Open("UIResult/BtGotoMain"), 120);
+        game.Until(() => Open("UIResult/BtGotoMain"), 90);
         Assert.True(Open("UIResult/BandBtSet/BtRateUs"));
         game.Run("click UIResult.OnClickRateUs");
         Assert.Equal("market://details?id=com.example.game", Assert.Single(Application.OpenedUrls));

@@ -10,7 +10,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Plays Unity's part: starts the first scene, steps frames and carries out the player's commands
-/// (wait, click, touch, move, release, back, suspend, resume, show, quit).
+/// (wait, click, scroll, touch, move, release, back, suspend, resume, show, quit).
 /// </summary>
 public static class Host
 {
@@ -52,6 +52,7 @@ public static class Host
         {
             case "wait": Step((int)Math.Round(F(1) * 60)); break;
             case "click": output.Write(Click(words[1], words.Skip(2).ToArray())); Step(1); break;
+            case "scroll": output.Write(Scroll(words[1], F(2))); Step(1); break;
             case "touch": Input.HostTouch(new Vector2(F(1), F(2))); Step(1); break;
             case "move": Input.HostMove(new Vector2(F(1), F(2))); Step(1); break;
             case "release": Input.HostRelease(); Step(1); break;
@@ -83,10 +84,20 @@ public static class Host
         return "";
     }
 
+    /// <summary> A drag of the scroll view in the active component of that type to the horizontal position x (0..1). </summary>
+    static string Scroll(string typeName, float x)
+    {
+        var component = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(c => c.GetType().Name == typeName);
+        var scroll = component?.GetComponentInChildren<ScrollRect>();
+        if (scroll == null) return $"no scroll view in an active {typeName}\n";
+        scroll.horizontalNormalizedPosition = x;
+        return "";
+    }
+
     static object Parse(string s, Type t) =>
         t.IsEnum ? Enum.Parse(t, s) : t == typeof(string) ? s : Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
 
-    /// <summary> The active screens and popups with their texts, and the fish, boss and points on screen. </summary>
+    /// <summary> The active screens and popups with their texts, and the bear, fish, boss and points on screen. </summary>
     public static string Show()
     {
         var sb = new StringBuilder();
@@ -108,6 +119,11 @@ public static class Host
         {
             string At(Transform t) { var p = camera.WorldToScreenPoint(t.position); return $"({p.x:0}, {p.y:0})"; }
             foreach (var enemy in UnityEngine.Object.FindObjectsOfType<EnemyBase>()) sb.AppendLine($"fish {enemy.name} {enemy.GetSpawnType()} at {At(enemy.transform)}");
+            foreach (var bear in UnityEngine.Object.FindObjectsOfType<Character>())
+            {
+                var head = bear.transform.Find("Character/cha_head00");
+                sb.AppendLine($"bear {head.GetComponent<SpriteRenderer>().sprite?.name} with {head.Find("item/cha_item00").GetComponent<SpriteRenderer>().sprite?.name} at {At(bear.transform)}");
+            }
             foreach (var boss in UnityEngine.Object.FindObjectsOfType<Boss>()) sb.AppendLine($"boss {boss.name} HP {boss.GetBossHP:0.#} {boss.StateController.CurrentState} at {At(boss.transform)}");
             foreach (var ball in UnityEngine.Object.FindObjectsOfType<Ball>()) sb.AppendLine($"ball at {At(ball.transform)}");
             foreach (var point in UnityEngine.Object.FindObjectsOfType<Point>())

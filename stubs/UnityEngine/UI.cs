@@ -64,6 +64,32 @@ namespace UnityEngine.UI
     {
         public RectTransform content;
         public float horizontalNormalizedPosition, verticalNormalizedPosition;
+        /// <summary> The inspector's On Value Changed; called at the end of a frame in which the position changed. </summary>
+        public ScrollRectEvent onValueChanged = new ScrollRectEvent();
+        Vector2 m_prevPosition;
+
+        void LateUpdate()
+        {
+            var position = new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition);
+            if (position == m_prevPosition) return;
+            m_prevPosition = position;
+            onValueChanged.Invoke(position);
+        }
+
+        /// <summary> A persistent call: the method named on the target component, taking the position. </summary>
+        [System.Serializable]
+        public class ScrollRectEvent
+        {
+            public MonoBehaviour target;
+            public string method;
+
+            public void Invoke(Vector2 position)
+            {
+                if (target == null) return;
+                const System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+                target.GetType().GetMethod(method, flags, null, new[] { typeof(Vector2) }, null).Invoke(target, new object[] { position });
+            }
+        }
     }
 
     public class CanvasScaler : MonoBehaviour

@@ -113,6 +113,8 @@ public static class Host
             foreach (var point in UnityEngine.Object.FindObjectsOfType<Point>())
                 foreach (Transform p in point.transform)
                     if (p.gameObject.activeInHierarchy) sb.AppendLine($"point {p.name}{(p.Find("Bomb")?.gameObject.activeSelf == true ? " red" : "")} at {At(p)}");
+            var finger = TutorialManager.Instance?.GuideFinger;
+            if (finger != null && finger.activeInHierarchy) sb.AppendLine($"guide finger at {At(finger.transform)}");
         }
         if (sb.Length == 0) sb.AppendLine("(nothing)");
         return sb.ToString();

@@ -363,6 +363,7 @@ public class GameWorld : MonoBehaviour
 
     m_inputSystem.ResetDirection();
 
+    TMonoSingleton<TutorialManager>.Instance.StartTutorialPhase(TutorialState.KSliceInGamePlay);
     TMonoSingleton<TutorialManager>.Instance.StartTutorialPhase(TutorialState.kSlice);
   }
 

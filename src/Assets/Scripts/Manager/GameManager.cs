@@ -206,7 +206,7 @@ public class GameManager : TMonoSingleton<GameManager>, IPreloadable {
             {
                 if (spawnInfo.Key >= SpawnType.KHighSalmon && spawnInfo.Key <= SpawnType.KUnagi)
                 {
-                    KeyValuePair<SpawnType, int> tempInfo = new KeyValuePair<SpawnType, int>(spawnInfo.Key, spawnInfo.Value * kProbUpTime);
+                    KeyValuePair<SpawnType, int> tempInfo = new KeyValuePair<SpawnType, int>(spawnInfo.Key, spawnInfo.Value * kProbUpValue);
                     tempList.Add(tempInfo);
                 }
                 else
@@ -341,6 +341,7 @@ public class GameManager : TMonoSingleton<GameManager>, IPreloadable {
 
     public void ClearBoss()
     {
+        m_gameWorld.ClearBoss();
         nextStage();
     }
     #endregion

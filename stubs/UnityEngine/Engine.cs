@@ -27,6 +27,8 @@ namespace UnityEngine
 
         static readonly List<GameObject> s_roots = new List<GameObject>();
         static readonly List<Component> s_components = new List<Component>();
+        static readonly HashSet<Component> s_registered = new HashSet<Component>();
+        static readonly Dictionary<Type, List<Component>> s_byType = new Dictionary<Type, List<Component>>();
         static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
         static readonly List<Invocation> s_invokes = new List<Invocation>();
         static readonly List<(Object obj, double time)> s_destroy = new List<(Object, double)>();
@@ -39,7 +41,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (var root in s_roots.ToArray()) DestroyNow(root);
-            s_roots.Clear(); s_components.Clear(); s_coroutines.Clear(); s_invokes.Clear(); s_destroy.Clear();
+            s_roots.Clear(); s_components.Clear(); s_registered.Clear(); s_byType.Clear(); s_coroutines.Clear(); s_invokes.Clear(); s_destroy.Clear();
             Errors.Clear();
             Application.OpenedUrls.Clear();
             Resources.Clear();
@@ -88,9 +90,12 @@ namespace UnityEngine
         #region Scene registry
         internal static IEnumerable<GameObject> Roots() => s_roots.ToArray();
         internal static Component[] Components() => s_components.ToArray();
-        static IEnumerable<MonoBehaviour> Behaviours() => s_components.OfType<MonoBehaviour>().ToArray().Where(m => !m.m_destroyed);
+        /// <summary> The live components of a class (and its subclasses), in the order they came into the scene. </summary>
+        internal static Component[] OfType(Type t) => s_byType.TryGetValue(t, out var list) ? list.ToArray() : new Component[0];
+        internal static T[] OfType<T>() where T : Component => s_byType.TryGetValue(typeof(T), out var list) ? list.Cast<T>().ToArray() : new T[0];
+        static IEnumerable<MonoBehaviour> Behaviours() => OfType<MonoBehaviour>().Where(m => !m.m_destroyed);
         internal static IEnumerable<T> Active<T>() where T : Component =>
-            s_components.OfType<T>().ToArray().Where(c => !c.m_destroyed && c.m_gameObject.activeInHierarchy && (!(c is Behaviour b) || b.m_enabled));
+            OfType<T>().Where(c => !c.m_destroyed && c.m_gameObject.activeInHierarchy && (!(c is Behaviour b) || b.m_enabled));
 
         internal static void AddToScene(GameObject go)
         {
@@ -100,7 +105,23 @@ namespace UnityEngine
             foreach (var child in go.transform.m_children) AddToScene(child.gameObject);
         }
         internal static void RemoveRoot(GameObject go) => s_roots.Remove(go);
-        internal static void Register(Component c) { if (!s_components.Contains(c)) s_components.Add(c); }
+        internal static void Register(Component c)
+        {
+            if (!s_registered.Add(c)) return;
+            s_components.Add(c);
+            for (var t = c.GetType(); t != typeof(Object); t = t.BaseType)
+            {
+                if (!s_byType.TryGetValue(t, out var list)) s_byType[t] = list = new List<Component>();
+                list.Add(c);
+            }
+        }
+
+        static void Unregister(Component c)
+        {
+            if (!s_registered.Remove(c)) return;
+            s_components.Remove(c);
+            for (var t = c.GetType(); t != typeof(Object); t = t.BaseType) s_byType[t].Remove(c);
+        }
         #endregion
 
         #region Activation
@@ -170,7 +191,7 @@ namespace UnityEngine
             if (c.m_gameObject.m_activeCached) Deactivate(c);
             if (c is MonoBehaviour mb && mb.m_awoken) CallMessage(mb, "OnDestroy", null);
             s_invokes.RemoveAll(i => i.owner == c);
-            s_components.Remove(c);
+            Unregister(c);
             c.m_destroyed = true;
         }
         #endregion

@@ -52,12 +52,12 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object
         {
-            foreach (var c in Engine.Components())
-                if (c is T t && c.gameObject.activeInHierarchy) return t;
-            return null;
+            var all = FindObjectsOfType<T>();
+            return all.Length > 0 ? all[0] : null;
         }
         public static T[] FindObjectsOfType<T>() where T : Object =>
-            System.Linq.Enumerable.ToArray(System.Linq.Enumerable.OfType<T>(System.Linq.Enumerable.Where(Engine.Components(), c => c.gameObject.activeInHierarchy)));
+            System.Linq.Enumerable.ToArray(System.Linq.Enumerable.OfType<T>(System.Linq.Enumerable.Where(
+                typeof(Component).IsAssignableFrom(typeof(T)) ? Engine.OfType(typeof(T)) : Engine.Components(), c => c.gameObject.activeInHierarchy)));
         #endregion
     }
 

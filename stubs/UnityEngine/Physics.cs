@@ -101,14 +101,16 @@ namespace UnityEngine
             float dt = Time.deltaTime;
             if (dt > 0) foreach (var rb in Engine.Active<Rigidbody2D>()) rb.Simulate(dt);
             var colliders = Engine.Active<Collider2D>().ToArray();
+            var bodies = colliders.Select(c => c.attachedRigidbody).ToArray();
+            var shapes = colliders.Select(c => new Shape(c)).ToArray();
             var now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Length; i++)
                 for (int j = i + 1; j < colliders.Length; j++)
                 {
                     Collider2D a = colliders[i], b = colliders[j];
                     if (!(a.isTrigger || b.isTrigger)) continue;
-                    Rigidbody2D ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-                    if ((ra == null && rb == null) || ra == rb || !Overlap(a, b)) continue;
+                    Rigidbody2D ra = bodies[i], rb = bodies[j];
+                    if ((ra == null && rb == null) || ra == rb || !shapes[i].Overlaps(shapes[j])) continue;
                     now.Add((a, b));
                     if (s_touching.Contains((a, b))) continue;
                     Send(a, b, ra); Send(b, a, rb);
@@ -127,16 +129,27 @@ namespace UnityEngine
             Engine.Active<Collider2D>().Where(c => c.OverlapPoint(origin)).Select(c => new RaycastHit2D { collider = c, point = origin }).ToArray();
 
         #region Geometry
-        static bool Overlap(Collider2D a, Collider2D b)
+        /// <summary> A collider's world shape this frame: a box's corners or a circle, with its bounding box. </summary>
+        struct Shape
         {
-            var pa = a.Corners(); var pb = b.Corners();
-            if (pa != null && pb != null) return !Separated(pa, pb) && !Separated(pb, pa);
-            if (pa == null && pb == null)
+            public Vector2[] corners; public (Vector2 center, float radius) circle; public Vector2 min, max;
+            public Shape(Collider2D c)
             {
-                var ca = a.Circle(); var cb = b.Circle();
-                return (ca.center - cb.center).magnitude <= ca.radius + cb.radius;
+                corners = c.Corners();
+                circle = corners == null ? c.Circle() : default;
+                var r = new Vector2(circle.radius, circle.radius);
+                min = corners == null ? circle.center - r : new Vector2(corners.Min(p => p.x), corners.Min(p => p.y));
+                max = corners == null ? circle.center + r : new Vector2(corners.Max(p => p.x), corners.Max(p => p.y));
             }
-            var poly = pa ?? pb; var circle = pa == null ? a.Circle() : b.Circle();
+            public bool Overlaps(Shape o) => min.x <= o.max.x && o.min.x <= max.x && min.y <= o.max.y && o.min.y <= max.y && Overlap(this, o);
+        }
+
+        static bool Overlap(Shape a, Shape b)
+        {
+            var pa = a.corners; var pb = b.corners;
+            if (pa != null && pb != null) return !Separated(pa, pb) && !Separated(pb, pa);
+            if (pa == null && pb == null) return (a.circle.center - b.circle.center).magnitude <= a.circle.radius + b.circle.radius;
+            var poly = pa ?? pb; var circle = pa == null ? a.circle : b.circle;
             if (Inside(poly, circle.center)) return true;
             for (int i = 0; i < poly.Length; i++)
                 if (Distance(circle.center, poly[i], poly[(i + 1) % poly.Length]) <= circle.radius) return true;

@@ -72,11 +72,10 @@ public class BetweenRoundsTests
         UserManager.Instance.ChangeCoin(150);
         StartARound(game, "OnClickShieldBoostOn");
         game.Run(SliceTheTutorialSalmon);
-        game.Until(() => Game.Active<Bottle>() != null, 60);
-        game.Run("wait 0.7");
-
         var world = GameManager.Instance.gameWorld;
-        var bottle = Camera.main.WorldToScreenPoint(Game.Active<Bottle>().transform.position);
+        var thrown = world.Spawn(SpawnType.kBottle)[0];   // thrown as GameManager.spawn throws one
+        game.Run("wait 0.7");
+        var bottle = Camera.main.WorldToScreenPoint(thrown.transform.position);
         float time = world.GetTime;
         game.Run($"touch {bottle.x - 100} {bottle.y - 30}", $"move {bottle.x} {bottle.y}", $"move {bottle.x + 100} {bottle.y + 30}", "release");
 

@@ -86,7 +86,15 @@ public static class Host
     static object Parse(string s, Type t) =>
         t.IsEnum ? Enum.Parse(t, s) : t == typeof(string) ? s : Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
 
-    /// <summary> The active screens and popups with their texts, and the fish, boss and points on screen. </summary>
+    // an effect part's animation, when it is not the one named after the part
+    static string State(Transform t)
+    {
+        var animator = t.GetComponent<Animator>();
+        var clip = animator?.runtimeAnimatorController?.animationClips.FirstOrDefault(c => animator.GetCurrentAnimatorStateInfo(0).IsName(c.name));
+        return clip == null || clip.name == t.name ? "" : $"({clip.name})";
+    }
+
+    /// <summary> The active screens and popups with their texts, the fish, boss, ball and points on screen, the boss's HP bar and the effects. </summary>
     public static string Show()
     {
         var sb = new StringBuilder();
@@ -112,8 +120,18 @@ public static class Host
             foreach (var ball in UnityEngine.Object.FindObjectsOfType<Ball>()) sb.AppendLine($"ball at {At(ball.transform)}");
             foreach (var point in UnityEngine.Object.FindObjectsOfType<Point>())
                 foreach (Transform p in point.transform)
-                    if (p.gameObject.activeInHierarchy) sb.AppendLine($"point {p.name}{(p.Find("Bomb")?.gameObject.activeSelf == true ? " red" : "")} at {At(p)}");
+                    if (p.gameObject.activeInHierarchy)
+                        sb.AppendLine(p.Find("Bomb")?.gameObject.activeSelf == true ? $"point {p.name} red at {At(p)}"
+                            : $"point {p.name} number {Array.IndexOf(point.NumSet, p.GetComponent<SpriteRenderer>().sprite) + 1} at {At(p)}");
         }
+        var bossState = UnityEngine.Object.FindObjectsOfType<UIBossState>().FirstOrDefault();
+        if (bossState != null) sb.AppendLine($"boss HP bar {bossState.transform.Find("BossHP/HP").localScale.x:0%}");
+        // the effects over the game (UIEffect's scene object): the active ones with their shown parts
+        var effects = GameObject.Find("/UIEffect");
+        if (effects != null)
+            foreach (Transform e in effects.transform)
+                if (e.gameObject.activeSelf)
+                    sb.AppendLine($"effect {e.name}{string.Concat(e.GetComponentsInChildren<Transform>().Where(t => t.childCount == 0 && t != e).Select(t => " " + t.name + State(t)))}");
         if (sb.Length == 0) sb.AppendLine("(nothing)");
         return sb.ToString();
     }

@@ -10,7 +10,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Plays Unity's part: starts the first scene, steps frames and carries out the player's commands
-/// (wait, click, touch, move, release, back, suspend, resume, show, quit).
+/// (wait, click, scroll, touch, move, release, back, suspend, resume, show, quit).
 /// </summary>
 public static class Host
 {
@@ -52,6 +52,7 @@ public static class Host
         {
             case "wait": Step((int)Math.Round(F(1) * 60)); break;
             case "click": output.Write(Click(words[1], words.Skip(2).ToArray())); Step(1); break;
+            case "scroll": output.Write(Scroll(words[1], F(2))); Step(1); break;
             case "touch": Input.HostTouch(new Vector2(F(1), F(2))); Step(1); break;
             case "move": Input.HostMove(new Vector2(F(1), F(2))); Step(1); break;
             case "release": Input.HostRelease(); Step(1); break;
@@ -83,6 +84,16 @@ public static class Host
         return "";
     }
 
+    /// <summary> A drag of the scroll view in the active component of that type to the horizontal position x (0..1). </summary>
+    static string Scroll(string typeName, float x)
+    {
+        var component = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(c => c.GetType().Name == typeName);
+        var scroll = component?.GetComponentInChildren<ScrollRect>();
+        if (scroll == null) return $"no scroll view in an active {typeName}\n";
+        scroll.horizontalNormalizedPosition = x;
+        return "";
+    }
+
     static object Parse(string s, Type t) =>
         t.IsEnum ? Enum.Parse(t, s) : t == typeof(string) ? s : Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
 
@@ -94,7 +105,7 @@ public static class Host
         return clip == null || clip.name == t.name ? "" : $"({clip.name})";
     }
 
-    /// <summary> The active screens and popups with their texts, the fish, boss, ball and points on screen, the boss's HP bar and the effects. </summary>
+    /// <summary> The active screens and popups with their texts, the bear, fish, boss, ball and points on screen, the boss's HP bar and the effects. </summary>
     public static string Show()
     {
         var sb = new StringBuilder();
@@ -116,6 +127,11 @@ public static class Host
         {
             string At(Transform t) { var p = camera.WorldToScreenPoint(t.position); return $"({p.x:0}, {p.y:0})"; }
             foreach (var enemy in UnityEngine.Object.FindObjectsOfType<EnemyBase>()) sb.AppendLine($"fish {enemy.name} {enemy.GetSpawnType()} at {At(enemy.transform)}");
+            foreach (var bear in UnityEngine.Object.FindObjectsOfType<Character>())
+            {
+                var head = bear.transform.Find("Character/cha_head00");
+                sb.AppendLine($"bear {head.GetComponent<SpriteRenderer>().sprite?.name} with {head.Find("item/cha_item00").GetComponent<SpriteRenderer>().sprite?.name} at {At(bear.transform)}");
+            }
             foreach (var boss in UnityEngine.Object.FindObjectsOfType<Boss>()) sb.AppendLine($"boss {boss.name} HP {boss.GetBossHP:0.#} {boss.StateController.CurrentState} at {At(boss.transform)}");
             foreach (var ball in UnityEngine.Object.FindObjectsOfType<Ball>()) sb.AppendLine($"ball at {At(ball.transform)}");
             foreach (var point in UnityEngine.Object.FindObjectsOfType<Point>())
@@ -123,6 +139,8 @@ public static class Host
                     if (p.gameObject.activeInHierarchy)
                         sb.AppendLine(p.Find("Bomb")?.gameObject.activeSelf == true ? $"point {p.name} red at {At(p)}"
                             : $"point {p.name} number {Array.IndexOf(point.NumSet, p.GetComponent<SpriteRenderer>().sprite) + 1} at {At(p)}");
+            var finger = TutorialManager.Instance?.GuideFinger;
+            if (finger != null && finger.activeInHierarchy) sb.AppendLine($"guide finger at {At(finger.transform)}");
         }
         var bossState = UnityEngine.Object.FindObjectsOfType<UIBossState>().FirstOrDefault();
         if (bossState != null) sb.AppendLine($"boss HP bar {bossState.transform.Find("BossHP/HP").localScale.x:0%}");

@@ -189,8 +189,7 @@ public class BossTests
         using var g = Round();
         g.Run("wait 50");
         ToBoss(g);
-        NextAttackIsOneHand(g);
-        g.Until(() => IsBoss(BossState.kWin), 30);
+        g.Until(() => IsBoss(BossState.kWin), 30);   // no dodge: 10 s left, 5 a hit
         Assert.Equal(0, World.GetTime);
         Assert.NotNull(GameObject.Find("/UIEffect/Result/fx_result/ingame01"));
         g.Until(() => Game.Active<UIPopUpContinue>() != null, 10);
@@ -229,7 +228,7 @@ public class BossTests
     public void AtStageThree_ThePlayersOwnBossComes_WhenOneHasBeenMade()
     {
         using var g = Round();
-        UserBossManager.Instance.SetCurrentUserBoss((EditBossType)1);
+        UserBossManager.Instance.SetCurrentUserBoss((EditBossType)1);   // the mask chosen and saved in UIFriendBear; stage 3 reads it
         for (int stage = 1; stage < 3; stage++)
         {
             ToBoss(g);

@@ -1,4 +1,3 @@
-using PelbeLor;
 using UnityEngine;
 using Xunit;
 
@@ -99,7 +98,7 @@ public class MissionsOptionsPauseTests
         using var game = Player();
         game.Run("click UIMenu.OnClickOption", "click UIOption.OnClickResetTutorial");
         Assert.Contains("popup UIPopUpMessage: \"The tutorial will play again.\"", game.Run("show").Output);
-        Assert.False(Open("UIOption"));
+        Assert.False(Open("UIOption") || Open("UIPopUpMessage/BackPanel/ButtonsPanel/BtCancel"));   // a message with OK only
         game.Run("click UIPopUpMessage.OnClickOk");
         Assert.False(Open("UIPopUpMessage"));
 
@@ -231,7 +230,7 @@ public class MissionsOptionsPauseTests
     {
         using var game = Player();
         var user = UserManager.Instance;
-        for (int i = 1; i < 20; i++) { user.IncreaseScoreBonus(); user.IncreaseAttackDamage(); }
+        for (int i = 1; i < 20; i++) { user.IncreaseScoreBonus(); user.IncreaseAttackDamage(); }   // scores x1.95, the boss falls sooner
         user.UpdateAchievementList(AchievementType.kBossCount, 2);   // two bosses beaten before
         user.UpdateDailyFreeCoinTime();                              // today's free coins taken
         game.Run("click UIMenu.OnClickStart", "wait 2", "click UIBoost.OnClickStart", "wait 4");

@@ -85,7 +85,9 @@ namespace UnityEngine
         public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
         {
             if (s_localUser.authenticated && (!Achievements.TryGetValue(achievementID, out var old) || progress > old)) Achievements[achievementID] = progress;
-            callback?.Invoke(s_localUser.authenticated);
+            // Google Play Games answers on a later frame, after the caller has gone on
+            bool success = s_localUser.authenticated;
+            if (callback != null) Engine.NextFrame(() => callback(success));
         }
 
         public static void ShowAchievementsUI() => ShowUI("Achievements");

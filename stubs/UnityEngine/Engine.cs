@@ -30,6 +30,7 @@ namespace UnityEngine
         static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
         static readonly List<Invocation> s_invokes = new List<Invocation>();
         static readonly List<(Object obj, double time)> s_destroy = new List<(Object, double)>();
+        static readonly List<Action> s_nextFrame = new List<Action>();
         static readonly Dictionary<(Type, string), MethodInfo> s_methods = new Dictionary<(Type, string), MethodInfo>();
 
         /// <summary> Reset hook of the plug-in stand-ins. </summary>
@@ -39,7 +40,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (var root in s_roots.ToArray()) DestroyNow(root);
-            s_roots.Clear(); s_components.Clear(); s_coroutines.Clear(); s_invokes.Clear(); s_destroy.Clear();
+            s_roots.Clear(); s_components.Clear(); s_coroutines.Clear(); s_invokes.Clear(); s_destroy.Clear(); s_nextFrame.Clear();
             Errors.Clear();
             Application.OpenedUrls.Clear();
             Resources.Clear();
@@ -63,6 +64,11 @@ namespace UnityEngine
             Time.Advance();
             Input.NextFrame();
             Physics2D.Step();
+            foreach (var answer in s_nextFrame.ToArray())
+            {
+                s_nextFrame.Remove(answer);
+                try { answer(); } catch (Exception ex) { Debug.LogException(ex); }
+            }
             // Start before the first Update (scripts started during this loop are started too)
             for (bool any = true; any;)
             {
@@ -84,6 +90,9 @@ namespace UnityEngine
             foreach (var d in s_destroy.ToArray())
                 if (d.time <= Time.timeAsDouble + 1e-9) { s_destroy.Remove(d); DestroyNow(d.obj); }
         }
+
+        /// <summary> A plug-in's answer that arrives on the next frame (a service's callback on the main thread). </summary>
+        internal static void NextFrame(Action answer) => s_nextFrame.Add(answer);
 
         #region Scene registry
         internal static IEnumerable<GameObject> Roots() => s_roots.ToArray();

@@ -6,7 +6,7 @@ using PelbeLor.Library.Unity;
 /// <summary>
 /// 씬 오브젝트 "Initializer". 로딩이 끝나면 LoadingScene이 StartInit을 부른다.
 /// 다른 곳에서 만들지 않는 매니저(게임 서비스, 인앱 결제, 푸시)를 만들고 아이디를 등록한다.
-/// 아이디는 구글, iOS 모두 유니티 아이디와 같다.
+/// 아이디는 구글, iOS 모두 유니티 아이디와 같다 (high_scores 리더보드만 따로).
 /// </summary>
 public class Initializer : MonoBehaviour
 {
@@ -18,6 +18,8 @@ public class Initializer : MonoBehaviour
         "we_bears", "item_collector", "magnificent_seven", "master_fisher", "cook",
     };
     static readonly string[] m_kLeaderBoardIds = { "high_scores", "sliced_fishes" };
+    // high_scores 의 플랫폼 아이디: UIFriendScore 가 친구 점수를 이 아이디로 읽는다
+    const string m_kHighScoresPlatformId = "YOUR_LEADERBOARD_ID";
 
     // UIPurchase 의 DRABEROPurchaseManager 상품
     const string m_kNoAdsProductId = "BigBear_no_ads";
@@ -38,7 +40,7 @@ public class Initializer : MonoBehaviour
         List<DRABEROPlatformIdData> leaderBoardList = new List<DRABEROPlatformIdData>();
         foreach (string id in m_kLeaderBoardIds)
         {
-            leaderBoardList.Add(platformId(id));
+            leaderBoardList.Add(id == "high_scores" ? platformId(id, m_kHighScoresPlatformId) : platformId(id));
         }
         TMonoSingleton<DRABEROGameServiceManager>.Create().GameServiceInitialize(achievementList, leaderBoardList);
 
@@ -71,9 +73,9 @@ public class Initializer : MonoBehaviour
         TMonoSingleton<PurchaseManager>.Create();
     }
 
-    static DRABEROPlatformIdData platformId(string id)
+    static DRABEROPlatformIdData platformId(string id, string platform = null)
     {
-        return new DRABEROPlatformIdData { UnityId = id, GoogleId = id, IOSId = id };
+        return new DRABEROPlatformIdData { UnityId = id, GoogleId = platform ?? id, IOSId = platform ?? id };
     }
 
     static DRABEROPurchaseData product(string id, bool isConsumable)

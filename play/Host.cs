@@ -10,7 +10,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Plays Unity's part: starts the first scene, steps frames and carries out the player's commands
-/// (wait, click, touch, move, release, back, suspend, resume, show, quit).
+/// (wait, click, type, touch, move, release, back, suspend, resume, show, quit).
 /// </summary>
 public static class Host
 {
@@ -52,6 +52,7 @@ public static class Host
         {
             case "wait": Step((int)Math.Round(F(1) * 60)); break;
             case "click": output.Write(Click(words[1], words.Skip(2).ToArray())); Step(1); break;
+            case "type": output.Write(TypeText(line.Trim().Substring(4).Trim())); Step(1); break;
             case "touch": Input.HostTouch(new Vector2(F(1), F(2))); Step(1); break;
             case "move": Input.HostMove(new Vector2(F(1), F(2))); Step(1); break;
             case "release": Input.HostRelease(); Step(1); break;
@@ -83,6 +84,15 @@ public static class Host
         return "";
     }
 
+    /// <summary> Typing on the keyboard: the text goes into the active input field that takes input. </summary>
+    static string TypeText(string text)
+    {
+        var field = UnityEngine.Object.FindObjectsOfType<InputField>().FirstOrDefault(f => f.interactable);
+        if (field == null) return "no active input field\n";
+        field.text = text;
+        return "";
+    }
+
     static object Parse(string s, Type t) =>
         t.IsEnum ? Enum.Parse(t, s) : t == typeof(string) ? s : Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
 
@@ -101,6 +111,11 @@ public static class Host
                 var texts = child.GetComponentsInChildren<Text>().Select(t => t.text).Where(t => !string.IsNullOrEmpty(t)).Select(t => "\"" + t.Replace("\n", " ") + "\"");
                 sb.AppendLine($"{(rootName == "Main UI" ? "screen" : "popup")} {child.name}: {string.Join(" ", texts)}");
             }
+        }
+        foreach (var picture in UnityEngine.Object.FindObjectsOfType<RawImage>().Where(r => r.texture != null))
+        {
+            var t = picture.transform;
+            sb.AppendLine($"picture {t.parent.name}/{t.name} {picture.texture.width}x{picture.texture.height} at ({t.position.x:0}, {t.position.y:0}) scale {t.lossyScale.x:0.##} turned {t.eulerAngles.z:0}");
         }
         foreach (var label in UnityEngine.Object.FindObjectsOfType<UILabel>()) sb.AppendLine($"label {label.name}: \"{label.text}\"");
         var camera = Camera.main;

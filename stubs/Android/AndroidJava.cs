@@ -19,10 +19,10 @@ namespace UnityEngine
         {
             m_className = className;
             m_args = args ?? new object[0];
-            if (record) Calls.Add($"new {className}({Format(m_args)})");
+            if (record) Record($"new {className}({Format(m_args)})");
         }
 
-        public void Call(string methodName, params object[] args) => Calls.Add($"{m_className}.{methodName}({Format(args)})");
+        public void Call(string methodName, params object[] args) => Record($"{m_className}.{methodName}({Format(args)})");
         public T Call<T>(string methodName, params object[] args)
         {
             Call(methodName, args);
@@ -31,7 +31,10 @@ namespace UnityEngine
             return Result<T>(methodName);
         }
         public T CallStatic<T>(string methodName, params object[] args) { Call(methodName, args); return Result<T>(methodName); }
-        public T GetStatic<T>(string fieldName) { Calls.Add($"{m_className}.{fieldName}"); return Result<T>(fieldName); }
+        public T GetStatic<T>(string fieldName) { Record($"{m_className}.{fieldName}"); return Result<T>(fieldName); }
+
+        // listed for tests, and logged for the player of play/ (--log)
+        static void Record(string call) { Calls.Add(call); Debug.Log("Android: " + call); }
 
         // an object result is a new handle named after where it came from; anything else is the default value
         T Result<T>(string name) => typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject($"{m_className}.{name}", null, false) : default;

@@ -56,8 +56,10 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable
     {
-        public string text = "";
+        string m_text = "";
         public Text textComponent;
+        /// <summary> The field's text; it shows in textComponent, as Unity's input field does. </summary>
+        public string text { get { return m_text; } set { m_text = value ?? ""; if (textComponent != null) textComponent.text = m_text; } }
     }
 
     public class ScrollRect : MonoBehaviour

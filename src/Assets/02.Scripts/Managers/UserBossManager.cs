@@ -133,7 +133,8 @@ public class UserBossManager : TMonoSingleton<UserBossManager>
         StartCoroutine(SaveSharePicture());
     }
 
-    // 화면을 찍어 공유할 그림으로 둔다 (애니메이션 이벤트 saveSharePicture 도 부른다)
+    // 화면을 찍어 공유할 그림으로 둔다 (애니메이션 이벤트 saveSharePicture 도 부른다).
+    // 게임 화면의 사진 틀과 결과 화면에 보스 이름과 함께 보이고, 결과 화면의 공유 글에 그 이름이 들어간다
     public IEnumerator SaveSharePicture()
     {
         yield return new WaitForEndOfFrame();
@@ -142,6 +143,9 @@ public class UserBossManager : TMonoSingleton<UserBossManager>
         tex.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
         tex.Apply();
         ShareTexture = tex;
+
+        TMonoSingleton<UIManager>.Instance.uiGame.SetUserBossImage(tex, GetUserBossName(m_kFaceId));
+        TMonoSingleton<UIManager>.Instance.uiResult.SetUserBossImage(tex, GetUserBossName(m_kFaceId));
     }
     #endregion
 }

@@ -21,6 +21,7 @@ public static class LocalNotification
     {
         CancelNotification(id);
         Scheduled.Add(new Notification { id = id, time = DateTime.UtcNow.AddSeconds(delay), title = title, message = message });
+        Debug.Log($"LocalNotification: #{id} in {TimeSpan.FromSeconds(delay)}: {title}: {message}");
     }
 
     public static void CancelNotification(int id) => Scheduled.RemoveAll(n => n.id == id);

@@ -74,6 +74,26 @@ public class ServiceTests
     }
 
     [Fact]
+    public void Store_APaidOutfit_IsUnlockedAndWorn()
+    {
+        using var game = new Game().ToMenu().Run("click UIMenu.OnClickOutFit", "scroll UIOutfit 0.9");
+        StandInStore.MarkPaid("Bear8");
+        game.Run("click UIOutfit.OnClickBuymodel", "click UIPopUpMessage.OnClickOk");
+        Assert.True(CostumeManager.Instance.GetOutfitlList[(int)OutfitType.Lion]);
+        Assert.Equal(OutfitType.Lion, CostumeManager.Instance.CurrentOutfitType);
+    }
+
+    [Fact]
+    public void Store_APaidItem_IsGivenByTheGachaMachine()
+    {
+        using var game = new Game().ToMenu().Run("click UIMenu.OnClickOutFit", "click UIOutfit.OnClickItem", "scroll UIItemPanel 0.823");
+        StandInStore.MarkPaid("Item4");
+        game.Run("click UIItemPanel.OnClickBuyItem", "click UIPopUpMessage.OnClickOk");
+        Assert.Contains(40, UserManager.Instance.GetItemList);
+        Assert.NotNull(Game.Active<UIGacha>());
+    }
+
+    [Fact]
     public void Ads_EveryThirdCloseOfTheStoreOrOutfits_ShowsAnInterstitial_AndTheExitPopupABanner()
     {
         using var game = new Game().ToMenu();
@@ -148,20 +168,25 @@ public class ServiceTests
         string photo = Path.GetTempFileName();
         File.WriteAllBytes(photo, new Texture2D(8, 6).EncodeToPNG());
         DraberoNative.PickedImagePath = photo;
-        using var first = new Game().ToMenu().Run("click UIMenu.OnClickOption", "click UIOption.OnClickMakeBoss",
-            "click UIFriendBear.OnClickLoadPhoto", "click UIFriendBear.OnDownButton 1", "wait 0.5", "click UIFriendBear.OnUpButton",
-            "type Grumpy Ted", "click UIFriendBear.OnClickSavePhoto", "click UIPopUpMessage.OnClickOk", "click UIFriendBear.OnClickExit");
+        using var first = new Game().ToMenu().Run("click UIMenu.OnClickOption", "click UIOption.OnClickMakeBoss", "scroll UIFriendBear 0.67",
+            "click UIFriendBear.OnClickLoadPhoto", "click UIFriendBear.OnDownButton 1", "wait 0.5", "click UIFriendBear.OnUpButton");
         DraberoNative.PickedImagePath = null;
         File.Delete(photo);
+        var shown = Game.Active<ImageEvent>().GetComponent<RawImage>();
+        Assert.Equal(8, shown.texture.width);    // the photo, scaled up
+        Assert.True(shown.transform.lossyScale.x > 2);
+        first.Run("type Grumpy Ted", "click UIFriendBear.OnClickSavePhoto", "click UIPopUpMessage.OnClickOk", "click UIFriendBear.OnClickExit");
 
         using var game = StartRound(new Game(first.DataPath).ToMenu());
-        game.Until(() => { if (GameManager.Instance.CurrrentStage < 3) Slice(game); return GameManager.Instance.CurrrentStage == 3; }, 120);
+        game.Until(() => { Slice(game); return GameManager.Instance.CurrrentStage == 3; }, 120);
         var bar = UIManager.Instance.uiGame.GetUIBossBar.transform.Find("Bear/UserBear").GetComponent<RawImage>();
         Assert.True(bar.gameObject.activeInHierarchy);
-        Assert.Equal(128, bar.texture.width);
+        Assert.Equal(128, bar.texture.width);    // the saved face
 
-        game.Until(() => { Slice(game); return GameManager.Instance.IsClearUserBoss; }, 60);
+        game.Until(() => { Slice(game); return Game.Active<UIBossState>() != null; }, 60);
+        Assert.True(Game.Active<Boss>().transform.Find("Boss102").gameObject.activeSelf);    // the pig mask
         Assert.Equal("Grumpy Ted", UIManager.Instance.uiGame.GetUIBossState.transform.Find("Boss/TextName").GetComponent<Text>().text);
+        game.Until(() => { Slice(game); return GameManager.Instance.IsClearUserBoss; }, 60);
         ToResult(game).Run("click UIResult.OnClickKamcord", "wait 0.1", "suspend");
         Assert.Contains(AndroidJavaObject.Calls, c => c.EndsWith("putExtra(null, I beat Grumpy Ted in Big Bear with " + UIManager.Instance.uiResult.transform.Find("LbScore").GetComponent<Text>().text + " points!)"));
         Assert.Contains("com.unity3d.player.UnityPlayer.currentActivity.startActivity(android.content.Intent)", AndroidJavaObject.Calls);

@@ -24,7 +24,7 @@ public class BossTests
     }
 
     /// <summary> Fills the gauge with what a slice does (Salmon.DoEffect: the combo, then the fish count); the boss comes out and stands idle. </summary>
-    static void ToBoss(Game g)
+    internal static void ToBoss(Game g)
     {
         while (!GameManager.Instance.IsBossBattle()) { World.GetInputSystem.IncreaseContinuosComboCnt(); World.IncreaseFishCount(); }
         g.Until(() => IsBoss(BossState.kIdle), 10);
@@ -74,7 +74,7 @@ public class BossTests
         g.Until(() => IsBoss(BossState.kIdle), 10);
     }
 
-    static void Beat(Game g)
+    internal static void Beat(Game g)
     {
         while (Boss.GetBossHP > 0)
             if (IsBoss(BossState.kIdle)) Slash(g, 4); else Dodge(g);

@@ -177,16 +177,24 @@ public class ServiceTests
         Assert.True(shown.transform.lossyScale.x > 2);
         first.Run("type Grumpy Ted", "click UIFriendBear.OnClickSavePhoto", "click UIPopUpMessage.OnClickOk", "click UIFriendBear.OnClickExit");
 
-        using var game = StartRound(new Game(first.DataPath).ToMenu());
-        game.Until(() => { Slice(game); return GameManager.Instance.CurrrentStage == 3; }, 120);
+        using var game = new Game(first.DataPath).ToMenu();
+        UserManager.Instance.ClearedTutorialPhase.AddRange(new[] { TutorialState.kSlice, TutorialState.kBoss });
+        StartRound(game);
+        for (int stage = 1; stage < 3; stage++)
+        {
+            BossTests.ToBoss(game);
+            BossTests.Beat(game);
+            game.Until(() => GameManager.Instance.CurrrentStage == stage + 1, 5);
+        }
         var bar = UIManager.Instance.uiGame.GetUIBossBar.transform.Find("Bear/UserBear").GetComponent<RawImage>();
         Assert.True(bar.gameObject.activeInHierarchy);
         Assert.Equal(128, bar.texture.width);    // the saved face
 
-        game.Until(() => { Slice(game); return Game.Active<UIBossState>() != null; }, 60);
+        BossTests.ToBoss(game);
         Assert.True(Game.Active<Boss>().transform.Find("Boss102").gameObject.activeSelf);    // the pig mask
         Assert.Equal("Grumpy Ted", UIManager.Instance.uiGame.GetUIBossState.transform.Find("Boss/TextName").GetComponent<Text>().text);
-        game.Until(() => { Slice(game); return GameManager.Instance.IsClearUserBoss; }, 60);
+        BossTests.Beat(game);
+        game.Until(() => GameManager.Instance.IsClearUserBoss, 10);
         ToResult(game).Run("click UIResult.OnClickKamcord", "wait 0.1", "suspend");
         Assert.Contains(AndroidJavaObject.Calls, c => c.EndsWith("putExtra(null, I beat Grumpy Ted in Big Bear with " + UIManager.Instance.uiResult.transform.Find("LbScore").GetComponent<Text>().text + " points!)"));
         Assert.Contains("com.unity3d.player.UnityPlayer.currentActivity.startActivity(android.content.Intent)", AndroidJavaObject.Calls);

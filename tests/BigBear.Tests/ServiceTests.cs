@@ -160,6 +160,13 @@ public class ServiceTests
         Assert.Equal(new[] { "1", UserManager.Instance.GetBestScore.ToString(), Social.localUser.userName }, Texts(row));
         Assert.Equal(UIManager.Instance.UIFriendScore.BackPanelColor[0], row.GetComponent<Image>().color);
         Assert.DoesNotContain("userScore NULL", Engine.Errors);
+
+        // the same rows from the menu's rank button, once the board's login is pressed
+        game.Run("click UIResult.OnClickGoToMain", "wait 1", "click UIBoost.OnClickBack", "wait 1", "click UIMenu.OnClickFaceBookRank");
+        Assert.Null(Game.Active<UIFBScorePanel>());
+        game.Run("click UIFaceBookFriend.OnClickLogin");
+        Assert.Same(UIManager.Instance.UIFaceBookFriend, Game.Active<UIFBScorePanel>().GetComponentInParent<UIFaceBookFriend>());
+        Assert.Equal(Social.localUser.userName, Texts(Game.Active<UIFBScorePanel>())[2]);
     }
 
     [Fact]

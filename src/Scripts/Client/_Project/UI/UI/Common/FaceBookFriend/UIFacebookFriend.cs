@@ -118,6 +118,8 @@ public class UIFaceBookFriend : UIBase
     /// </summary>
     public void OnClickLogin()
     {
+        m_btLogin.SetActive(false);
+        TMonoSingleton<UIManager>.Instance.UIFriendScore.LoadDataOpneGridPanel(m_maskPanelTransform, m_isScoreMode);
     }
 
     /// <summary>

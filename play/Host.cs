@@ -73,7 +73,7 @@ public static class Host
         int dot = target.LastIndexOf('.');
         if (dot < 0) return $"click needs Type.Method\n";
         string typeName = target.Substring(0, dot), methodName = target.Substring(dot + 1);
-        var component = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(c => c.GetType().Name == typeName);
+        var component = Active(typeName);
         if (component == null) return $"no active {typeName}\n";
         var method = component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
             .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length >= args.Length && m.GetParameters().Skip(args.Length).All(p => p.HasDefaultValue));
@@ -85,11 +85,14 @@ public static class Host
         return "";
     }
 
+    /// <summary> The active script of that type (by its name). </summary>
+    static MonoBehaviour Active(string typeName) =>
+        UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(c => c.GetType().Name == typeName);
+
     /// <summary> A drag of the scroll view in the active component of that type to the horizontal position x (0..1). </summary>
     static string Scroll(string typeName, float x)
     {
-        var component = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(c => c.GetType().Name == typeName);
-        var scroll = component?.GetComponentInChildren<ScrollRect>();
+        var scroll = Active(typeName)?.GetComponentInChildren<ScrollRect>();
         if (scroll == null) return $"no scroll view in an active {typeName}\n";
         scroll.horizontalNormalizedPosition = x;
         return "";

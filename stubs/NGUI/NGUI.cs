@@ -16,7 +16,7 @@ public class UITexture : MonoBehaviour
     public void SetRect(float x, float y, float width, float height)
     {
         var p = transform.localPosition;
-        transform.localPosition = new Vector3(Mathf.Floor(x + width / 2 + 0.5f), Mathf.Floor(y + height / 2 + 0.5f), p.z);
+        transform.localPosition = new Vector3((float)System.Math.Floor(x + width / 2 + 0.5f), (float)System.Math.Floor(y + height / 2 + 0.5f), p.z);
         this.width = Mathf.FloorToInt(width + 0.5f);
         this.height = Mathf.FloorToInt(height + 0.5f);
     }

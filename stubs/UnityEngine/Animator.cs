@@ -29,7 +29,6 @@ namespace UnityEngine
         public bool IsName(string name) => name == m_name || name == "Base Layer." + m_name;
         public float length => m_length;
         public float normalizedTime => m_length <= 0 ? 1 : m_time / m_length;
-        public int shortNameHash => m_name?.GetHashCode() ?? 0;
     }
 
     /// <summary>
@@ -37,7 +36,7 @@ namespace UnityEngine
     /// has no events. Events call the named method on the scripts of the animator's object when the clip passes
     /// their time. The first clip plays when the object becomes active (the default state).
     /// </summary>
-    public class Animator : Behaviour, IEngineComponent
+    public class Animator : Behaviour
     {
         public RuntimeAnimatorController runtimeAnimatorController;
         public float speed = 1f;
@@ -49,14 +48,12 @@ namespace UnityEngine
 
         internal static void AdvanceAll() { foreach (var a in Engine.Active<Animator>()) a.Advance(); }
 
-        public void Play(string stateName) => Play(stateName, 0, 0);
-        public void Play(string stateName, int layer) => Play(stateName, layer, 0);
-        public void Play(string stateName, int layer, float normalizedTime)
+        public void Play(string stateName)
         {
             m_state = stateName;
             m_clip = runtimeAnimatorController?.m_clips.FirstOrDefault(c => c.name == stateName);
-            m_time = normalizedTime * Length;
-            m_eventTime = m_time - 2 * Eps;
+            m_time = 0;
+            m_eventTime = -2 * Eps;
         }
 
         public void Rebind() => PlayDefault();
@@ -66,14 +63,12 @@ namespace UnityEngine
 
         float Length => m_clip != null ? m_clip.length : 1f;
 
-        void PlayDefault()
+        internal void PlayDefault()
         {
             var first = runtimeAnimatorController?.m_clips.FirstOrDefault();
             if (first != null) Play(first.name); else { m_state = null; m_clip = null; }
         }
 
-        void IEngineComponent.OnActivated() => PlayDefault();
-        void IEngineComponent.OnDeactivated() { }
 
         void Advance()
         {

@@ -14,8 +14,6 @@ namespace UnityEngine
         public AudioClip clip;
         public bool loop;
         public float pitch = 1f;
-        public float volume = 1f;
-        public bool mute;
         [NonSerialized] bool m_playing;
         [NonSerialized] float m_startTime;
 
@@ -23,6 +21,5 @@ namespace UnityEngine
         public void Play() { m_playing = true; m_startTime = Time.unscaledTime; }
         public void Stop() => m_playing = false;
         public void Pause() => m_playing = false;
-        public void UnPause() => m_playing = true;
     }
 }

@@ -12,9 +12,7 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize = 5f;
-        public bool orthographic = true;
         public float nearClipPlane = 0.3f;
-        public float depth;
 
         /// <summary> The active camera tagged "MainCamera" or named "Main Camera". </summary>
         public static Camera main

@@ -10,23 +10,20 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour m_owner;
-        internal IEnumerator m_root;
-        internal string m_methodName;
         internal readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
         internal bool m_done, m_endOfFrame;
         internal double m_resumeTime = double.MaxValue;
         internal int m_resumeFrame = int.MaxValue;
         internal Coroutine m_waitFor;
-        internal CustomYieldInstruction m_custom;
 
         internal void Clear()
         {
-            m_resumeTime = double.MaxValue; m_resumeFrame = int.MaxValue; m_waitFor = null; m_custom = null; m_endOfFrame = false;
+            m_resumeTime = double.MaxValue; m_resumeFrame = int.MaxValue; m_waitFor = null; m_endOfFrame = false;
         }
 
         internal bool Ready() =>
             (m_waitFor != null && m_waitFor.m_done) || Time.timeAsDouble >= m_resumeTime ||
-            Time.frameCount >= m_resumeFrame || (m_custom != null && !m_custom.keepWaiting);
+            Time.frameCount >= m_resumeFrame;
     }
 
     public sealed class WaitForSeconds : YieldInstruction
@@ -37,14 +34,6 @@ namespace UnityEngine
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public void Reset() { }
-    }
-
     public static class Time
     {
         static double s_time, s_unscaled;
@@ -54,7 +43,6 @@ namespace UnityEngine
         public static float time => (float)s_time;
         public static double timeAsDouble => s_time;
         public static float unscaledTime => (float)s_unscaled;
-        public static float realtimeSinceStartup => (float)s_unscaled;
         public static int frameCount { get; private set; }
 
         internal static void Reset() { s_time = s_unscaled = 0; timeScale = 1f; deltaTime = 0; frameCount = 0; }

@@ -26,12 +26,11 @@ namespace UnityEngine
         #endregion
 
         static readonly List<GameObject> s_roots = new List<GameObject>();
-        static readonly List<Component> s_components = new List<Component>();
         static readonly HashSet<Component> s_registered = new HashSet<Component>();
         static readonly Dictionary<Type, List<Component>> s_byType = new Dictionary<Type, List<Component>>();
         static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
         static readonly List<Invocation> s_invokes = new List<Invocation>();
-        static readonly List<(Object obj, double time)> s_destroy = new List<(Object, double)>();
+        static readonly List<Object> s_destroy = new List<Object>();
         static readonly List<Action> s_nextFrame = new List<Action>();
         static readonly Dictionary<(Type, string), MethodInfo> s_methods = new Dictionary<(Type, string), MethodInfo>();
 
@@ -42,7 +41,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (var root in s_roots.ToArray()) DestroyNow(root);
-            s_roots.Clear(); s_components.Clear(); s_registered.Clear(); s_byType.Clear(); s_coroutines.Clear(); s_invokes.Clear(); s_destroy.Clear(); s_nextFrame.Clear();
+            s_roots.Clear(); s_registered.Clear(); s_byType.Clear(); s_coroutines.Clear(); s_invokes.Clear(); s_destroy.Clear(); s_nextFrame.Clear();
             Errors.Clear();
             Application.OpenedUrls.Clear();
             Resources.Clear();
@@ -89,8 +88,9 @@ namespace UnityEngine
             foreach (var co in s_coroutines.ToArray())
                 if (!co.m_done && co.m_endOfFrame) { co.m_endOfFrame = false; Advance(co); }
             s_coroutines.RemoveAll(c => c.m_done);
-            foreach (var d in s_destroy.ToArray())
-                if (d.time <= Time.timeAsDouble + 1e-9) { s_destroy.Remove(d); DestroyNow(d.obj); }
+            var destroyed = s_destroy.ToArray();
+            s_destroy.Clear();
+            foreach (var obj in destroyed) DestroyNow(obj);
         }
 
         /// <summary> A plug-in's answer that arrives on the next frame (a service's callback on the main thread). </summary>
@@ -98,7 +98,6 @@ namespace UnityEngine
 
         #region Scene registry
         internal static IEnumerable<GameObject> Roots() => s_roots.ToArray();
-        internal static Component[] Components() => s_components.ToArray();
         /// <summary> The live components of a class (and its subclasses), in the order they came into the scene. </summary>
         internal static Component[] OfType(Type t) => s_byType.TryGetValue(t, out var list) ? list.ToArray() : new Component[0];
         internal static T[] OfType<T>() where T : Component => s_byType.TryGetValue(typeof(T), out var list) ? list.Cast<T>().ToArray() : new T[0];
@@ -117,7 +116,6 @@ namespace UnityEngine
         internal static void Register(Component c)
         {
             if (!s_registered.Add(c)) return;
-            s_components.Add(c);
             for (var t = c.GetType(); t != typeof(Object); t = t.BaseType)
             {
                 if (!s_byType.TryGetValue(t, out var list)) s_byType[t] = list = new List<Component>();
@@ -128,7 +126,6 @@ namespace UnityEngine
         static void Unregister(Component c)
         {
             if (!s_registered.Remove(c)) return;
-            s_components.Remove(c);
             for (var t = c.GetType(); t != typeof(Object); t = t.BaseType) s_byType[t].Remove(c);
         }
         #endregion
@@ -155,17 +152,16 @@ namespace UnityEngine
                 if (!mb.m_awoken) { mb.m_awoken = true; CallMessage(mb, "Awake", null); }
                 if (mb.m_enabled && !mb.m_onEnabled && mb.m_gameObject.m_activeCached && !mb.m_destroyed) { mb.m_onEnabled = true; CallMessage(mb, "OnEnable", null); }
             }
-            else if (c is IEngineComponent e) e.OnActivated();
+            else if (c is Animator a) a.PlayDefault();   // an Animator starts in its default state
         }
 
         static void Deactivate(Component c)
         {
             if (c is MonoBehaviour mb)
             {
-                StopCoroutines(mb, co => true);
+                StopCoroutines(mb);
                 if (mb.m_onEnabled) { mb.m_onEnabled = false; CallMessage(mb, "OnDisable", null); }
             }
-            else if (c is IEngineComponent e) e.OnDeactivated();
         }
 
         internal static void EnabledChanged(Behaviour b)
@@ -177,7 +173,7 @@ namespace UnityEngine
         #endregion
 
         #region Destroy
-        internal static void QueueDestroy(Object obj, float delay) => s_destroy.Add((obj, Time.timeAsDouble + delay));
+        internal static void QueueDestroy(Object obj) => s_destroy.Add(obj);
 
         internal static void DestroyNow(Object obj)
         {
@@ -241,16 +237,16 @@ namespace UnityEngine
         #region Coroutines
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            var co = new Coroutine { m_owner = owner, m_root = routine };
+            var co = new Coroutine { m_owner = owner };
             co.m_stack.Push(routine);
             s_coroutines.Add(co);
             Advance(co);
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, Func<Coroutine, bool> which)
+        static void StopCoroutines(MonoBehaviour owner)
         {
-            foreach (var co in s_coroutines) if (co.m_owner == owner && which(co)) co.m_done = true;
+            foreach (var co in s_coroutines) if (co.m_owner == owner) co.m_done = true;
         }
 
         static void Advance(Coroutine co)
@@ -270,7 +266,6 @@ namespace UnityEngine
                 }
                 switch (top.Current)
                 {
-                    case CustomYieldInstruction c: co.m_custom = c; return;
                     case IEnumerator nested: co.m_stack.Push(nested); continue;
                     case Coroutine other: if (other.m_done) continue; co.m_waitFor = other; return;
                     case WaitForSeconds w: co.m_resumeTime = Time.timeAsDouble + w.m_seconds - 1e-9; return;
@@ -286,8 +281,8 @@ namespace UnityEngine
 
         internal static void AddInvoke(MonoBehaviour owner, string name, float time, float rate) =>
             s_invokes.Add(new Invocation { owner = owner, name = name, time = Time.timeAsDouble + time - 1e-9, rate = rate });
-        internal static void CancelInvoke(MonoBehaviour owner, string name) => s_invokes.RemoveAll(i => i.owner == owner && (name == null || i.name == name));
-        internal static bool IsInvoking(MonoBehaviour owner, string name) => s_invokes.Any(i => i.owner == owner && (name == null || i.name == name));
+        internal static void CancelInvoke(MonoBehaviour owner, string name) => s_invokes.RemoveAll(i => i.owner == owner && i.name == name);
+        internal static bool IsInvoking(MonoBehaviour owner, string name) => s_invokes.Any(i => i.owner == owner && i.name == name);
 
         static void RunInvokes()
         {
@@ -299,12 +294,5 @@ namespace UnityEngine
             }
         }
         #endregion
-    }
-
-    /// <summary> Engine components that react to their object becoming active or inactive (Animator). </summary>
-    internal interface IEngineComponent
-    {
-        void OnActivated();
-        void OnDeactivated();
     }
 }

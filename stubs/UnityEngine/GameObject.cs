@@ -12,14 +12,9 @@ namespace UnityEngine
         [NonSerialized] internal bool m_activeCached;   // activeInHierarchy as last dispatched to the scripts
         [NonSerialized] internal bool m_isPrefab;        // part of a loaded prefab asset, not of the scene
         public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
-        public GameObject(string name, params Type[] components) : this(name, true)
-        {
-            foreach (var t in components) AddComponent(t);
-        }
         internal GameObject(string name, bool inScene)
         {
             m_name = name;
@@ -39,8 +34,6 @@ namespace UnityEngine
             m_activeSelf = value;
             Engine.RefreshActive(this);
         }
-
-        public bool CompareTag(string t) => tag == t;
 
         #region Components
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
@@ -101,7 +94,6 @@ namespace UnityEngine
         #endregion
 
         #region Messages
-        public void SendMessage(string methodName) => SendMessage(methodName, null);
         public void SendMessage(string methodName, object value)
         {
             if (!activeInHierarchy) return;
@@ -128,14 +120,6 @@ namespace UnityEngine
                 if (t == null || t.gameObject.m_name != parts[i]) return false;
             return !fromRoot || t == null;
         }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            foreach (var root in Engine.Roots())
-                foreach (var go in root.Walk(false)) if (go.tag == tag) return go;
-            return null;
-        }
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
         #endregion
     }
 }

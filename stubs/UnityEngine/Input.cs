@@ -55,13 +55,9 @@ namespace UnityEngine
 
         public static int touchCount => s_down ? 1 : 0;
         public static Touch GetTouch(int index) => s_touch;
-        public static Touch[] touches => s_down ? new[] { s_touch } : new Touch[0];
         public static Vector3 mousePosition => s_touch.position;
         public static bool GetMouseButton(int button) => button == 0 && s_down && s_touch.phase != TouchPhase.Ended;
         public static bool GetMouseButtonDown(int button) => button == 0 && s_down && s_touch.phase == TouchPhase.Began;
-        public static bool GetMouseButtonUp(int button) => button == 0 && s_down && s_touch.phase == TouchPhase.Ended;
         public static bool GetKeyDown(KeyCode key) => s_keys.Contains(key);
-        public static bool GetKey(KeyCode key) => s_keys.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => s_keys.Contains(key);
     }
 }

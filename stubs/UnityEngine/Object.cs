@@ -27,27 +27,16 @@ namespace UnityEngine
         public override bool Equals(object o) => o is Object u ? this == u : (o == null && m_destroyed);
         public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
         public override string ToString() => $"{name} ({GetType().Name})";
-        public int GetInstanceID() => GetHashCode();
 
         #region Instantiate / Destroy
-        public static T Instantiate<T>(T original) where T : Object => (T)ObjectCopier.Instantiate(original, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)ObjectCopier.Instantiate(original, parent);
-        public static Object Instantiate(Object original) => ObjectCopier.Instantiate(original, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            var o = ObjectCopier.Instantiate(original, null);
-            var t = (o as GameObject)?.transform ?? (o as Component)?.transform;
-            if (t != null) { t.position = position; t.rotation = rotation; }
-            return o;
-        }
+        public static T Instantiate<T>(T original) where T : Object => (T)ObjectCopier.Instantiate(original);
+        public static Object Instantiate(Object original) => ObjectCopier.Instantiate(original);
 
-        public static void Destroy(Object obj) => Destroy(obj, 0);
-        public static void Destroy(Object obj, float t)
+        /// <summary> Destroyed at the end of the frame. </summary>
+        public static void Destroy(Object obj)
         {
-            if (ReferenceEquals(obj, null)) return;
-            Engine.QueueDestroy(obj, t);
+            if (!ReferenceEquals(obj, null)) Engine.QueueDestroy(obj);
         }
-        public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
         public static void DontDestroyOnLoad(Object target) { }
 
         public static T FindObjectOfType<T>() where T : Object
@@ -57,20 +46,20 @@ namespace UnityEngine
         }
         public static T[] FindObjectsOfType<T>() where T : Object =>
             System.Linq.Enumerable.ToArray(System.Linq.Enumerable.OfType<T>(System.Linq.Enumerable.Where(
-                typeof(Component).IsAssignableFrom(typeof(T)) ? Engine.OfType(typeof(T)) : Engine.Components(), c => c.gameObject.activeInHierarchy)));
+                Engine.OfType(typeof(Component).IsAssignableFrom(typeof(T)) ? typeof(T) : typeof(Component)), c => c.gameObject.activeInHierarchy)));
         #endregion
     }
 
     /// <summary> Deep copy of objects with their components and serialized field values (Instantiate). </summary>
     internal static class ObjectCopier
     {
-        public static Object Instantiate(Object original, Transform parent)
+        public static Object Instantiate(Object original)
         {
             if (ReferenceEquals(original, null) || original.m_destroyed) throw new ArgumentException("The Object you want to instantiate is null.");
-            if (original is GameObject go) return CloneRoot(go, parent);
+            if (original is GameObject go) return CloneRoot(go, out _);
             if (original is Component c)
             {
-                var root = CloneRoot(c.gameObject, parent, out var map);
+                CloneRoot(c.gameObject, out var map);
                 return (Object)map[c];
             }
             var copy = (Object)CopyPlain(original, new Dictionary<object, object>(), 0, true);
@@ -78,9 +67,7 @@ namespace UnityEngine
             return copy;
         }
 
-        static GameObject CloneRoot(GameObject src, Transform parent) => CloneRoot(src, parent, out _);
-
-        static GameObject CloneRoot(GameObject src, Transform parent, out Dictionary<object, object> map)
+        static GameObject CloneRoot(GameObject src, out Dictionary<object, object> map)
         {
             map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             var pairs = new List<(Component, Component)>();
@@ -93,8 +80,7 @@ namespace UnityEngine
                 dt.m_localPosition = st.position; dt.m_localRotation = st.rotation; dt.m_localScale = st.lossyScale;
             }
             Engine.AddToScene(dst);
-            if (parent != null) dt.SetParent(parent, false);
-            else Engine.RefreshActive(dst);
+            Engine.RefreshActive(dst);
             return dst;
         }
 
@@ -102,7 +88,7 @@ namespace UnityEngine
         {
             var go = new GameObject(src.m_name, false);
             go.m_activeSelf = src.m_activeSelf;
-            go.tag = src.tag; go.layer = src.layer;
+            go.tag = src.tag;
             map[src] = go;
             Transform st = src.transform, dt = go.transform;
             if (st.GetType() != typeof(Transform)) { dt = PrefabLoader.UseTransform(go, st.GetType()); pairs.Add((st, dt)); }
@@ -190,5 +176,4 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public RequireComponent(Type t) { } }
 }

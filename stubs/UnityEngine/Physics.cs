@@ -5,34 +5,24 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode2D { Force = 0, Impulse = 1 }
-
+    /// <summary> A body of mass 1: a force acts over one physics step of 0.02 s, as Unity's ForceMode2D.Force. </summary>
     public class Rigidbody2D : Component
     {
         public float gravityScale = 1f;
-        public float mass = 1f;
         public bool isKinematic;
         [NonSerialized] public Vector2 velocity;
-        [NonSerialized] public float angularVelocity;
         [NonSerialized] Vector2 m_force;
 
-        public Vector2 position { get { return transform.position; } set { transform.position = new Vector3(value.x, value.y, transform.position.z); } }
+        public Vector2 position => transform.position;
 
-        public void AddForce(Vector2 force) => AddForce(force, ForceMode2D.Force);
-        public void AddForce(Vector2 force, ForceMode2D mode)
-        {
-            if (mode == ForceMode2D.Impulse) velocity += force / mass;
-            else m_force += force;
-        }
+        public void AddForce(Vector2 force) => m_force += force;
 
         internal void Simulate(float dt)
         {
             if (isKinematic) return;
-            if (m_force != Vector2.zero) { velocity += m_force / mass * Physics2D.FixedStep; m_force = Vector2.zero; }
+            if (m_force != Vector2.zero) { velocity += m_force * Physics2D.FixedStep; m_force = Vector2.zero; }
             velocity += Physics2D.gravity * gravityScale * dt;
-            var t = transform;
-            t.position += (Vector3)(velocity * dt);
-            if (angularVelocity != 0) t.rotation = Quaternion.Euler(0, 0, t.eulerAngles.z + angularVelocity * dt);
+            transform.position += (Vector3)(velocity * dt);
         }
     }
 
@@ -59,7 +49,7 @@ namespace UnityEngine
 
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size = Vector2.one;
+        public Vector2 size = new Vector2(1, 1);
         internal override Vector2[] Corners()
         {
             Vector2 h = size * 0.5f;

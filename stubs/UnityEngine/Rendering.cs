@@ -27,8 +27,6 @@ namespace UnityEngine
         public Color color = Color.white;
         public void SetColor(string name, Color value) => m_values[name] = value;
         public void SetFloat(string name, float value) => m_values[name] = value;
-        public Color GetColor(string name) => m_values.TryGetValue(name, out var v) ? (Color)v : Color.white;
-        public float GetFloat(string name) => m_values.TryGetValue(name, out var v) ? (float)v : 0f;
     }
 
     public class Renderer : Component

@@ -65,7 +65,6 @@ namespace UnityEngine
         }
 
         public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation();
-        public static void UnloadAsset(Object asset) { }
     }
 
     /// <summary> Kept in a file under Engine.DataPath, written at each change. </summary>
@@ -92,13 +91,9 @@ namespace UnityEngine
             s_values.TryGetValue(key, out var v) && v.Length > 0 && v[0] == type ? v.Substring(2) : null;
 
         public static bool HasKey(string key) => s_values.ContainsKey(key);
-        public static void DeleteKey(string key) { s_values.Remove(key); Save(); }
-        public static void DeleteAll() { s_values.Clear(); Save(); }
         public static void SetInt(string key, int value) => Set(key, "i:" + value);
-        public static void SetFloat(string key, float value) => Set(key, "f:" + value.ToString("R", System.Globalization.CultureInfo.InvariantCulture));
         public static void SetString(string key, string value) => Set(key, "s:" + value);
         public static int GetInt(string key, int defaultValue = 0) { var v = Get(key, 'i'); return v == null ? defaultValue : int.Parse(v); }
-        public static float GetFloat(string key, float defaultValue = 0) { var v = Get(key, 'f'); return v == null ? defaultValue : float.Parse(v, System.Globalization.CultureInfo.InvariantCulture); }
         public static string GetString(string key, string defaultValue = "") => Get(key, 's') ?? defaultValue;
     }
 
@@ -118,7 +113,6 @@ namespace UnityEngine
         public static SystemLanguage systemLanguage => Engine.Language;
         public static string version => "1.0.0";
         public static string persistentDataPath => Engine.DataPath;
-        public static bool isEditor => false;
         public static int targetFrameRate { get; set; } = -1;
         /// <summary> Addresses opened by OpenURL, last one last; the host prints them. </summary>
         public static readonly List<string> OpenedUrls = new List<string>();

@@ -20,13 +20,11 @@ namespace UnityEngine.UI
     {
         public string text = "";
         public Font font;
-        public int fontSize = 14;
     }
 
     public class Image : Graphic
     {
         public Sprite sprite;
-        public float fillAmount = 1f;
     }
 
     public class RawImage : Graphic
@@ -65,32 +63,24 @@ namespace UnityEngine.UI
     public class ScrollRect : MonoBehaviour
     {
         public RectTransform content;
-        public float horizontalNormalizedPosition, verticalNormalizedPosition;
+        public float horizontalNormalizedPosition;
         /// <summary> The inspector's On Value Changed; called at the end of a frame in which the position changed. </summary>
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();
-        Vector2 m_prevPosition;
+        float m_prevPosition;
 
         void LateUpdate()
         {
-            var position = new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition);
-            if (position == m_prevPosition) return;
-            m_prevPosition = position;
-            onValueChanged.Invoke(position);
+            if (horizontalNormalizedPosition == m_prevPosition) return;
+            m_prevPosition = horizontalNormalizedPosition;
+            if (onValueChanged.target != null) Engine.CallMessage(onValueChanged.target, onValueChanged.method, new Vector2(horizontalNormalizedPosition, 0));
         }
 
-        /// <summary> A persistent call: the method named on the target component, taking the position. </summary>
+        /// <summary> A persistent call: the method named on the target script, taking the position. </summary>
         [System.Serializable]
         public class ScrollRectEvent
         {
             public MonoBehaviour target;
             public string method;
-
-            public void Invoke(Vector2 position)
-            {
-                if (target == null) return;
-                const System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
-                target.GetType().GetMethod(method, flags, null, new[] { typeof(Vector2) }, null).Invoke(target, new object[] { position });
-            }
         }
     }
 

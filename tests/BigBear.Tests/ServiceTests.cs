@@ -14,16 +14,6 @@ public class ServiceTests
     static Game StartRound(Game game) =>
         game.Run("click UIMenu.OnClickStart", "wait 2", "click UIBoost.OnClickStart", "wait 5");
 
-    // one swipe across the boss, or else across the first fish that is neither a bomb nor a bottle
-    static void Slice(Game game)
-    {
-        var boss = Game.Active<Boss>();
-        var fish = Object.FindObjectsOfType<EnemyBase>().FirstOrDefault(f => f.GetSpawnType() != SpawnType.kBomb && f.GetSpawnType() != SpawnType.kBottle);
-        if (boss == null && fish == null) { game.Run("wait 0.05"); return; }
-        var p = Camera.main.WorldToScreenPoint((boss != null ? boss.transform : fish.transform).position) + new Vector3(0, boss != null ? 150 : 0);
-        game.Run($"touch {p.x - 120} {p.y - 40}", $"move {p.x - 40} {p.y}", $"move {p.x + 40} {p.y}", $"move {p.x + 120} {p.y + 40}", "release");
-    }
-
     // the round is played (the first-time tutorial salmon sliced) until its time is over and the result shows
     static Game PlayRound(Game game)
     {

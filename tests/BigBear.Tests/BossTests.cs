@@ -93,16 +93,19 @@ public class BossTests
         Assert.True(IsBoss(BossState.kAppear));
         g.Run("wait 0.02");
         float peek = float.MinValue;
-        g.Until(() => { peek = Math.Max(peek, Boss.transform.position.x); return GameObject.Find("UIGame/BossTalkBox") != null; }, 3);
+        bool surprised = false;
+        g.Until(() => { peek = Math.Max(peek, Boss.transform.position.x); surprised |= GameObject.Find("GameWorld/Character/Surprise") != null; return GameObject.Find("UIGame/BossTalkBox") != null; }, 3);
         float tree = GameObject.Find("NewBackground/Tree/Left/00").transform.position.x;
         Assert.InRange(peek, tree - 0.2f, tree);
         Assert.Equal(0.3f, Boss.transform.localScale.x);
-        Assert.NotNull(GameObject.Find("GameWorld/Character/Surprise"));
+        Assert.True(surprised);
+        Assert.Null(GameObject.Find("GameWorld/Character/Surprise"));   // the bear's mark hides at the end of its clip, as the boss's
         Assert.NotNull(GameObject.Find("UIGame/UIBossState"));
         // it jumps in at full size; "battle"; then it stands idle at full HP
         g.Until(() => GameObject.Find("/UIEffect/Result/fx_result/ingame00") != null, 3);
         Assert.Equal(1f, Boss.transform.localScale.x);
         g.Until(() => IsBoss(BossState.kIdle), 3);
+        Assert.Equal(360, OnScreen(Boss.transform).x, 0.5f);
         Assert.Equal(1f, GameObject.Find("UIBossState/BossHP/HP").transform.localScale.x);
     }
 

@@ -51,6 +51,15 @@ public static class FirstScene
         foreach (var root in new[] { camera, soundBox, initializer, loading, intro, logoScene }) root.SetActive(true);
     }
 
+    /// <summary> The library's example of a TStateController (play/'s --example): StateControllerExample with the Animator its processors play. </summary>
+    public static void LoadExample()
+    {
+        var example = Root("StateControllerExample");
+        example.AddComponent<Animator>();
+        example.AddComponent<StateControllerExample>();
+        example.SetActive(true);
+    }
+
     static UITexture Logo(GameObject parent, string name)
     {
         var logo = Child(parent, name).AddComponent<UITexture>();

@@ -19,13 +19,15 @@ public static class Host
     static readonly Stopwatch s_clock = new Stopwatch();
     static long s_frames;
 
-    public static void Boot(string dataPath, int? seed = null)
+    /// <summary> Starts the game's first scene, or the library's state controller example. </summary>
+    public static void Boot(string dataPath, int? seed = null, bool example = false)
     {
         Engine.DataPath = dataPath;
         Engine.Seed = seed;
         Engine.Reset();
         s_clock.Restart(); s_frames = 0;
-        FirstScene.Load();
+        s_urlsShown = s_callsShown = 0;
+        if (example) FirstScene.LoadExample(); else FirstScene.Load();
     }
 
     public static void Step(int frames)
@@ -48,26 +50,57 @@ public static class Host
         var words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0 || words[0].StartsWith("#")) return true;
         float F(int i) => float.Parse(words[i], CultureInfo.InvariantCulture);
-        switch (words[0])
+        try
         {
-            case "wait": Step((int)Math.Round(F(1) * 60)); break;
-            case "click": output.Write(Click(words[1], words.Skip(2).ToArray())); Step(1); break;
-            case "scroll": output.Write(Scroll(words[1], F(2))); Step(1); break;
-            case "type": output.Write(TypeText(line.Trim().Substring(4).Trim())); Step(1); break;
-            case "touch": Input.HostTouch(new Vector2(F(1), F(2))); Step(1); break;
-            case "move": Input.HostMove(new Vector2(F(1), F(2))); Step(1); break;
-            case "release": Input.HostRelease(); Step(1); break;
-            case "back": Input.HostKey(KeyCode.Escape); Step(1); break;
-            case "suspend": Engine.Broadcast("OnApplicationPause", true); break;
-            case "resume": Engine.Broadcast("OnApplicationPause", false); Step(1); break;
-            case "show": output.Write(Show()); break;
-            case "quit": Application.Quit(); break;
-            default: output.WriteLine($"unknown command: {words[0]}"); break;
+            switch (words[0])
+            {
+                case "wait": Step((int)Math.Round(F(1) * 60)); break;
+                case "click": output.Write(Click(words[1], words.Skip(2).ToArray())); Step(1); break;
+                case "scroll": output.Write(Scroll(words[1], F(2))); Step(1); break;
+                case "type": output.Write(TypeText(line.Trim().Substring(4).Trim())); Step(1); break;
+                case "touch": Input.HostTouch(new Vector2(F(1), F(2))); Step(1); break;
+                case "move": Input.HostMove(new Vector2(F(1), F(2))); Step(1); break;
+                case "release": Input.HostRelease(); Step(1); break;
+                case "back": Input.HostKey(KeyCode.Escape); Step(1); break;
+                case "suspend": Engine.Broadcast("OnApplicationPause", true); break;
+                case "resume": Engine.Broadcast("OnApplicationPause", false); Step(1); break;
+                case "show": output.Write(Show()); break;
+                case "quit": Application.Quit(); break;
+                default: output.WriteLine($"unknown command: {words[0]}"); break;
+            }
         }
+        // a missing or malformed number or argument: the command is left out
+        catch (Exception ex) when (ex is FormatException || ex is IndexOutOfRangeException || ex is ArgumentException || ex is InvalidCastException || ex is OverflowException)
+        {
+            output.WriteLine($"cannot read \"{line.Trim()}\": {ex.Message}");
+        }
+        Report(output);
         return !Engine.QuitRequested;
     }
 
-    /// <summary> A button press: calls the public handler Type.Method on the active component of that type. </summary>
+    static int s_urlsShown, s_callsShown;
+
+    /// <summary> What the phone shows beside the game: the addresses it opens, and the share sheet of an intent it starts. </summary>
+    static void Report(TextWriter output)
+    {
+        foreach (var url in Application.OpenedUrls.Skip(s_urlsShown)) output.WriteLine($"opened {url}");
+        s_urlsShown = Application.OpenedUrls.Count;
+        var calls = AndroidJavaObject.Calls;
+        for (; s_callsShown < calls.Count; s_callsShown++)
+        {
+            if (!calls[s_callsShown].EndsWith(".startActivity(android.content.Intent)")) continue;
+            int start = calls.FindLastIndex(s_callsShown, c => c == "new android.content.Intent()");
+            var intent = calls.GetRange(start, s_callsShown - start);
+            string file = intent.FirstOrDefault(c => c.StartsWith("new java.io.File("))?[17..^1];
+            var extras = intent.Where(c => c.StartsWith("android.content.Intent.putExtra(null, ")).Select(c => c[38..^1]);
+            output.WriteLine("shared " + string.Join(" ", extras.Select(e => e == "android.net.Uri.fromFile" ? "picture " + file : $"\"{e}\"")));
+        }
+    }
+
+    /// <summary>
+    /// A button press: calls the public handler Type.Method on the active component of that type, a script of a screen or
+    /// popup (under a Canvas); a handler that buttons are wired to (On Click) needs one of them shown and interactable.
+    /// </summary>
     static string Click(string target, string[] args)
     {
         int dot = target.LastIndexOf('.');
@@ -75,6 +108,10 @@ public static class Host
         string typeName = target.Substring(0, dot), methodName = target.Substring(dot + 1);
         var component = Active(typeName);
         if (component == null) return $"no active {typeName}\n";
+        if (component.GetComponentInParent<Canvas>() == null) return $"{typeName} is not a screen or popup: only their buttons can be pressed\n";
+        var wired = component.GetComponentsInChildren<Button>(true).Where(b => b.onClick.target == component && b.onClick.method == methodName
+            && (b.onClick.argument == null || string.Equals(b.onClick.argument, string.Join(" ", args), StringComparison.OrdinalIgnoreCase))).ToArray();
+        if (wired.Length > 0 && !wired.Any(b => b.gameObject.activeInHierarchy && b.interactable)) return $"the button of {target} is not shown or not interactable\n";
         var method = component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
             .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length >= args.Length && m.GetParameters().Skip(args.Length).All(p => p.HasDefaultValue));
         if (method == null) return $"{typeName} has no public {methodName} taking {args.Length} argument(s)\n";
@@ -110,6 +147,10 @@ public static class Host
     static object Parse(string s, Type t) =>
         t.IsEnum ? Enum.Parse(t, s) : t == typeof(string) ? s : Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
 
+    // an image as a player sees it: its name, the sprite it shows, a material over it (grey for not owned), dimmed
+    static string Shown(Image i) =>
+        i.name + (i.sprite != null ? "=" + i.sprite.name : "") + (i.material != null ? $" ({i.material.name})" : "") + (i.color.a < 1 ? $" dimmed {i.color.a:0.##}" : "");
+
     // an effect part's animation, when it is not the one named after the part
     static string State(Transform t)
     {
@@ -132,8 +173,12 @@ public static class Host
                 if (ui == null || !child.gameObject.activeInHierarchy) continue;
                 var texts = child.GetComponentsInChildren<Text>().Select(t => t.text).Where(t => !string.IsNullOrEmpty(t)).Select(t => "\"" + t.Replace("\n", " ") + "\"");
                 sb.AppendLine($"{(rootName == "Main UI" ? "screen" : "popup")} {child.name}: {string.Join(" ", texts)}");
+                var images = child.GetComponentsInChildren<Image>().Where(i => i.enabled && i.color.a > 0).Select(Shown).ToArray();
+                if (images.Length > 0) sb.AppendLine("  images: " + string.Join(", ", images));
             }
         }
+        var sounds = UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(a => a.isPlaying && a.clip != null).Select(a => a.clip.name + (a.loop ? " (loop)" : "")).ToArray();
+        if (sounds.Length > 0) sb.AppendLine("sounds: " + string.Join(", ", sounds));
         foreach (var picture in UnityEngine.Object.FindObjectsOfType<RawImage>().Where(r => r.texture != null))
         {
             var t = picture.transform;

@@ -50,7 +50,20 @@ namespace UnityEngine.UI
     }
 
     /// <summary> Clicks come from the host's "click Type.Method", which calls the handler as the button's wiring does. </summary>
-    public class Button : Selectable { }
+    public class Button : Selectable
+    {
+        /// <summary> The inspector's On Click: the host presses a handler only through a shown, interactable button wired to it. </summary>
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+
+        /// <summary> A persistent call: the method named on the target script, with its argument if it takes one. </summary>
+        [System.Serializable]
+        public class ButtonClickedEvent
+        {
+            public MonoBehaviour target;
+            public string method;
+            public string argument;
+        }
+    }
 
     public class InputField : Selectable
     {

@@ -164,7 +164,8 @@ public class BetweenRoundsTests
         StartARound(game);
         game.Run(SliceTheTutorialSalmon);
         game.Until(() => Game.Active<UIPopUpContinue>() != null, 80);
-        game.Run("click UIPopUpContinue.OnClickGoResult", "wait 3");
+        game.Run("click UIPopUpContinue.OnClickGoResult");
+        game.Until(() => UIManager.Instance.uiResult.transform.Find("BandBtSet/BtBlindGift").gameObject.activeSelf, 5);   // once the values have counted up
         int coins = UserManager.Instance.GetCoin;
 
         game.Run("click UIResult.OnClickBlindGift");

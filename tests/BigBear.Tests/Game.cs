@@ -12,11 +12,11 @@ public sealed class Game : IDisposable
     public readonly string DataPath;
     public string Output = "";
 
-    public Game(string dataPath = null, int seed = 7)
+    public Game(string dataPath = null, int seed = 7, bool example = false)
     {
         DataPath = dataPath ?? Directory.CreateTempSubdirectory("bigbear").FullName;
         Host.Paced = false;
-        Host.Boot(DataPath, seed);
+        Host.Boot(DataPath, seed, example);
     }
 
     /// <summary> Carries out play/'s commands, keeping what they print. </summary>

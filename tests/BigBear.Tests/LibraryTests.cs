@@ -44,16 +44,15 @@ public class LibraryTests
     [Fact]
     public void StateControllerExample_WalksStopsAfter2sAndWalksAgain()
     {
-        Engine.Reset();
-        var go = new GameObject("Example");
-        var animator = go.AddComponent<Animator>();
-        var ex = go.AddComponent<StateControllerExample>();
-        Engine.Step(110);
+        using var game = new Game(example: true);   // play/ --example
+        var ex = Game.Active<StateControllerExample>();
+        var animator = ex.GetComponent<Animator>();
+        Host.Step(110);
         Assert.Equal(StateControllerExample.State.kWalk, ex.StateController.CurrentState);
-        Engine.Step(20);
+        Host.Step(20);
         Assert.Equal(StateControllerExample.State.kStop, ex.StateController.CurrentState);
         Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("StateControllerExampleStop"));
-        Engine.Step(120);
+        Host.Step(120);
         Assert.Equal(StateControllerExample.State.kWalk, ex.StateController.CurrentState);
         Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("StateControllerExampleWalk"));
     }

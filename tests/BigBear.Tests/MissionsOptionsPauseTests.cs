@@ -192,7 +192,7 @@ public class MissionsOptionsPauseTests
     }
 
     [Fact]
-    public void TheGoldSalmonOnTheMenu_GivesAVideosCoins_AndComesBackOnlyAfterItsTime()
+    public void TheGoldSalmonOnTheMenu_GivesAVideosCoins_CannotBePressedHidden_AndComesBackOnlyAfterItsTime()
     {
         using var first = Player();
         PlayerPrefs.SetInt("LastGoldSalmonTime", PelbeLor.Library.Utility.ConvertToUnixTimestamp(System.DateTime.UtcNow.AddMinutes(-11)));   // last seen 11 minutes ago
@@ -201,6 +201,9 @@ public class MissionsOptionsPauseTests
         game.Run("click UIMenu.OnClickGoldSalmon");
         game.Until(() => !Open("TouchDisabled"), 2);
         Assert.False(Open("UIMenu/Bottom/BtGoldSalmon"));
+        // neither its hidden button nor a manager's method can be pressed
+        Assert.Contains("not shown", game.Run("click UIMenu.OnClickGoldSalmon", "wait 1").Output);
+        Assert.Contains("not a screen or popup", game.Run("click UserManager.ChangeCoin 5000").Output);
         Assert.Contains("popup UINotice: \"100\"", game.Run("show").Output);
 
         using var again = new Game(first.DataPath).ToMenu();

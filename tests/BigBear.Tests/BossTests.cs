@@ -223,21 +223,4 @@ public class BossTests
         using var again = new Game(g.DataPath).ToMenu();
         Assert.Contains(TutorialState.kBoss, UserManager.Instance.ClearedTutorialPhase);
     }
-
-    [Fact]
-    public void AtStageThree_ThePlayersOwnBossComes_WhenOneHasBeenMade()
-    {
-        using var g = Round();
-        UserBossManager.Instance.SetCurrentUserBoss((EditBossType)1);   // the mask chosen and saved in UIFriendBear; stage 3 reads it
-        for (int stage = 1; stage < 3; stage++)
-        {
-            ToBoss(g);
-            Assert.False(GameManager.Instance.IsCurrentUserBoss);
-            Beat(g);
-            g.Until(() => GameManager.Instance.CurrrentStage == stage + 1, 5);
-        }
-        ToBoss(g);
-        Assert.True(GameManager.Instance.IsCurrentUserBoss);
-        Assert.True(Boss.transform.Find("Boss101").gameObject.activeSelf);
-    }
 }

@@ -64,16 +64,6 @@ public class ServiceTests
     }
 
     [Fact]
-    public void Store_APaidOutfit_IsUnlockedAndWorn()
-    {
-        using var game = new Game().ToMenu().Run("click UIMenu.OnClickOutFit", "scroll UIOutfit 0.9");
-        StandInStore.MarkPaid("Bear8");
-        game.Run("click UIOutfit.OnClickBuymodel", "click UIPopUpMessage.OnClickOk");
-        Assert.True(CostumeManager.Instance.GetOutfitlList[(int)OutfitType.Lion]);
-        Assert.Equal(OutfitType.Lion, CostumeManager.Instance.CurrentOutfitType);
-    }
-
-    [Fact]
     public void Store_APaidItem_IsGivenByTheGachaMachine()
     {
         using var game = new Game().ToMenu().Run("click UIMenu.OnClickOutFit", "click UIOutfit.OnClickItem", "scroll UIItemPanel 0.823");

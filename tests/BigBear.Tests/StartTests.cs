@@ -14,5 +14,6 @@ public class StartTests
         var shown = again.Run("show").Output;
         Assert.Contains("screen UIMenu", shown);
         Assert.Contains("popup UINotice: \"1234\" \"5678\"", shown);
+        Assert.DoesNotContain("popup UISorryMessage", shown);   // the sorry reward is only for starts before 2015-08-14
     }
 }

@@ -70,13 +70,17 @@ public static class Host
             }
         }
         // a missing or malformed number or argument: the command is left out
-        catch (Exception ex) when (ex is FormatException || ex is IndexOutOfRangeException || ex is ArgumentException || ex is InvalidCastException || ex is OverflowException)
+        catch (Exception ex) when (Unreadable(ex))
         {
             output.WriteLine($"cannot read \"{line.Trim()}\": {ex.Message}");
         }
         Report(output);
         return !Engine.QuitRequested;
     }
+
+    /// <summary> What reading a missing or malformed value throws (a command's or an option's). </summary>
+    public static bool Unreadable(Exception ex) =>
+        ex is FormatException || ex is IndexOutOfRangeException || ex is ArgumentException || ex is InvalidCastException || ex is OverflowException;
 
     static int s_urlsShown, s_callsShown;
 

@@ -31,7 +31,7 @@ public static class Program
                 }
             }
             // a missing or malformed value: the option is left out
-            catch (Exception ex) when (ex is FormatException || ex is IndexOutOfRangeException || ex is ArgumentException || ex is OverflowException)
+            catch (Exception ex) when (Host.Unreadable(ex))
             {
                 Console.WriteLine($"cannot read {option}: {ex.Message} It is left out.");
             }

@@ -206,7 +206,7 @@ public static class Host
                     if (p.gameObject.activeInHierarchy)
                         sb.AppendLine(p.Find("Bomb")?.gameObject.activeSelf == true ? $"point {p.name} red at {At(p)}"
                             : $"point {p.name} number {Array.IndexOf(point.NumSet, p.GetComponent<SpriteRenderer>().sprite) + 1} at {At(p)}");
-            var finger = TutorialManager.Instance?.GuideFinger;
+            var finger = UnityEngine.Object.FindObjectOfType<TutorialManager>()?.GuideFinger;
             if (finger != null && finger.activeInHierarchy) sb.AppendLine($"guide finger at {At(finger.transform)}");
         }
         var bossState = UnityEngine.Object.FindObjectsOfType<UIBossState>().FirstOrDefault();

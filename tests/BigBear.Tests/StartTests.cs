@@ -6,7 +6,9 @@ public class StartTests
     [Fact]
     public void TheStartReachesTheMainMenu_ShowingTheSavedCoinsAndBestScore()
     {
-        using var first = new Game().ToMenu();
+        using var first = new Game();
+        Assert.Contains("sounds: kBgmMain (loop)", first.Run("wait 5", "show").Output);   // the intro's music
+        first.ToMenu();
         UserManager.Instance.ChangeCoin(1234);
         UserManager.Instance.SetBestScore(5678);
 

@@ -3,12 +3,14 @@ using UnityEngine;
 namespace PelbeLor.Library.Unity {
 	/// <summary>
 	/// 자기 이름의 GameObject 하나에 붙는 매니저 싱글톤.
-	/// Create()로 만들기 전에는 Instance가 null이다.
+	/// Create()보다 먼저 Instance로 쓰이면 그때 만든다.
 	/// </summary>
 	public abstract class TMonoSingleton<T> : MonoBehaviour where T : TMonoSingleton<T> {
 		#region Static Method
-		/// <summary> 씬에 이미 놓여 있으면(인스펙터 값과 함께) 그것을 쓴다. </summary>
+		/// <summary> 씬에 이미 놓여 있으면(인스펙터 값과 함께) 그것을 쓴다. 이미 만든 매니저는 그대로 돌려준다. </summary>
 		public static T Create () {
+			if (s_instance != null)
+				return s_instance;
 			s_instance = FindObjectOfType<T> () ?? new GameObject (typeof (T).Name).AddComponent<T> ();
 			s_instance.Initialize ();
 
@@ -33,7 +35,7 @@ namespace PelbeLor.Library.Unity {
 
 		#region Property
 		public static T Instance {
-			get { return s_instance; }
+			get { return s_instance != null ? s_instance : Create (); }
 		}
 		#endregion
 

@@ -35,7 +35,7 @@ namespace PelbeLor.Library.Unity {
 
 		#region Property
 		public static T Instance {
-			get { return s_instance != null ? s_instance : Create (); }
+			get { return Create (); }
 		}
 		#endregion
 

@@ -50,7 +50,7 @@ namespace UnityEngine
         {
             public string userID { get; set; }
             public long value { get; set; }
-            public string formattedValue => value.ToString();
+            public string formattedValue => value.ToString("N0");    // grouped, as the service shows it: "1,234"
             public int rank => 1;
         }
 

@@ -141,12 +141,14 @@ public class ServiceTests
         Assert.Equal(UIManager.Instance.UIFriendScore.BackPanelColor[0], row.GetComponent<Image>().color);
         Assert.DoesNotContain("userScore NULL", Engine.Errors);
 
-        // the same rows from the menu's rank button, once the board's login is pressed
+        // the same rows from the menu's rank button, once the board's login is pressed; a best of a thousand or more
+        // (made on another device) comes from the board grouped, "1,234"
+        Social.ReportScore(1234, "YOUR_LEADERBOARD_ID", null);
         game.Run("click UIResult.OnClickGoToMain", "wait 1", "click UIBoost.OnClickBack", "wait 1", "click UIMenu.OnClickFaceBookRank");
         Assert.Null(Game.Active<UIFBScorePanel>());
         game.Run("click UIFaceBookFriend.OnClickLogin");
         Assert.Same(UIManager.Instance.UIFaceBookFriend, Game.Active<UIFBScorePanel>().GetComponentInParent<UIFaceBookFriend>());
-        Assert.Equal(Social.localUser.userName, Texts(Game.Active<UIFBScorePanel>())[2]);
+        Assert.Equal(new[] { "1", "1234", Social.localUser.userName }, Texts(Game.Active<UIFBScorePanel>()));
     }
 
     [Fact]

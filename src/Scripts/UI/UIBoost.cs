@@ -234,18 +234,18 @@ public class UIBoost : UIBase
         m_btShieldBoostOff.SetActive(true);
         if (m_isScoreBoostVideo)
         {
-            m_btScoreBoostOn.SetActive(m_isScoreBoostVideo);
-            m_btScoreBoostOff.SetActive(!m_isScoreBoostVideo);
+            m_btScoreBoostVideoOn.SetActive(m_isScoreBoostVideo);
+            m_btScoreBoostVideoOff.SetActive(!m_isScoreBoostVideo);
         }
         if (m_isTimeBoostVideo)
         {
-            m_btTimeBoostOn.SetActive(m_isTimeBoostVideo);
-            m_btTimeBoostOff.SetActive(!m_isTimeBoostVideo);
+            m_btTimeBoostVideoOn.SetActive(m_isTimeBoostVideo);
+            m_btTimeBoostVideoOff.SetActive(!m_isTimeBoostVideo);
         }
         if (m_isShieldBoostVideo)
         {
-            m_btShieldBoostOn.SetActive(m_isShieldBoostVideo);
-            m_btShieldBoostOff.SetActive(!m_isShieldBoostVideo);
+            m_btShieldBoostVideoOn.SetActive(m_isShieldBoostVideo);
+            m_btShieldBoostVideoOff.SetActive(!m_isShieldBoostVideo);
         }
     }
 

@@ -135,13 +135,13 @@ public class UIOutfit : UIBase
 		UpdateUpgradeValues();
 		UIManager.Instance.PopUpOpen();
 		UIManager.Instance.uiNotice.SetBestScoreActive(false);
+		CheckLion();
 		loadGetInfo();
 		m_currentModelId = (int)CostumeManager.Instance.CurrentOutfitType;
 		SetCurrentmodelInfo(m_currentModelId);
 		fixCurrentScroll(m_currentModelId);
 		UIManager.Instance.uiMenu.Close();
 
-		CheckLion();
 		base.Open();
 	}
 

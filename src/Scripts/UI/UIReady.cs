@@ -123,9 +123,9 @@ public class UIReady : UIBase
     public void OnClickGacha()
     {
         TMonoSingleton<SoundManager>.Instance.PlaySound(SoundType.kFxButton);
-        TMonoSingleton<GameManager>.Instance.gameWorld.character.StateController.ChangeState(CharacterState.kGacha, false);
         if (TMonoSingleton<UserManager>.Instance.ChangeCoin(-TMonoSingleton<DataManager>.Instance.gameDataStorage.GetGameData(1).blindGiftCoin))
         {
+            TMonoSingleton<GameManager>.Instance.gameWorld.character.StateController.ChangeState(CharacterState.kGacha, false);
             TMonoSingleton<UIManager>.Instance.uiNotice.UpdateCoin(endGachaCoinAni, 0.6f);
             TMonoSingleton<GachaManager>.Instance.getGacha(0);
         }

@@ -521,7 +521,12 @@ public class UIFriendBear : UIBase
         Texture2D tex = new Texture2D(width, width, TextureFormat.ARGB32, false);
 
         tex.ReadPixels(new Rect(stepWidth,stepHeight,width, width), 0, 0);
+        if (m_tex != null)
+        {
+            GameObject.Destroy(m_tex);
+        }
 		m_tex = TMonoSingleton<UserBossManager>.Instance.ScaleTexture(tex, 256, 256);
+        GameObject.Destroy(tex);
         width = 256;
         m_currentFaceModelId = 100;
         m_tex.Apply();

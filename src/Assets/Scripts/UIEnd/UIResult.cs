@@ -244,7 +244,8 @@ public class UIResult : UIBase
            || TMonoSingleton<UserManager>.Instance.DailyFreeCoinTime == 0)
         {
             m_blinGiftdBack.SetActive(true);
-            m_AniDailyCoin.enabled = true;
+            m_AniDailyCoin.enabled = TMonoSingleton<UserManager>.Instance.DailyFreeCoinTime == 0;
+            m_AniBlindGift.enabled = !m_AniDailyCoin.enabled;
         }
         else if (TMonoSingleton<UserManager>.Instance.AchievementList[(int)Achievement.EndBossClear] >= 3
             && m_isBestScore && TMonoSingleton<UserManager>.Instance.GetBestScore >= 1200)
@@ -317,7 +318,7 @@ public class UIResult : UIBase
         {
             int randomCoin;
 
-            if (TMonoSingleton<UserManager>.Instance.FreeCoinTime == 0)
+            if (TMonoSingleton<UserManager>.Instance.DailyFreeCoinTime == 0)
             {
                 randomCoin = TMonoSingleton<DataManager>.Instance.gameDataStorage.GetGameData(1).dailyCoin;
             }
@@ -541,7 +542,15 @@ public class UIResult : UIBase
         m_shareMessage = tempText.Replace("[score]", m_lbScore.text.ToString());
         
         byte[] bytes = tex.EncodeToPNG();
+        if (tex != TMonoSingleton<UserBossManager>.Instance.ShareTexture)
+        {
+            Destroy(tex);
+        }
         string path = Application.persistentDataPath + "/MyImage" + System.DateTime.UtcNow.Ticks.ToString() + ".png";
+        foreach (string sharedPath in Directory.GetFiles(Application.persistentDataPath, "MyImage*.png"))
+        {
+            File.Delete(sharedPath);
+        }
         File.WriteAllBytes(path, bytes);
 
         string subject = TMonoSingleton<DataManager>.Instance.stringBagStorage.GetString("ui.share.title");

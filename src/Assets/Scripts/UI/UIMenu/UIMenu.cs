@@ -121,7 +121,7 @@ public class UIMenu : UIBase
 			m_lastGoldSalmonTime = Utility.ConvertFromUnixTimestamp(PlayerPrefs.GetInt (m_lastGoldSalmonTimeKey));
 			isSalmonSet = true;
 		} else {
-			m_lastGoldSalmonTime = DateTime.UtcNow.AddMinutes (-GoldSalmonTime);
+			m_lastGoldSalmonTime = DateTime.UtcNow.AddMinutes (-GoldSalmonMinute);
 			PlayerPrefs.SetInt (m_lastGoldSalmonTimeKey, Utility.ConvertToUnixTimestamp (m_lastGoldSalmonTime));
 			isSalmonSet = true;
 		}

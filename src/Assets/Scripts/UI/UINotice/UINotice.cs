@@ -80,11 +80,11 @@ public class UINotice : UIBase
 			TMonoSingleton<UIManager>.Instance.UITouchDisable(true);
 
 		TMonoSingleton<SoundManager>.Instance.PlaySound(SoundType.kFxCoinVariation);
+		m_currentCoin = Convert.ToInt32(m_lbCoin.text);                     //현재 코인 인트로 변환
+		m_coinStep = TMonoSingleton<UserManager>.Instance.GetCoin - m_currentCoin;  //변경할 코인 - 현재 코인 = 추가된 코인
 		if (TMonoSingleton<UserManager>.Instance.GetCoin.ToString() != m_lbCoin.text)
 		{
 			m_coinUpdateTime = 0;
-			m_currentCoin = Convert.ToInt32(m_lbCoin.text);                     //현재 코인 인트로 변환
-			m_coinStep = TMonoSingleton<UserManager>.Instance.GetCoin - m_currentCoin;  //변경할 코인 - 현재 코인 = 추가된 코인
 		}
 		TMonoSingleton<UIManager>.Instance.uiNotice.Open();
 
@@ -100,7 +100,7 @@ public class UINotice : UIBase
 			m_coinUpdateTime = (DateTime.UtcNow.Ticks - m_coinStartTime) * 0.0000001f;
 			if (m_coinUpdateTime < limitTime * 0.7f)
 			{
-				m_lbCoin.text = (m_currentCoin + (int)(m_coinStep * m_coinUpdateTime * 2.5f)).ToString();   //매 프레임 코인 추가 Ani
+				m_lbCoin.text = (m_currentCoin + (int)(m_coinStep * m_coinUpdateTime * 1.5f / limitTime)).ToString();   //매 프레임 코인 추가 Ani
 			}
 			else
 			{

@@ -99,7 +99,7 @@ public class UIBlurBack : MonoBehaviour {
 			yield return new WaitForSeconds(.01f);
 		}
 
-		yield return m_darkOn;
+		m_darkOn.Invoke ();
 	}
 
 
@@ -121,7 +121,7 @@ public class UIBlurBack : MonoBehaviour {
 		}
 
 		m_touchDisable.gameObject.SetActive (false);
-		yield return m_darkOff;
+		m_darkOff.Invoke ();
 	}
 
 
@@ -173,6 +173,6 @@ public class UIBlurBack : MonoBehaviour {
 		}
 
 		m_blurRenderer.material.SetFloat("_Size", 0);
-		yield return m_blurOff;
+		m_blurOff.Invoke ();
 	}
 }

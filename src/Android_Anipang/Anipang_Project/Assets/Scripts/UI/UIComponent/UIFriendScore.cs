@@ -21,7 +21,7 @@ public class UIFriendScore : UIBase
 			userId = mUserID;
 			userRank = mUserRank;
 			userName = mUserName;
-			userScore = int.Parse( mUserScore );
+			userScore = int.Parse( mUserScore, System.Globalization.NumberStyles.AllowThousands );
 			userImage = mUserImage;
 		}
 	}
@@ -139,6 +139,11 @@ public class UIFriendScore : UIBase
 							m_uiFBScoerPanelList[ i ].gameObject.SetActive( true );
 							m_uiFBScoerPanelList[ i ].SetInitValues( friendsList[ i ].userId, i + 1, friendsList[ i ].userName, friendsList[ i ].userScore,
 																	 null != friendsList[ i ].userImage ? friendsList[ i ].userImage : null, true );
+						}
+
+						for( int i = friendsList.Count; i < m_uiFBScoerPanelList.Count; ++i )
+						{
+							m_uiFBScoerPanelList[ i ].gameObject.SetActive( false );
 						}
 					}
 					else

@@ -128,6 +128,12 @@ public class BossTests
         using var g = Round();
         ToBoss(g);
         while (!NextAttackIsOneHand(g)) Dodge(g);
+        // the ball let go before its charge is full: the charge stops, and the ball waits as it was
+        var ball = World.character.GetBall;
+        var at = OnScreen(ball.transform);
+        g.Run($"touch {at.x:0} {at.y:0}", "wait 0.05", "release", "wait 0.3");
+        Assert.True(ball.transform.Find("StartPoint").gameObject.activeSelf);
+        Assert.Equal(0.39f, ball.GetComponent<SpriteRenderer>().color.a, 3);
         float time = World.GetTime;
         DragBall(g, 0.5f);
         Assert.True(IsBoss(BossState.kReady));

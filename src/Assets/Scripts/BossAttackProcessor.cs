@@ -161,7 +161,7 @@ public class BossCatchEffectBase : MonoBehaviour, IObjectPool
         _numHolder.transform.localScale = new Vector3(1f, 1f, 1f);
 
         Vector3 _newPos = transform.position;
-        _newPos.x += (m_imgHalfWidth + _digit * NumSet[_digit].bounds.extents.x * 2f);
+        _newPos.x += (m_imgHalfWidth + _digit * NumSet[_num].bounds.extents.x * 2f);
         _numHolder.transform.position = _newPos;
 
         _child.transform.SetParent(_numHolder.transform);

@@ -299,12 +299,12 @@ public class Boss : MonoBehaviour, IEffect
         }
 
         int[] punchProps = TMonoSingleton<DataManager>.Instance.bossDataStorage.GetBossData(TMonoSingleton<GameManager>.Instance.GetBossID()).punch;
-        int sum = 1;
+        int sum = 0;
         for (int i = 0; i < punchProps.Length; ++i)
         {
             sum += punchProps[i];
         }
-        int randResult = UnityEngine.Random.Range(0, sum + 1) % sum;
+        int randResult = UnityEngine.Random.Range(0, sum);
 
         int acc = 0;
 
@@ -312,7 +312,7 @@ public class Boss : MonoBehaviour, IEffect
         {
             acc += punchProps[i];
 
-            if (randResult <= acc)
+            if (randResult < acc)
             {
                 m_currentHand = (BossHandState)Enum.Parse(typeof(BossHandState), i.ToString());
                 break;

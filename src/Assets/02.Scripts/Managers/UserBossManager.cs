@@ -142,6 +142,10 @@ public class UserBossManager : TMonoSingleton<UserBossManager>
         Texture2D tex = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
         tex.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
         tex.Apply();
+        if (ShareTexture != null)
+        {
+            Destroy(ShareTexture);
+        }
         ShareTexture = tex;
 
         TMonoSingleton<UIManager>.Instance.uiGame.SetUserBossImage(tex, GetUserBossName(m_kFaceId));

@@ -124,6 +124,7 @@ public class GameManager : TMonoSingleton<GameManager>, IPreloadable {
                 if((UserBossManager.Instance.CurrentUserBossType != EditBossType.Invaild) && (userBossAppearCount == 0))
                 {
                     m_bossModelId = 1000;
+                    userBossAppearCount++;
                 }
             }
         }

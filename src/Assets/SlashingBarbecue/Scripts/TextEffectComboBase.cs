@@ -60,7 +60,7 @@ public class TextEffectComboBase : TextEffectBase {
 		_parent.transform.localScale = scaleVec3;
 
 		Vector3 _pos = transform.position;
-		_pos.x += m_imgHlafWidth +(_digit) * NumSet[_digit].bounds.extents.x * 2 * scaleVec3.x;
+		_pos.x += m_imgHlafWidth +(_digit) * NumSet[_num].bounds.extents.x * 2 * scaleVec3.x;
 
 		_parent.transform.position = _pos;
 		_empty.transform.SetParent(_parent.transform);

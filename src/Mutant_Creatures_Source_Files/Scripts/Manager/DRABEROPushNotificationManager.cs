@@ -125,7 +125,7 @@ namespace PelbeLor.Library
         //특정 날짜를 지정하도록 오버로딩된 로컬 노티피케이션 세팅
         public void LocalNotificationSet(string title, string message, System.DateTime time)
         {
-            System.TimeSpan deadLine = time - System.DateTime.UtcNow;
+            System.TimeSpan deadLine = time - System.DateTime.Now;
 
             LocalNotification.SendNotification(m_pushCount, (long)deadLine.TotalSeconds, title, message, new Color32(0xff, 0x44, 0x44, 255), true, true, true, string.Empty);
 

@@ -43,6 +43,8 @@ public class SceneSplash : MonoBehaviour
         //for UISize
         foreach (UITexture obj in Logo)
         {
+            sceenOffsetWidth = Screen.width;
+            sceenOffsetHeight = Screen.height;
             if (Application.platform == RuntimePlatform.IPhonePlayer)
             {
                 sceenOffsetHeight = obj.height * sceenOffsetWidth / obj.width;

@@ -17,7 +17,7 @@ public class BossWinProcessor : IStateProcessor {
     TMonoSingleton<SoundManager>.Instance.PlaySound(SoundType.kFxPlayerDefeat);
     TMonoSingleton<GameManager>.Instance.gameWorld.GetInputSystem.gameObject.SetActive(false);
 
-    this.m_winTime = TMonoSingleton<DataManager>.Instance.bossDataStorage.GetBossData(1).winTime;
+    this.m_winTime = TMonoSingleton<DataManager>.Instance.bossDataStorage.GetBossData(TMonoSingleton<GameManager>.Instance.GetBossID()).winTime;
     m_winTimeClear = false;
 
     this.m_animator.Play(m_kWinAnimationString);

@@ -29,9 +29,10 @@ public class Ball : MonoBehaviour {
 
 		set {
 			if (value) {
-				InvokeRepeating("clickedBall", 0.1f, Time.deltaTime);
+				InvokeRepeating("clickedBall", 0.1f, 1f / Application.targetFrameRate);
 				m_endPoint.SetActive(true);
 			} else {
+				CancelInvoke("clickedBall");
 				if (m_parent.IsClear) {
 					TMonoSingleton<GameManager>.Instance.GetCurrentBoss().StateController.ChangeState(BossState.kAttackMiss);
 					Destroy();

@@ -17,6 +17,7 @@ public class LoadingScene : MonoBehaviour
         if (LoadingManager.Instance.IsFinish)
         {
             onLoaded();
+            enabled = false;
         }
         else
         {

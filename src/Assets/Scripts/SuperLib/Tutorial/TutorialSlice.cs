@@ -157,7 +157,7 @@ public class TutorialSlice : ITutorial
                                 TutorialManager.Instance.GuideArrow.transform.localScale = new Vector3(1, (distance / orignalDistance), 1);
                             }
 
-                            float AngleTriangle = Vector3.Angle(movePosition, movePosition2);
+                            float AngleTriangle = Vector3.Angle(movePosition2 - movePosition, Vector3.right);
                             if(AngleTriangle > 90.0f)
                             {
                                 float Angle = AngleTriangle - 90f;

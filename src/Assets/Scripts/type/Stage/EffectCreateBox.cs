@@ -169,6 +169,14 @@ public class EffectCreateBox : MonoBehaviour ,IPreloadable
 			bossScorePlus.Disable ();
 		}
 
+		foreach (BossCatchEffectGold bossGoldPlus in m_bossGoldPlusPool.m_objectPoolList) {
+			bossGoldPlus.Disable ();
+		}
+
+		foreach (DoubleTextEffect doubleText in m_doubleTextPool.m_objectPoolList) {
+			doubleText.gameObject.SetActive (false);
+		}
+
 		foreach(DeadBomb deadBomb in m_deadBombPool.m_objectPoolList){
 			deadBomb.gameObject.SetActive (false);
 		}

@@ -26,7 +26,7 @@ public class UIManager : TMonoSingleton<UIManager>, IPreloadable
     public UIOption UiOption { get { return m_uiOption; } }
     public UILoading UILoading { get { return m_uiLoading; } }
     public UIPopUpMessage UiPopUpMessage { get { return m_uiPopUpMessage; } }
-    public UISorryMessage UiSorryMessage { get { return m_uiSorrsyMessage; } }
+    public UISorryMessage UiSorryMessage { get { return m_uiSorryMessage; } }
     public UIBoost UiBoost { get { return m_uiBoost; } }
     public UIOutfit UIOutfit { get { return m_uiOutfit; } }
     public UIMission UIMission { get { return m_uiMission; } }
@@ -58,7 +58,7 @@ public class UIManager : TMonoSingleton<UIManager>, IPreloadable
     private UILoading m_uiLoading;
 
     private UIPopUpMessage m_uiPopUpMessage;
-    private UISorryMessage m_uiSorrsyMessage;
+    private UISorryMessage m_uiSorryMessage;
     private UIBoost m_uiBoost;
     private UIOutfit m_uiOutfit;
     private UIMission m_uiMission;
@@ -111,7 +111,7 @@ public class UIManager : TMonoSingleton<UIManager>, IPreloadable
         m_uiGameService = popUpContainer.Find("UIGameService").GetComponent<UIGameService>();
         m_uiOption = popUpContainer.Find("UIOption").GetComponent<UIOption>();
         m_uiPopUpMessage = popUpContainer.Find("UIPopUpMessage").GetComponent<UIPopUpMessage>();
-        m_uiSorrsyMessage = popUpContainer.Find("UISorryMessage").GetComponent<UISorryMessage>();
+        m_uiSorryMessage = popUpContainer.Find("UISorryMessage").GetComponent<UISorryMessage>();
         m_uiBoost = popUpContainer.Find("UIBoost").GetComponent<UIBoost>();
         m_uiOutfit = popUpContainer.Find("UIOutfit").GetComponent<UIOutfit>();
         m_uiMission = popUpContainer.Find("UIMission").GetComponent<UIMission>();
@@ -138,7 +138,7 @@ public class UIManager : TMonoSingleton<UIManager>, IPreloadable
         m_uiGameService.Initialize();
         m_uiOption.Initialize();
         m_uiPopUpMessage.Initialize();
-        m_uiSorrsyMessage.Initialize();
+        m_uiSorryMessage.Initialize();
         m_uiOutfit.Initialize();
         m_uiMission.Initialize();
         m_uiLanguage.Initialize();
@@ -165,7 +165,7 @@ public class UIManager : TMonoSingleton<UIManager>, IPreloadable
         m_uiPopUpList.Add(m_uiPurchase.m_popUp);
         // UI가 얕은 순 으로 나열;
         m_uiPopUpList.Add(m_uiPopUpMessage.m_popUp);
-        m_uiPopUpList.Add(m_uiSorrsyMessage.m_popUp);
+        m_uiPopUpList.Add(m_uiSorryMessage.m_popUp);
         m_uiPopUpList.Add(m_uiOutfit.m_popUp);
         m_uiPopUpList.Add(m_uiMission.m_popUp);
         m_uiPopUpList.Add(m_uiLanguage.m_popUp);

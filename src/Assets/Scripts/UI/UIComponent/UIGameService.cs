@@ -9,7 +9,7 @@ public class UIGameService : UIBase
 	GameObject m_btAndroidLeaderBoard;
 	GameObject m_btIosLeaderBoard;
 	GameObject m_btAndroidAchievement;
-	GameObject m_btIosAchievenment;
+	GameObject m_btIosAchievement;
 
 	// methods ----------------------------
 	public UIGameService() : base() { }
@@ -20,7 +20,7 @@ public class UIGameService : UIBase
 		m_btAndroidLeaderBoard = transform.Find( "BackPanel/BtAndroidLeader" ).gameObject;
 		m_btIosLeaderBoard = transform.Find( "BackPanel/BtIosLeader" ).gameObject;
 		m_btAndroidAchievement = transform.Find( "BackPanel/BtAndroidAchieve" ).gameObject;
-		m_btIosAchievenment = transform.Find( "BackPanel/BtIosAchieve" ).gameObject;
+		m_btIosAchievement = transform.Find( "BackPanel/BtIosAchieve" ).gameObject;
 		setSwitchPlatformButtons();
 	}
 
@@ -55,14 +55,14 @@ public class UIGameService : UIBase
 			m_btAndroidLeaderBoard.SetActive( false );
 			m_btAndroidAchievement.SetActive( false );
 			m_btIosLeaderBoard.SetActive( true );
-			m_btIosAchievenment.SetActive( true );
+			m_btIosAchievement.SetActive( true );
 		}
 		else
 		{
 			m_btAndroidLeaderBoard.SetActive( true );
 			m_btAndroidAchievement.SetActive( true );
 			m_btIosLeaderBoard.SetActive( false );
-			m_btIosAchievenment.SetActive( false );
+			m_btIosAchievement.SetActive( false );
 		}
 	}
 } // class UIGameService : UIBase

@@ -20,10 +20,10 @@ public class UIPopUpContinue : UIBase
 
 	bool m_isPlayGame;
 
-	private Button m_btContiueAds;
+	private Button m_btContinueAds;
 
 	private GameObject m_imgFree;
-	private GameObject m_imgDisbleFree;
+	private GameObject m_imgDisableFree;
 
 	public override void Initialize()
 	{
@@ -34,9 +34,9 @@ public class UIPopUpContinue : UIBase
 
 		m_aniImgBear = transform.Find("ImgBear").GetComponent<Animator>();
 
-		m_btContiueAds = transform.Find("BtContinueAds").GetComponent<Button>();
-		m_imgFree = m_btContiueAds.transform.Find("ImgFree").gameObject;
-		m_imgDisbleFree = m_btContiueAds.transform.Find("ImgDFree").gameObject;
+		m_btContinueAds = transform.Find("BtContinueAds").GetComponent<Button>();
+		m_imgFree = m_btContinueAds.transform.Find("ImgFree").gameObject;
+		m_imgDisableFree = m_btContinueAds.transform.Find("ImgDFree").gameObject;
 	}
 
 	public void OnClickContinueCoins()
@@ -188,16 +188,16 @@ public class UIPopUpContinue : UIBase
 
 		m_isPlayGame = false;
 
-		m_btContiueAds.interactable = true;
+		m_btContinueAds.interactable = true;
 		m_imgFree.SetActive(true);
-		m_imgDisbleFree.SetActive(false);
+		m_imgDisableFree.SetActive(false);
 	}
 
 	void disabledAdsButton()
 	{
-		m_btContiueAds.interactable = false;
+		m_btContinueAds.interactable = false;
 		m_imgFree.SetActive(false);
-		m_imgDisbleFree.SetActive(true);
+		m_imgDisableFree.SetActive(true);
 	}
 
 	public override void Close()

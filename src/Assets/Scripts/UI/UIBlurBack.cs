@@ -85,16 +85,16 @@ public class UIBlurBack : MonoBehaviour {
 	public IEnumerator CoroutineDarkOn()
 	{
 		float tempTime = 0;
-		float tempDiv = 0;
-        float maxAlpa = 0.3922f;
+		float alpha = 0;
+        float maxAlpha = 0.3922f;
 		Color color = new Color (1f, 1f, 1f, 0f);
 		m_touchDisable.gameObject.SetActive (true);
 
 		while(tempTime < m_darkTime)
 		{
 			tempTime += Time.deltaTime;
-			tempDiv = (tempTime / m_darkTime) * maxAlpa;
-			color.a = tempDiv;
+			alpha = (tempTime / m_darkTime) * maxAlpha;
+			color.a = alpha;
 			m_background.color = color;
 			yield return new WaitForSeconds(.01f);
 		}
@@ -107,15 +107,15 @@ public class UIBlurBack : MonoBehaviour {
 	public IEnumerator CoroutineDarkOff()
 	{
 		float tempTime = 0;
-		float tempDiv = 0;
-        float maxAlpa = 0.3922f;
-        Color color = new Color (1f, 1f, 1f, maxAlpa);
+		float alpha = 0;
+        float maxAlpha = 0.3922f;
+        Color color = new Color (1f, 1f, 1f, maxAlpha);
 
 		while(tempTime < m_darkTime)
 		{
 			tempTime += Time.deltaTime;
-			tempDiv = (1 - (tempTime / m_darkTime)) * maxAlpa;
-			color.a = tempDiv;
+			alpha = (1 - (tempTime / m_darkTime)) * maxAlpha;
+			color.a = alpha;
 			m_background.color = color;
 			yield return new WaitForSeconds(.01f);
 		}
@@ -134,14 +134,14 @@ public class UIBlurBack : MonoBehaviour {
 	public IEnumerator CoroutineBlurOn()
 	{
 		float tempTime = 0;
-		float tempDiv = 0;
+		float progress = 0;
 
 		while(tempTime < m_blurTime)
 		{
 			tempTime += Time.deltaTime;
-			tempDiv = tempTime / m_blurTime;
+			progress = tempTime / m_blurTime;
 			
-			m_blurRenderer.material.SetFloat("_Size", tempDiv * m_maxDistortion);
+			m_blurRenderer.material.SetFloat("_Size", progress * m_maxDistortion);
 
 			yield return new WaitForSeconds(.01f);
 		}
@@ -162,13 +162,13 @@ public class UIBlurBack : MonoBehaviour {
 	public IEnumerator CoroutineBlurOff()
 	{
 		float tempTime = 0;
-		float tempDiv = 0;
+		float progress = 0;
 
 		while(tempTime < m_blurTime)
 		{
 			tempTime += Time.deltaTime;
-			tempDiv = tempTime / m_blurTime;
-			m_blurRenderer.material.SetFloat("_Size", m_maxDistortion - (tempDiv * m_maxDistortion));
+			progress = tempTime / m_blurTime;
+			m_blurRenderer.material.SetFloat("_Size", m_maxDistortion - (progress * m_maxDistortion));
 			yield return new WaitForSeconds(.01f);
 		}
 

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class UIPopUp : IUIPopUp
 {
-    GameObject m_obj;
+    GameObject m_popUpObject;
     int m_depth;
     Action m_backPressed;
 
@@ -11,13 +11,13 @@ public class UIPopUp : IUIPopUp
     public enum OnEscapDown { Close, Allow }
     public enum EscActionType { Close }
 
-    public UIPopUp(GameObject _obj, PopUpButtonType _type, Action _backPressed) : this(_obj, (int)_type, _backPressed) { }
-    public UIPopUp(GameObject _obj, OnEscapDown _escDown, Action _backPressed) : this(_obj, 2, _backPressed) { }
-    public UIPopUp(GameObject _obj, EscActionType escActionType, Action closeCallBack) : this(_obj, 2, closeCallBack) { }
+    public UIPopUp(GameObject _popUpObject, PopUpButtonType _type, Action _backPressed) : this(_popUpObject, (int)_type, _backPressed) { }
+    public UIPopUp(GameObject _popUpObject, OnEscapDown _escDown, Action _backPressed) : this(_popUpObject, 2, _backPressed) { }
+    public UIPopUp(GameObject _popUpObject, EscActionType escActionType, Action closeCallBack) : this(_popUpObject, 2, closeCallBack) { }
 
-    public UIPopUp(GameObject _obj, int _depth, Action _backPressed)
+    public UIPopUp(GameObject _popUpObject, int _depth, Action _backPressed)
     {
-        m_obj = _obj;
+        m_popUpObject = _popUpObject;
         m_depth = _depth;
         m_backPressed = _backPressed;
     }
@@ -29,7 +29,7 @@ public class UIPopUp : IUIPopUp
 
     public bool IsActive()
     {
-        return m_obj.activeSelf;
+        return m_popUpObject.activeSelf;
     }
 
     public bool OnBackPressed()

@@ -34,7 +34,7 @@ public class UIFaceBookFriend : UIBase
     /// </summary>
     public Color[] BackPanelColor;
 
-    public List<UIFBScorePanel> m_uiFBScoerPanelList;
+    public List<UIFBScorePanel> m_uiFBScorePanelList;
 
     GameObject m_btLogin;
 
@@ -58,7 +58,7 @@ public class UIFaceBookFriend : UIBase
         m_btLogin = transform.Find("BackPanel/ItemBackPanel/MaskBack/BtLogin").gameObject;
 
         m_maskPanelTransform = m_gridPanelRect.parent;
-        m_uiFBScoerPanelList = new List<UIFBScorePanel>();
+        m_uiFBScorePanelList = new List<UIFBScorePanel>();
 
         m_textTitle = transform.Find("BackPanel/Title").GetComponent<Text>();
         m_textInviteButton = transform.Find("BtClicked/Text").GetComponent<Text>();
@@ -78,10 +78,10 @@ public class UIFaceBookFriend : UIBase
                     for (int i = 0; i < ShiftList.Count; i++)
                     {
                         //新增檢查
-                        if (i >= m_uiFBScoerPanelList.Count)
+                        if (i >= m_uiFBScorePanelList.Count)
                         {
                             addFriendPanelList();
-                            m_uiFBScoerPanelList[i].Initialize();
+                            m_uiFBScorePanelList[i].Initialize();
                         }
                     }
                 }
@@ -109,7 +109,7 @@ public class UIFaceBookFriend : UIBase
         friendPanelInit.transform.localScale = Vector3.one;
         UIFBScorePanel currentFBPanel = friendPanelInit.GetComponent<UIFBScorePanel>();
 
-        m_uiFBScoerPanelList.Add(currentFBPanel);
+        m_uiFBScorePanelList.Add(currentFBPanel);
     }
 
     /// <summary>

@@ -26,7 +26,7 @@ public class UIFriendScore : UIBase
 		}
 	}
 
-	public List<UIFBScorePanel>	m_uiFBScoerPanelList;
+	public List<UIFBScorePanel>	m_uiFBScorePanelList;
 	private RectTransform		m_gridPanelRect;
 	public Color[]				BackPanelColor;
 	private Text				m_textTitle;
@@ -41,7 +41,7 @@ public class UIFriendScore : UIBase
 		m_textTitle = transform.Find( "BackPanel/Title" ).GetComponent<Text>();
 		m_textTitle.text = TMonoSingleton<DataManager>.Instance.stringBagStorage.GetString( "ui.facebook.highscore.title" );
 		m_textTitle.font = TMonoSingleton<DataManager>.Instance.stringBagStorage.GetFont( "ui.facebook.highscore.title" );
-		m_uiFBScoerPanelList = new List<UIFBScorePanel>();
+		m_uiFBScorePanelList = new List<UIFBScorePanel>();
 	}
 
 	public override void Open()
@@ -130,20 +130,20 @@ public class UIFriendScore : UIBase
 
 						for( int i = 0; i < friendsList.Count; ++i )
 						{
-							if( i >= m_uiFBScoerPanelList.Count )
+							if( i >= m_uiFBScorePanelList.Count )
 							{
 								addFriendPanelList();
-								m_uiFBScoerPanelList[ i ].Initialize();
+								m_uiFBScorePanelList[ i ].Initialize();
 							}
 
-							m_uiFBScoerPanelList[ i ].gameObject.SetActive( true );
-							m_uiFBScoerPanelList[ i ].SetInitValues( friendsList[ i ].userId, i + 1, friendsList[ i ].userName, friendsList[ i ].userScore,
+							m_uiFBScorePanelList[ i ].gameObject.SetActive( true );
+							m_uiFBScorePanelList[ i ].SetInitValues( friendsList[ i ].userId, i + 1, friendsList[ i ].userName, friendsList[ i ].userScore,
 																	 null != friendsList[ i ].userImage ? friendsList[ i ].userImage : null, true );
 						}
 
-						for( int i = friendsList.Count; i < m_uiFBScoerPanelList.Count; ++i )
+						for( int i = friendsList.Count; i < m_uiFBScorePanelList.Count; ++i )
 						{
-							m_uiFBScoerPanelList[ i ].gameObject.SetActive( false );
+							m_uiFBScorePanelList[ i ].gameObject.SetActive( false );
 						}
 					}
 					else
@@ -153,20 +153,20 @@ public class UIFriendScore : UIBase
 							return dat1.userScore.CompareTo( dat2.userScore );
 						} );
 
-						if( m_uiFBScoerPanelList.Count > 0 )
+						if( m_uiFBScorePanelList.Count > 0 )
 						{
-							for( int i = 0; i < m_uiFBScoerPanelList.Count; ++i )
+							for( int i = 0; i < m_uiFBScorePanelList.Count; ++i )
 							{
-								m_uiFBScoerPanelList[ i ].gameObject.SetActive( i == 0 );
-								m_uiFBScoerPanelList[ 0 ].SetInitValues( friendsList[ 0 ].userId, friendsList[ 0 ].userRank, friendsList[ 0 ].userName, friendsList[ 0 ].userScore,
+								m_uiFBScorePanelList[ i ].gameObject.SetActive( i == 0 );
+								m_uiFBScorePanelList[ 0 ].SetInitValues( friendsList[ 0 ].userId, friendsList[ 0 ].userRank, friendsList[ 0 ].userName, friendsList[ 0 ].userScore,
 																		 null != friendsList[ 0 ].userImage ? friendsList[ 0 ].userImage : null, true );
 							}
 						}
 						else
 						{
 							addFriendPanelList();
-							m_uiFBScoerPanelList[ 0 ].Initialize();
-							m_uiFBScoerPanelList[ 0 ].SetInitValues( friendsList[ 0 ].userId, friendsList[ 0 ].userRank, friendsList[ 0 ].userName, friendsList[ 0 ].userScore,
+							m_uiFBScorePanelList[ 0 ].Initialize();
+							m_uiFBScorePanelList[ 0 ].SetInitValues( friendsList[ 0 ].userId, friendsList[ 0 ].userRank, friendsList[ 0 ].userName, friendsList[ 0 ].userScore,
 																		null != friendsList[ 0 ].userImage ? friendsList[ 0 ].userImage : null, true );
 						}
 					}
@@ -177,27 +177,27 @@ public class UIFriendScore : UIBase
 		{
 			FriendScoreData myScoreData = new FriendScoreData( "User", 1, "User", TMonoSingleton<UserManager>.Instance.GetBestScore.ToString(), null );
 
-			if( m_uiFBScoerPanelList.Count > 0 )
+			if( m_uiFBScorePanelList.Count > 0 )
 			{
-				for( int i = 0; i < m_uiFBScoerPanelList.Count; ++i )
+				for( int i = 0; i < m_uiFBScorePanelList.Count; ++i )
 				{
 					if( i == 0 )
 					{
-						m_uiFBScoerPanelList[ i ].gameObject.SetActive( true );
-						m_uiFBScoerPanelList[ i ].SetInitValues( myScoreData.userId, myScoreData.userRank, myScoreData.userName, myScoreData.userScore,
+						m_uiFBScorePanelList[ i ].gameObject.SetActive( true );
+						m_uiFBScorePanelList[ i ].SetInitValues( myScoreData.userId, myScoreData.userRank, myScoreData.userName, myScoreData.userScore,
 																 null != myScoreData.userImage ? myScoreData.userImage : null, true );
 					}
 					else
 					{
-						m_uiFBScoerPanelList[ i ].gameObject.SetActive( false );
+						m_uiFBScorePanelList[ i ].gameObject.SetActive( false );
 					}
 				}
 			}
 			else
 			{
 				addFriendPanelList();
-				m_uiFBScoerPanelList[ 0 ].Initialize();
-				m_uiFBScoerPanelList[ 0 ].SetInitValues( myScoreData.userId, myScoreData.userRank, myScoreData.userName, myScoreData.userScore,
+				m_uiFBScorePanelList[ 0 ].Initialize();
+				m_uiFBScorePanelList[ 0 ].SetInitValues( myScoreData.userId, myScoreData.userRank, myScoreData.userName, myScoreData.userScore,
 														null != myScoreData.userImage ? myScoreData.userImage : null, true );
 			}
 		}
@@ -209,6 +209,6 @@ public class UIFriendScore : UIBase
 		item.transform.SetParent( m_gridPanelRect );
 		item.transform.localScale = Vector3.one;
 		UIFBScorePanel data = item.GetComponent<UIFBScorePanel>();
-		m_uiFBScoerPanelList.Add( data );
+		m_uiFBScorePanelList.Add( data );
 	}
 }

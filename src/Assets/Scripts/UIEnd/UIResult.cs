@@ -197,7 +197,7 @@ public class UIResult : UIBase
         StartCoroutine(this.updateAni(m_lbScore, score));
         StartCoroutine(this.updateAni(m_lbCoin, coin, this.endValueAni));
 
-        TMonoSingleton<UIManager>.Instance.UIFriendScore.LoadDataOpneGridPanel(m_ScrollMaskRectTransform, true);
+        TMonoSingleton<UIManager>.Instance.UIFriendScore.LoadDataOpenGridPanel(m_ScrollMaskRectTransform, true);
         TMonoSingleton<UIManager>.Instance.UIFaceBookFriend.SetActiveGridPanel(false);
 
     }

@@ -119,7 +119,7 @@ public class UIFaceBookFriend : UIBase
     public void OnClickLogin()
     {
         m_btLogin.SetActive(false);
-        TMonoSingleton<UIManager>.Instance.UIFriendScore.LoadDataOpneGridPanel(m_maskPanelTransform, m_isScoreMode);
+        TMonoSingleton<UIManager>.Instance.UIFriendScore.LoadDataOpenGridPanel(m_maskPanelTransform, m_isScoreMode);
     }
 
     /// <summary>
@@ -163,9 +163,9 @@ public class UIFaceBookFriend : UIBase
     /// [途徑: 打開Panel]
     /// 設置friendPanel內的Grid 然後換Parent 就可取得Friend行數
     /// </summary>
-    public void LoadDataOpneGridPanel(Transform gridParnet, bool isScoreMode = true)
+    public void LoadDataOpenGridPanel(Transform gridParent, bool isScoreMode = true)
     {
-        SetGridPanelParent(gridParnet);
+        SetGridPanelParent(gridParent);
         SetActiveGridPanel(true);
         SetFriendPanelItem(isScoreMode);
     }

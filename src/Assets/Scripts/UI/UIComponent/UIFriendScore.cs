@@ -54,9 +54,9 @@ public class UIFriendScore : UIBase
 		base.Close();
 	}
 
-	public void LoadDataOpneGridPanel( Transform gridParnet, bool isScoreMode = true )
+	public void LoadDataOpenGridPanel( Transform gridParent, bool isScoreMode = true )
 	{
-		SetGridPanelParent( gridParnet );
+		SetGridPanelParent( gridParent );
 		SetActiveGridPanel( true );
 		SetFriendPanelItem( isScoreMode );
 	}

@@ -40,7 +40,7 @@ public class CharacterWinProcessor : PelbeLor.Library.IStateProcessor
 		PelbeLor.Library.Unity.TMonoSingleton<UIManager>.Instance.uiEffect.SetResult( m_kWinAnimationString );
 		PelbeLor.Library.Unity.TMonoSingleton<UIManager>.Instance.uiEffect.PlayResultStar( PelbeLor.Library.Unity.TMonoSingleton<GameManager>.Instance.gameWorld.CurrentbossStarValue );
 		if (PelbeLor.Library.Unity.TMonoSingleton<GameManager>.Instance.IsCurrentUserBoss) {
-			PelbeLor.Library.Unity.TMonoSingleton<UIManager>.Instance.uiGame.PlayUsrePictureAni ();
+			PelbeLor.Library.Unity.TMonoSingleton<UIManager>.Instance.uiGame.PlayUserPictureAni ();
 		}
 		PelbeLor.Library.Unity.TMonoSingleton<GameManager>.Instance.BgController.FastForward (0.3f, 1.2f);
 	}

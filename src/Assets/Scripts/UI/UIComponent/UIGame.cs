@@ -230,7 +230,7 @@ public class UIGame : UIBase
 		}
 	}
 
-	public void PlayUsrePictureAni()
+	public void PlayUserPictureAni()
 	{
 		m_userBossPictureAni.Play( m_kAniUserBossPicture );
 	}

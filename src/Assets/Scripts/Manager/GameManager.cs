@@ -409,7 +409,7 @@ public class GameManager : TMonoSingleton<GameManager>, IPreloadable {
         SoundManager.Instance.StopSound(SoundType.kFxBombBurning);
         m_continued = false;
 
-        UIManager.Instance.uiStandy.Open();
+        UIManager.Instance.uiStanby.Open();
 
         UIManager.Instance.UIPopUpMission.Open();
     }

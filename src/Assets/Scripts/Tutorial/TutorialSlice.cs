@@ -73,7 +73,7 @@ public class TutorialSlice : ITutorial
 
     public void Update(float dt)
     {
-        if (UIManager.Instance.uiStandy.isActiveAndEnabled)
+        if (UIManager.Instance.uiStanby.isActiveAndEnabled)
         {
             return;
         }

@@ -10,7 +10,7 @@ public class UIManager : TMonoSingleton<UIManager>, IPreloadable
     public UIMenu uiMenu { get { return m_uiMenu; } }
     public UIGame uiGame { get { return m_uiGame; } }
     public UIResult uiResult { get { return m_uiResult; } }
-    public UIStanby uiStandy { get { return m_uiStandy; } }
+    public UIStanby uiStanby { get { return m_uiStanby; } }
     public UINotice uiNotice { get { return m_uiNotice; } }
     public UIEffect uiEffect { get { return m_uiEffect; } }
 
@@ -41,7 +41,7 @@ public class UIManager : TMonoSingleton<UIManager>, IPreloadable
     private UIMenu m_uiMenu;
     private UIGame m_uiGame;
     private UIResult m_uiResult;
-    private UIStanby m_uiStandy;
+    private UIStanby m_uiStanby;
     private UINotice m_uiNotice;
     private UIEffect m_uiEffect;
 
@@ -92,7 +92,7 @@ public class UIManager : TMonoSingleton<UIManager>, IPreloadable
         m_uiMenu = mainContainer.Find("UIMenu").GetComponent<UIMenu>();
         m_uiGame = mainContainer.Find("UIGame").GetComponent<UIGame>();
         m_uiResult = mainContainer.Find("UIResult").GetComponent<UIResult>();
-        m_uiStandy = mainContainer.Find("UIStanby").GetComponent<UIStanby>();
+        m_uiStanby = mainContainer.Find("UIStanby").GetComponent<UIStanby>();
         m_uiEffect = mainContainer.Find("UIEffect").GetComponent<UIEffect>();
         m_uiLoading = mainContainer.Find("UILoading").GetComponent<UILoading>();
 
@@ -124,7 +124,7 @@ public class UIManager : TMonoSingleton<UIManager>, IPreloadable
 
         m_uiMenu.Initialize();
         m_uiGame.Initialize();
-        m_uiStandy.Initialize();
+        m_uiStanby.Initialize();
         m_uiNotice.Initialize();
         m_uiEffect.Initialize();
         m_uiLoading.Initialize();

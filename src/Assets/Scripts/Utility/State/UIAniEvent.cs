@@ -27,7 +27,7 @@ public class UIAniEvent : MonoBehaviour {
             TMonoSingleton<GameManager>.Instance.gameWorld.IsGaming = true;
             TMonoSingleton<GameManager>.Instance.gameWorld.GetInputSystem.gameObject.SetActive(true);
         }
-        TMonoSingleton<UIManager>.Instance.uiStandy.Close();
+        TMonoSingleton<UIManager>.Instance.uiStanby.Close();
         TMonoSingleton<UIManager>.Instance.UIPopUpMission.Close();
     }
 

@@ -140,7 +140,7 @@ public class UIPopUpContinue : UIBase
 
 		GameManager.Instance.Continue();  
 
-		UIManager.Instance.uiStandy.Open();
+		UIManager.Instance.uiStanby.Open();
 
 		m_isPlayGame = true;
 	}

@@ -89,23 +89,19 @@ public class UIOption : UIBase
 
     public void OnClickSound(bool isOn)
     {
-        bool temp = true;
-
         TMonoSingleton<SoundManager>.Instance.PlaySound(SoundType.kFxButton, false);
         TMonoSingleton<SoundManager>.Instance.SetFxActive(isOn);
 
-        m_btSoundOn.SetActive(TMonoSingleton<OptionManager>.Instance.FxEnable == temp);
+        m_btSoundOn.SetActive(TMonoSingleton<OptionManager>.Instance.FxEnable);
         m_btSoundOff.SetActive(!TMonoSingleton<OptionManager>.Instance.FxEnable);
     }
 
     public void OnClickMusic(bool isOn)
     {
-        bool temp = true;
-
         TMonoSingleton<SoundManager>.Instance.PlaySound(SoundType.kFxButton, false);
         TMonoSingleton<SoundManager>.Instance.SetBgmActive(isOn);
 
-        m_btMusicOn.SetActive(TMonoSingleton<OptionManager>.Instance.BGMEnable == temp);
+        m_btMusicOn.SetActive(TMonoSingleton<OptionManager>.Instance.BGMEnable);
         m_btMusicOff.SetActive(!TMonoSingleton<OptionManager>.Instance.BGMEnable);
     }
 
@@ -117,12 +113,10 @@ public class UIOption : UIBase
 
     void initButtonUserValues()
     {
-        bool temp = true;
-
-        m_btSoundOn.SetActive(TMonoSingleton<OptionManager>.Instance.FxEnable == temp);
+        m_btSoundOn.SetActive(TMonoSingleton<OptionManager>.Instance.FxEnable);
         m_btSoundOff.SetActive(!TMonoSingleton<OptionManager>.Instance.FxEnable);
 
-        m_btMusicOn.SetActive(TMonoSingleton<OptionManager>.Instance.BGMEnable == temp);
+        m_btMusicOn.SetActive(TMonoSingleton<OptionManager>.Instance.BGMEnable);
         m_btMusicOff.SetActive(!TMonoSingleton<OptionManager>.Instance.BGMEnable);
     }
 }

@@ -55,7 +55,7 @@ public class UITitle : UIBase
 		this.m_hitTime = 0f;
 		this.m_titleNomal.enabled = false;
 		this.m_title.SetActive(true);
-		this.m_animator.Play("fx_text_title03");
+		this.m_animator.Play(m_animationString);
 	}
 
 	private void Update()
@@ -65,9 +65,9 @@ public class UITitle : UIBase
 			return;
 		}
 		AnimatorStateInfo currentAnimatorStateInfo = this.m_animator.GetCurrentAnimatorStateInfo(0);
-		if (!currentAnimatorStateInfo.IsName("fx_text_title03"))
+		if (!currentAnimatorStateInfo.IsName(m_animationString))
 		{
-			this.m_animator.Play("fx_text_title03");
+			this.m_animator.Play(m_animationString);
 			return;
 		}
 		this.m_hitTime += Time.deltaTime;

@@ -208,7 +208,6 @@ public class UIFriendScore : UIBase
 		GameObject item = Object.Instantiate( TMonoSingleton<ResourceManager>.Instance.Load<GameObject>( "Prefabs/UIFBScorePanel" ) );
 		item.transform.SetParent( m_gridPanelRect );
 		item.transform.localScale = Vector3.one;
-		UIFBScorePanel data = item.GetComponent<UIFBScorePanel>();
-		m_uiFBScorePanelList.Add( data );
+		m_uiFBScorePanelList.Add( item.GetComponent<UIFBScorePanel>() );
 	}
 }

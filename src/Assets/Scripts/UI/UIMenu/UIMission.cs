@@ -45,10 +45,10 @@ public class UIMission : UIBase
 		m_Icon = new Image[m_kMissionCount];
 		m_CheckIcon = new Image[m_kMissionCount];
 
-		m_levelText = transform.Find(string.Format("PanelBack/PanelBack/MissionBack/ImgLevel/Text")).GetComponent<Text>();
+		m_levelText = transform.Find("PanelBack/PanelBack/MissionBack/ImgLevel/Text").GetComponent<Text>();
 
-		m_nextLevelText = transform.Find(string.Format("PanelBack/PanelBack/RewardBack/LvText")).GetComponent<Text>();
-		m_bearIcon = transform.Find(string.Format("PanelBack/PanelBack/RewardBack/Icon")).GetComponent<Image>();
+		m_nextLevelText = transform.Find("PanelBack/PanelBack/RewardBack/LvText").GetComponent<Text>();
+		m_bearIcon = transform.Find("PanelBack/PanelBack/RewardBack/Icon").GetComponent<Image>();
 
 		for (int i = 0; i < m_kMissionCount; i++) {
 			m_missionText[i] = transform.Find(string.Format("PanelBack/PanelBack/MissionBack/Mission{0}/Text", i + 1)).GetComponent<Text>();
@@ -158,7 +158,7 @@ public class UIMission : UIBase
 						}
 
 						// 이전이 30레벨이고, 해금되지 않은 캐릭터일 경우 30레벨 해금인데 에러가 나서 체크.
-						if (currentLevel == 30 && !TMonoSingleton<CostumeManager>.Instance.GetOutfitlList[m_unlockLevel / 5])
+						if (currentLevel == MissionManager.kMaxLevel && !TMonoSingleton<CostumeManager>.Instance.GetOutfitlList[m_unlockLevel / 5])
 						{
 							TMonoSingleton<UIManager>.Instance.uiEffect.GetBearEffect((OutfitType)(m_unlockLevel / 5));
 							TMonoSingleton<CostumeManager>.Instance.SetOutfitList((OutfitType)(m_unlockLevel / 5));

@@ -62,7 +62,7 @@ public class UIItemPanel : UIBase
 
     public void InitItemPanel()
     {
-        for (int i = 0; i < 50; i++)
+        for (int i = 0; i < GachaManager.KItemMaxIndex; i++)
         {
             GameObject icon = Instantiate(ItemIcon);
             icon.transform.SetParent(m_ItemPanelGrid);
@@ -112,7 +112,7 @@ public class UIItemPanel : UIBase
     {
         int nowPosition = (int)((vec2.x + m_itemPosStepX) / m_itemPosStepX);
 
-        if (0 <= nowPosition && nowPosition < 50 && nowPosition != m_currentItemId)
+        if (0 <= nowPosition && nowPosition < GachaManager.KItemMaxIndex && nowPosition != m_currentItemId)
         {
             SoundManager.Instance.PlaySound(SoundType.kFxList_focus);
             SetCurrentItemInfo(nowPosition);

@@ -60,16 +60,16 @@ public class UIPopUpMissionResult : UIBase
 			// 이미지가바뀔때 레벨표시 최신화되서 -1감소
 			if (MissionManager.Instance.GetMissionLevel() - 1 == m_unlockLevel)
 			{
-				if (!CostumeManager.Instance.GetOutfitlList[(int)m_unlockLevel/5])
+				if (!CostumeManager.Instance.GetOutfitlList[m_unlockLevel/5])
 				{
 					UIManager.Instance.uiEffect.GetBearEffect((OutfitType)(m_unlockLevel / 5));
 					CostumeManager.Instance.SetOutfitList((OutfitType)(m_unlockLevel / 5));
 				}
 			}
 
-			if (currentMissionLevel == 30)
+			if (currentMissionLevel == MissionManager.kMaxLevel)
 			{
-				if (!CostumeManager.Instance.GetOutfitlList[(int)m_unlockLevel / 5])
+				if (!CostumeManager.Instance.GetOutfitlList[m_unlockLevel / 5])
 				{
 					UIManager.Instance.uiEffect.GetBearEffect((OutfitType)(m_unlockLevel / 5));
 					CostumeManager.Instance.SetOutfitList((OutfitType)(m_unlockLevel / 5));

@@ -26,8 +26,8 @@ public class UIEffect : UIBase
 
 
 	GameObject				m_bearEffect;
-	SpriteRenderer			m_bearHeadSpirteRenderer;
-	SpriteRenderer			m_bearBodySpirteRenderer;
+	SpriteRenderer			m_bearHeadSpriteRenderer;
+	SpriteRenderer			m_bearBodySpriteRenderer;
 	Animator				m_getBearKeyAni;
 	Animator				m_getBearAni;
 	const string			m_kGetBearKeyString = "key00";
@@ -58,14 +58,13 @@ public class UIEffect : UIBase
 		Transform tGameOver = tRoot.Find ("GameOver");
 		Transform tIce = tRoot.Find ("Ice");
 
-		string file;
 		string hit = "fx_text_hit";
 		string count = "fx_count";
 		string danger = "fx_text_danger";
 		string judgement = "fx_text_decision";
 		string result = "fx_result";
 		string item = "fx_text_item";
-		string resultStr = "fx_gameover";
+		string gameOver = "fx_gameover";
 		string ice = "fx_ice00";
 
 		Animator aHit = tHit.Find (hit).GetComponent<Animator> ();
@@ -76,7 +75,7 @@ public class UIEffect : UIBase
 		Animator aFeverText = tFeverText.Find (item).GetComponent<Animator> ();
 		Animator aSlowText = tSlowText.Find (item).GetComponent<Animator> ();
 		Animator aDoubleText = tDoubleText.Find (item).GetComponent<Animator> ();
-		Animator aResultStr = tGameOver.Find (resultStr).GetComponent<Animator> ();
+		Animator aGameOver = tGameOver.Find (gameOver).GetComponent<Animator> ();
 		Animator aIce = tIce.Find ("ef_ice").GetComponent<Animator> ();
 
 		m_resultStarAni = new Animator[3];
@@ -94,7 +93,7 @@ public class UIEffect : UIBase
 		m_effect.Add (EffectState.kFever, new AnimatorEffect (tFeverText.gameObject, aFeverText, item));
 		m_effect.Add (EffectState.kSlow, new AnimatorEffect (tSlowText.gameObject, aSlowText, item));
 		m_effect.Add (EffectState.kDouble, new AnimatorEffect (tDoubleText.gameObject, aDoubleText, item));
-		m_effect.Add (EffectState.kGameOver, new AnimatorEffect (tGameOver.gameObject, aResultStr, resultStr));
+		m_effect.Add (EffectState.kGameOver, new AnimatorEffect (tGameOver.gameObject, aGameOver, gameOver));
 		m_effect.Add (EffectState.kIce, new AnimatorEffect (tIce.gameObject, aIce, ice));
 		
 		float UIProportion = (1136f / Screen.height * Screen.width) / 640f;
@@ -103,11 +102,11 @@ public class UIEffect : UIBase
 		float UIProportionY= 0.95f;
 		tIce.localScale = new Vector3(UIProportion * multiple,UIProportionY, 1.0f);
 
-		float check =  (float)Screen.height /(float) Screen.width;
+		float aspectRatio =  (float)Screen.height /(float) Screen.width;
 
 
 
-		if (check > 1.78f) 
+		if (aspectRatio > 1.78f) 
 		{	
 			tIce.localScale = new Vector3(tIce.localScale.x+0.2f , tIce.localScale.y+0.2f, tIce.localScale.z  );
 		}
@@ -117,14 +116,14 @@ public class UIEffect : UIBase
 
 
 
-		GameObject success = aResult.transform.Find ("ingame00").gameObject;
-		GameObject fail = aResult.transform.Find ("ingame01").gameObject;
-		GameObject time = aResult.transform.Find ("ingame02").gameObject;
+		GameObject battle = aResult.transform.Find ("ingame00").gameObject;
+		GameObject lose = aResult.transform.Find ("ingame01").gameObject;
+		GameObject win = aResult.transform.Find ("ingame02").gameObject;
 
 		m_resultList = new Dictionary<int, GameObject>();
-		m_resultList.Add ("battle".GetHashCode(), success);
-		m_resultList.Add ("lose".GetHashCode(), fail);
-		m_resultList.Add ("win".GetHashCode(), time);
+		m_resultList.Add ("battle".GetHashCode(), battle);
+		m_resultList.Add ("lose".GetHashCode(), lose);
+		m_resultList.Add ("win".GetHashCode(), win);
 		
 		GameObject good = aJudgement.transform.Find("Good").gameObject;
 		GameObject bad = aJudgement.transform.Find("fail").gameObject;
@@ -137,12 +136,11 @@ public class UIEffect : UIBase
 		
 		for(int i = 0; i < aCount.transform.childCount; ++i)
 		{
-			file = "count_" + i.ToString();
-			Transform fileT = aCount.transform.Find(file);
-			if(fileT != null)
+			Transform digit = aCount.transform.Find("count_" + i.ToString());
+			if(digit != null)
 			{	
-				m_countList.Add(i, fileT.gameObject);
-				fileT.gameObject.SetActive (true);
+				m_countList.Add(i, digit.gameObject);
+				digit.gameObject.SetActive (true);
 			}
 		}
 
@@ -165,8 +163,8 @@ public class UIEffect : UIBase
 		m_coinPool = new ObjectPool<Coin> (30, CreateCoin, InitializeCoin);
 
 		m_bearEffect = tRoot.Find("GetBearEffect").gameObject;
-		m_bearHeadSpirteRenderer = m_bearEffect.transform.Find ("BearBack/BearIcon/HeadSprite").GetComponent<SpriteRenderer>();
-		m_bearBodySpirteRenderer = m_bearEffect.transform.Find ("BearBack/BearIcon/BodySprite").GetComponent<SpriteRenderer> ();
+		m_bearHeadSpriteRenderer = m_bearEffect.transform.Find ("BearBack/BearIcon/HeadSprite").GetComponent<SpriteRenderer>();
+		m_bearBodySpriteRenderer = m_bearEffect.transform.Find ("BearBack/BearIcon/BodySprite").GetComponent<SpriteRenderer> ();
 		m_getBearAni = m_bearEffect.transform.Find ("BearBack").GetComponent<Animator>();
 		m_getBearKeyAni = m_bearEffect.transform.Find ("key").GetComponent<Animator>();
 
@@ -218,9 +216,8 @@ public class UIEffect : UIBase
 
 	public void SetJugementText(bool _isSuccess)
 	{
-		bool isfail = !_isSuccess;
 		m_judgementList[true].SetActive(_isSuccess);
-		m_judgementList[false].SetActive(isfail);
+		m_judgementList[false].SetActive(!_isSuccess);
 	}
 
 	public void SetCountNumber(float _time)
@@ -241,9 +238,9 @@ public class UIEffect : UIBase
 	{
 		int value = str.GetHashCode ();
 
-		foreach (KeyValuePair<int, GameObject> _success in m_resultList) 
+		foreach (KeyValuePair<int, GameObject> _result in m_resultList) 
 		{
-			_success.Value.SetActive (_success.Key == value);
+			_result.Value.SetActive (_result.Key == value);
 		}
 	}
 
@@ -385,8 +382,8 @@ public class UIEffect : UIBase
 
 	public void GetBearEffect(OutfitType oType)
 	{
-		m_bearBodySpirteRenderer.sprite	= TMonoSingleton<UIManager>.Instance.UIOutfit.OutfitModelBodys[(int)oType];
-		m_bearHeadSpirteRenderer.sprite	= TMonoSingleton<UIManager>.Instance.UIOutfit.OutfitModelHeads[(int)oType];
+		m_bearBodySpriteRenderer.sprite	= TMonoSingleton<UIManager>.Instance.UIOutfit.OutfitModelBodys[(int)oType];
+		m_bearHeadSpriteRenderer.sprite	= TMonoSingleton<UIManager>.Instance.UIOutfit.OutfitModelHeads[(int)oType];
 		m_bearEffect.SetActive (true);
 
 		if (gameObject.activeSelf == false)

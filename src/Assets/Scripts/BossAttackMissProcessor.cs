@@ -43,7 +43,7 @@ public class BossAttackMissProcessor : IStateProcessor
         m_animator.Play(m_animationString[m_parent.CurrentHand]);
 
         TMonoSingleton<UIManager>.Instance.uiEffect.EffectSetActive(EffectState.kJudgement, true, string.Empty);
-        TMonoSingleton<UIManager>.Instance.uiEffect.SetJugementText(true);
+        TMonoSingleton<UIManager>.Instance.uiEffect.SetJudgementText(true);
 
         TMonoSingleton<GameManager>.Instance.gameWorld.character.StateController.ChangeState(CharacterState.kAvoid, false);
 

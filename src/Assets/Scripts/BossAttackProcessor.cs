@@ -35,7 +35,7 @@ public class BossAttackProcessor : IStateProcessor
         m_attackMotionTime = TMonoSingleton<DataManager>.Instance.bossDataStorage.GetBossData(TMonoSingleton<GameManager>.Instance.GetBossID()).attackMotionTime;
         m_parent.GetBossEffect.AttackOpen(m_parent.CurrentHand);
         TMonoSingleton<UIManager>.Instance.uiEffect.EffectSetActive(EffectState.kJudgement, true, string.Empty);
-        TMonoSingleton<UIManager>.Instance.uiEffect.SetJugementText(false);
+        TMonoSingleton<UIManager>.Instance.uiEffect.SetJudgementText(false);
 
         m_animator.Play(m_animationString[m_parent.CurrentHand]);
 

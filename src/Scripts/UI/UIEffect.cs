@@ -214,7 +214,7 @@ public class UIEffect : UIBase
 		m_effect[_state].SetHitTime (_time);
 	}
 
-	public void SetJugementText(bool _isSuccess)
+	public void SetJudgementText(bool _isSuccess)
 	{
 		m_judgementList[true].SetActive(_isSuccess);
 		m_judgementList[false].SetActive(!_isSuccess);

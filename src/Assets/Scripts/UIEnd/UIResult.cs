@@ -43,8 +43,8 @@ public class UIResult : UIBase
 
     Animator m_AniBlindGift;
     
-    GameObject m_blinGiftdBack;
-    RectTransform m_rectBindGiftBack;
+    GameObject m_blindGiftBack;
+    RectTransform m_rectBlindGift;
     Animator m_AniDailyCoin;
 
     bool m_isBestScore;
@@ -89,7 +89,7 @@ public class UIResult : UIBase
 
         m_imgDailyFreeCoin = m_bandBtSet.Find("ImgDailyFreeCoin").gameObject;
 
-        m_blinGiftdBack = m_bandBtSet.Find("ImgPopUpBack").gameObject;
+        m_blindGiftBack = m_bandBtSet.Find("ImgPopUpBack").gameObject;
 
         m_DailyFreeCoinTime = m_imgDailyFreeCoin.transform.Find("TimeText").GetComponent<Text>();
         m_AniDailyCoin = m_btDailyFreeCoin.GetComponent<Animator>();
@@ -98,7 +98,7 @@ public class UIResult : UIBase
 
         m_AniBlindGift = m_btBlindGift.GetComponent<Animator>();
 
-        m_rectBindGiftBack = m_btBlindGift.GetComponent<RectTransform>();
+        m_rectBlindGift = m_btBlindGift.GetComponent<RectTransform>();
 
         m_isBestScore = false;
         m_paperList = new List<GameObject>();
@@ -134,7 +134,7 @@ public class UIResult : UIBase
         m_AniDailyCoin.enabled = false;
         m_AniBtRateUs.enabled = false;
 
-        m_blinGiftdBack.SetActive(false);
+        m_blindGiftBack.SetActive(false);
 
         m_lbResultText.text = TMonoSingleton<DataManager>.Instance.stringBagStorage.GetString("ui.result");
         m_lbResultText.font = TMonoSingleton<DataManager>.Instance.stringBagStorage.GetFont("ui.result");
@@ -189,7 +189,7 @@ public class UIResult : UIBase
         m_imgDailyFreeCoin.SetActive(false);
         m_btRateUs.SetActive(false);
 
-        m_rectBindGiftBack.localScale = Vector3.one;
+        m_rectBlindGift.localScale = Vector3.one;
     }
 
     public void SetValueAni(int score, int fish, int boss, int coin)
@@ -243,7 +243,7 @@ public class UIResult : UIBase
            TMonoSingleton<UserManager>.Instance.GetCoin >= TMonoSingleton<DataManager>.Instance.gameDataStorage.GetGameData(1).blindGiftCoin)
            || TMonoSingleton<UserManager>.Instance.DailyFreeCoinTime == 0)
         {
-            m_blinGiftdBack.SetActive(true);
+            m_blindGiftBack.SetActive(true);
             m_AniDailyCoin.enabled = TMonoSingleton<UserManager>.Instance.DailyFreeCoinTime == 0;
             m_AniBlindGift.enabled = !m_AniDailyCoin.enabled;
         }
@@ -305,9 +305,9 @@ public class UIResult : UIBase
         TMonoSingleton<SoundManager>.Instance.PlaySound(SoundType.kFxButton, false);
         if (!isDaily)
         {
-            TMonoSingleton<DRABEROAdManager>.Instance.ShowIronSourceRewardVideo((bool obj) =>
+            TMonoSingleton<DRABEROAdManager>.Instance.ShowIronSourceRewardVideo((bool rewarded) =>
                                                                  {
-                                                                     if (obj == true)
+                                                                     if (rewarded == true)
                                                                      {
                                                                          CoinUpdate();
                                                                          VideoFinish();
@@ -363,7 +363,7 @@ public class UIResult : UIBase
         else
         {
             setBandButtons();
-            m_blinGiftdBack.SetActive(false);
+            m_blindGiftBack.SetActive(false);
         }
     }
 
@@ -415,26 +415,26 @@ public class UIResult : UIBase
         {
             while (paperCount < 45)
             {
-                GameObject obj = GameObject.Instantiate(TMonoSingleton<ResourceManager>.Instance.Load<GameObject>("Prefabs/Paper"));
-                obj.transform.parent = m_paperEffect;
+                GameObject paper = GameObject.Instantiate(TMonoSingleton<ResourceManager>.Instance.Load<GameObject>("Prefabs/Paper"));
+                paper.transform.parent = m_paperEffect;
 
-                initPaper(obj);
+                initPaper(paper);
 
                 if (paperCount % 3 == 0)
                 {
-                    obj.transform.Find("Sprite").GetComponent<SpriteRenderer>().color = new Color(0.9674f, 0.2705f, 0.403f, 1f);
+                    paper.transform.Find("Sprite").GetComponent<SpriteRenderer>().color = new Color(0.9674f, 0.2705f, 0.403f, 1f);
                 }
                 else if (paperCount % 3 == 1)
                 {
-                    obj.transform.Find("Sprite").GetComponent<SpriteRenderer>().color = new Color(1f, 0.713f, 0f, 1f);
+                    paper.transform.Find("Sprite").GetComponent<SpriteRenderer>().color = new Color(1f, 0.713f, 0f, 1f);
                 }
                 else
                 {
-                    obj.transform.Find("Sprite").GetComponent<SpriteRenderer>().color = new Color(0.094f, 0.729f, 0.894f, 1f);
+                    paper.transform.Find("Sprite").GetComponent<SpriteRenderer>().color = new Color(0.094f, 0.729f, 0.894f, 1f);
                 }
 
                 paperCount++;
-                m_paperList.Add(obj);
+                m_paperList.Add(paper);
                 yield return new WaitForSeconds(UnityEngine.Random.Range(0, 100) * 0.001f);
             }
         }
@@ -449,11 +449,11 @@ public class UIResult : UIBase
         }
     }
 
-    void initPaper(GameObject obj)
+    void initPaper(GameObject paper)
     {
-        obj.transform.position = new Vector3(UnityEngine.Random.Range(-1000, 1000) * 0.002f, UnityEngine.Random.Range(1400, 6000) * 0.002f, 1f);
+        paper.transform.position = new Vector3(UnityEngine.Random.Range(-1000, 1000) * 0.002f, UnityEngine.Random.Range(1400, 6000) * 0.002f, 1f);
         float value = UnityEngine.Random.Range(800, 1550) * 0.001f;
-        obj.transform.localScale = new Vector3(value, value, 1);
+        paper.transform.localScale = new Vector3(value, value, 1);
     }
 
     IEnumerator updateAni(Text textObject, int value, Action endFunc = null)
@@ -516,13 +516,13 @@ public class UIResult : UIBase
         string title = TMonoSingleton<DataManager>.Instance.stringBagStorage.GetString("ui.share.title");
 
         Texture2D tex;
-        string tempText;
+        string shareText;
 
         if (TMonoSingleton<GameManager>.Instance.IsClearUserBoss)
         {
             tex = TMonoSingleton<UserBossManager>.Instance.ShareTexture;
-            tempText = TMonoSingleton<DataManager>.Instance.stringBagStorage.GetString("ui.share.photo");
-            tempText = tempText.Replace("[name]", m_userBossName.text);
+            shareText = TMonoSingleton<DataManager>.Instance.stringBagStorage.GetString("ui.share.photo");
+            shareText = shareText.Replace("[name]", m_userBossName.text);
         }
         else
         {
@@ -531,22 +531,22 @@ public class UIResult : UIBase
             int height = Screen.height;
             tex = new Texture2D(width, height, TextureFormat.RGB24, false);
 
-            tempText = TMonoSingleton<DataManager>.Instance.stringBagStorage.GetString("ui.share.score");
-            tempText = tempText.Replace("[bestScore]", m_lbBest.text.ToString());
+            shareText = TMonoSingleton<DataManager>.Instance.stringBagStorage.GetString("ui.share.score");
+            shareText = shareText.Replace("[bestScore]", m_lbBest.text.ToString());
 
             tex.ReadPixels(new Rect(0, 0, width, height), 0, 0);
             tex.Apply();
 
         }
 
-        m_shareMessage = tempText.Replace("[score]", m_lbScore.text.ToString());
+        m_shareMessage = shareText.Replace("[score]", m_lbScore.text.ToString());
         
         byte[] bytes = tex.EncodeToPNG();
         if (tex != TMonoSingleton<UserBossManager>.Instance.ShareTexture)
         {
             Destroy(tex);
         }
-        string path = Application.persistentDataPath + "/MyImage" + System.DateTime.UtcNow.Ticks.ToString() + ".png";
+        string path = Application.persistentDataPath + "/MyImage" + DateTime.UtcNow.Ticks.ToString() + ".png";
         foreach (string sharedPath in Directory.GetFiles(Application.persistentDataPath, "MyImage*.png"))
         {
             File.Delete(sharedPath);

@@ -40,19 +40,19 @@ public class UIFBScorePanel : MonoBehaviour
         m_userId = string.Empty;
     }
 
-    public void SetInitValues(string userId, int rank, string name, int score, Texture faceTexure, bool isScoreMode)
+    public void SetInitValues(string userId, int rank, string name, int score, Texture faceTexture, bool isScoreMode)
     {
         m_userId = userId;
         m_textRank.text = rank.ToString();
         m_textName.text = name;
         m_textScore.text = score.ToString();
-        if (faceTexure != null)
+        if (faceTexture != null)
         {
-            m_rawFaceImage.texture = faceTexure;
+            m_rawFaceImage.texture = faceTexture;
         }
 
         #region Color Control
-        if (userId == UnityEngine.Social.localUser.id)
+        if (userId == Social.localUser.id)
         {
             m_backImage.color = UIManager.Instance.UIFriendScore.BackPanelColor[0];
         }

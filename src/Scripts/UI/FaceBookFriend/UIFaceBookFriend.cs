@@ -34,7 +34,7 @@ public class UIFaceBookFriend : UIBase
     /// </summary>
     public Color[] BackPanelColor;
 
-    public List<UIFBScorePanel> m_uiFBScoerPanelList;
+    public List<UIFBScorePanel> m_uiFBScorePanelList;
 
     GameObject m_btLogin;
 
@@ -58,7 +58,7 @@ public class UIFaceBookFriend : UIBase
         m_btLogin = transform.Find("BackPanel/ItemBackPanel/MaskBack/BtLogin").gameObject;
 
         m_maskPanelTransform = m_gridPanelRect.parent;
-        m_uiFBScoerPanelList = new List<UIFBScorePanel>();
+        m_uiFBScorePanelList = new List<UIFBScorePanel>();
 
         m_textTitle = transform.Find("BackPanel/Title").GetComponent<Text>();
         m_textInviteButton = transform.Find("BtClicked/Text").GetComponent<Text>();
@@ -72,16 +72,16 @@ public class UIFaceBookFriend : UIBase
             {
                 if (Social.localUser.friends != null && Social.localUser.friends.Length > 0)
                 {
-                    List<IUserProfile> ShiftList = new List<IUserProfile>();
-                    ShiftList.AddRange(Social.localUser.friends);
+                    List<IUserProfile> friendList = new List<IUserProfile>();
+                    friendList.AddRange(Social.localUser.friends);
 
-                    for (int i = 0; i < ShiftList.Count; i++)
+                    for (int i = 0; i < friendList.Count; i++)
                     {
                         //新增檢查
-                        if (i >= m_uiFBScoerPanelList.Count)
+                        if (i >= m_uiFBScorePanelList.Count)
                         {
                             addFriendPanelList();
-                            m_uiFBScoerPanelList[i].Initialize();
+                            m_uiFBScorePanelList[i].Initialize();
                         }
                     }
                 }
@@ -109,7 +109,7 @@ public class UIFaceBookFriend : UIBase
         friendPanelInit.transform.localScale = Vector3.one;
         UIFBScorePanel currentFBPanel = friendPanelInit.GetComponent<UIFBScorePanel>();
 
-        m_uiFBScoerPanelList.Add(currentFBPanel);
+        m_uiFBScorePanelList.Add(currentFBPanel);
     }
 
     /// <summary>
@@ -163,9 +163,9 @@ public class UIFaceBookFriend : UIBase
     /// [途徑: 打開Panel]
     /// 設置friendPanel內的Grid 然後換Parent 就可取得Friend行數
     /// </summary>
-    public void LoadDataOpneGridPanel(Transform gridParnet, bool isScoreMode = true)
+    public void LoadDataOpenGridPanel(Transform gridParent, bool isScoreMode = true)
     {
-        SetGridPanelParent(gridParnet);
+        SetGridPanelParent(gridParent);
         SetActiveGridPanel(true);
         SetFriendPanelItem(isScoreMode);
     }

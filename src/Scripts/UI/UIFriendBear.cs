@@ -65,7 +65,7 @@ public class UIFriendBear : UIBase
     {
         m_popUp = new UIPopUp(this.gameObject, 1, OnClickExit);
 
-		PelbeLor.Library.Unity.TMonoSingleton<UIManager>.Instance.uiNotice.SetBestScoreActive(false);
+		TMonoSingleton<UIManager>.Instance.uiNotice.SetBestScoreActive(false);
 
 		m_buttonsList = new List<Button>();
 
@@ -77,8 +77,8 @@ public class UIFriendBear : UIBase
         m_inputUserNameField = transform.Find("BearModelPanel/BearBearSet/InputField").GetComponent<InputField>();
         
 		var placeHolderText = m_inputUserNameField.transform.Find("Placeholder").GetComponent<Text>();
-		placeHolderText.text = PelbeLor.Library.Unity.TMonoSingleton<DataManager>.Instance.stringBagStorage.GetString("ui.custombear.name.type");
-		placeHolderText.font = PelbeLor.Library.Unity.TMonoSingleton<DataManager>.Instance.stringBagStorage.GetFont("ui.custombear.name.type");
+		placeHolderText.text = TMonoSingleton<DataManager>.Instance.stringBagStorage.GetString("ui.custombear.name.type");
+		placeHolderText.font = TMonoSingleton<DataManager>.Instance.stringBagStorage.GetFont("ui.custombear.name.type");
 
         m_rawImageRect = m_rawImage.GetComponent<RectTransform>();
         m_modelEyes = transform.Find("BearModelPanel/Eyes").gameObject;
@@ -134,16 +134,16 @@ public class UIFriendBear : UIBase
 		DraberoNative.Instance.OnPickImageFailedEvent += OnPickImageFailed;
         #endregion
 		
-		PelbeLor.Library.Unity.TMonoSingleton<UIManager>.Instance.CheckIphoneXTransform(transform.Find("IconPanel"),true);
-        PelbeLor.Library.Unity.TMonoSingleton<UIManager>.Instance.CheckIphoneXTransform(transform.Find("BearModelPanel/Buttons"), false);
+		TMonoSingleton<UIManager>.Instance.CheckIphoneXTransform(transform.Find("IconPanel"),true);
+        TMonoSingleton<UIManager>.Instance.CheckIphoneXTransform(transform.Find("BearModelPanel/Buttons"), false);
     }
     private void initUserBossValues()
     {
         if (UserBossManager.Instance.GetUserBossName(100).Equals(string.Empty))
         {
 
-			m_inputUserNameField.text = PelbeLor.Library.Unity.TMonoSingleton<DataManager>.Instance.stringBagStorage.GetString("ui.custombear.name.type");
-			m_inputUserNameField.textComponent.font = PelbeLor.Library.Unity.TMonoSingleton<DataManager>.Instance.stringBagStorage.GetFont("ui.custombear.name.type");
+			m_inputUserNameField.text = TMonoSingleton<DataManager>.Instance.stringBagStorage.GetString("ui.custombear.name.type");
+			m_inputUserNameField.textComponent.font = TMonoSingleton<DataManager>.Instance.stringBagStorage.GetFont("ui.custombear.name.type");
 
             m_isInitloadPhoto = false;
             m_initText.text = "Load Photo";
@@ -201,8 +201,8 @@ public class UIFriendBear : UIBase
 
     public override void Open()
     {
-		PelbeLor.Library.Unity.TMonoSingleton<UIManager>.Instance.PopUpOpen();
-		PelbeLor.Library.Unity.TMonoSingleton<UIManager>.Instance.uiNotice.SetBestScoreActive(false);
+		TMonoSingleton<UIManager>.Instance.PopUpOpen();
+		TMonoSingleton<UIManager>.Instance.uiNotice.SetBestScoreActive(false);
 
 		m_loadTexture = null;
 		SetSaveButtonInteractable(false);
@@ -216,13 +216,13 @@ public class UIFriendBear : UIBase
         setCurrentmodelInfo(m_currentModelId);
         fixCurrentScroll(m_currentModelId);
 
-		m_btLoadText.text = PelbeLor.Library.Unity.TMonoSingleton<DataManager>.Instance.stringBagStorage.GetString("ui.photo.load");
-		m_btLoadText.font = PelbeLor.Library.Unity.TMonoSingleton<DataManager>.Instance.stringBagStorage.GetFont("ui.photo.load");
-		m_btSaveText.text = PelbeLor.Library.Unity.TMonoSingleton<DataManager>.Instance.stringBagStorage.GetString("ui.photo.save");
-		m_btSaveText.font = PelbeLor.Library.Unity.TMonoSingleton<DataManager>.Instance.stringBagStorage.GetFont("ui.photo.save");
+		m_btLoadText.text = TMonoSingleton<DataManager>.Instance.stringBagStorage.GetString("ui.photo.load");
+		m_btLoadText.font = TMonoSingleton<DataManager>.Instance.stringBagStorage.GetFont("ui.photo.load");
+		m_btSaveText.text = TMonoSingleton<DataManager>.Instance.stringBagStorage.GetString("ui.photo.save");
+		m_btSaveText.font = TMonoSingleton<DataManager>.Instance.stringBagStorage.GetFont("ui.photo.save");
 
-		m_textBtFacebook.text = PelbeLor.Library.Unity.TMonoSingleton<DataManager>.Instance.stringBagStorage.GetString("ui.facebook.photo.button");
-		m_textBtFacebook.font = PelbeLor.Library.Unity.TMonoSingleton<DataManager>.Instance.stringBagStorage.GetFont("ui.facebook.photo.button");
+		m_textBtFacebook.text = TMonoSingleton<DataManager>.Instance.stringBagStorage.GetString("ui.facebook.photo.button");
+		m_textBtFacebook.font = TMonoSingleton<DataManager>.Instance.stringBagStorage.GetFont("ui.facebook.photo.button");
 		
 		base.Open();
     }
@@ -395,8 +395,8 @@ public class UIFriendBear : UIBase
             }
             else
             {
-                m_bossName.text = PelbeLor.Library.Unity.TMonoSingleton<DataManager>.Instance.stringBagStorage.GetString("ui.mask.name." +modelNumId.ToString("00"));
-				m_bossName.font = PelbeLor.Library.Unity.TMonoSingleton<DataManager>.Instance.stringBagStorage.GetFont("ui.mask.name." + modelNumId.ToString("00"));
+                m_bossName.text = TMonoSingleton<DataManager>.Instance.stringBagStorage.GetString("ui.mask.name." +modelNumId.ToString("00"));
+				m_bossName.font = TMonoSingleton<DataManager>.Instance.stringBagStorage.GetFont("ui.mask.name." + modelNumId.ToString("00"));
                 ActiveModels(true);
             }
         }
@@ -427,7 +427,7 @@ public class UIFriendBear : UIBase
 
 	public void OnClickFaceBookPhoto()
 	{
-		PelbeLor.Library.Unity.TMonoSingleton<UIManager>.Instance.UIFaceBookFriend.Open(false);
+		TMonoSingleton<UIManager>.Instance.UIFaceBookFriend.Open(false);
 	}
 	
 	public void OnClickSavePhoto()
@@ -435,8 +435,8 @@ public class UIFriendBear : UIBase
 
 		savePhoto(() => 
         {
-			PelbeLor.Library.Unity.TMonoSingleton<UIManager>.Instance.UiPopUpMessage.Open(TMonoSingleton<DataManager>.Instance.stringBagStorage.GetString("ui.costumbear.save"),
-                PelbeLor.Library.Unity.TMonoSingleton<DataManager>.Instance.stringBagStorage.GetFont("ui.costumbear.save"),MessagePopUpType.Ok, () =>
+			TMonoSingleton<UIManager>.Instance.UiPopUpMessage.Open(TMonoSingleton<DataManager>.Instance.stringBagStorage.GetString("ui.costumbear.save"),
+                TMonoSingleton<DataManager>.Instance.stringBagStorage.GetFont("ui.costumbear.save"),MessagePopUpType.Ok, () =>
                 {
 					TMonoSingleton<UserBossManager>.Instance.SetCurrentUserBoss((EditBossType)m_currentModelId);
                     
@@ -446,13 +446,13 @@ public class UIFriendBear : UIBase
 
     }
 
-    private void savePhoto(Action endFucn=null)
+    private void savePhoto(Action endFunc=null)
     {
-        if (m_inputUserNameField.text.Equals(PelbeLor.Library.Unity.TMonoSingleton<DataManager>.Instance.stringBagStorage.GetString("ui.custombear.name.type")))
+        if (m_inputUserNameField.text.Equals(TMonoSingleton<DataManager>.Instance.stringBagStorage.GetString("ui.custombear.name.type")))
         {
-            m_inputUserNameField.text = PelbeLor.Library.Unity.TMonoSingleton<DataManager>.Instance.stringBagStorage.GetString("ui.costombear.name." +m_currentModelId.ToString("00"));
+            m_inputUserNameField.text = TMonoSingleton<DataManager>.Instance.stringBagStorage.GetString("ui.costombear.name." +m_currentModelId.ToString("00"));
         }
-        StartCoroutine(screenAndMakeTexture(endFucn));
+        StartCoroutine(screenAndMakeTexture(endFunc));
     }
 
     public void OnClickSelect()
@@ -466,8 +466,8 @@ public class UIFriendBear : UIBase
     {
         if (m_btSave.interactable&&m_currentModelId!=3)
         {
-			PelbeLor.Library.Unity.TMonoSingleton<UIManager>.Instance.UiPopUpMessage.Open(PelbeLor.Library.Unity.TMonoSingleton<DataManager>.Instance.stringBagStorage.GetString("ui.costumbear.confirm"),
-                PelbeLor.Library.Unity.TMonoSingleton<DataManager>.Instance.stringBagStorage.GetFont("ui.costumbear.confirm"), MessagePopUpType.OkAndCanCel, () =>
+			TMonoSingleton<UIManager>.Instance.UiPopUpMessage.Open(TMonoSingleton<DataManager>.Instance.stringBagStorage.GetString("ui.costumbear.confirm"),
+                TMonoSingleton<DataManager>.Instance.stringBagStorage.GetFont("ui.costumbear.confirm"), MessagePopUpType.OkAndCanCel, () =>
                 {
                     TMonoSingleton<UserBossManager>.Instance.SetCurrentUserBoss((EditBossType)m_currentModelId);
                     savePhoto(Close);
@@ -510,7 +510,7 @@ public class UIFriendBear : UIBase
 
 	}
 
-    IEnumerator screenAndMakeTexture(Action endFucn)
+    IEnumerator screenAndMakeTexture(Action endFunc)
     {
         m_modelEyes.SetActive(false);
         m_modelHead.SetActive(false);
@@ -539,10 +539,10 @@ public class UIFriendBear : UIBase
         UserBossManager.Instance.SetUserBossFace(m_currentFaceModelId, m_inputUserNameField.text,dateString);
         SetSaveButtonInteractable(false);
         setCurrentmodelInfo(m_currentModelId);
-        if (endFucn != null)
+        if (endFunc != null)
         {
 
-            endFucn();
+            endFunc();
         }
     }
 

@@ -6,7 +6,7 @@ public class UIPopUpMessage : UIBase
 {
 	private Text m_messageText;
 	private Action m_okEndFunc;
-	private Action m_CanCelEndFunn;
+	private Action m_cancelEndFunc;
 
     private GameObject m_btOk;
     private GameObject m_btCancel;
@@ -21,7 +21,7 @@ public class UIPopUpMessage : UIBase
 	}
 
 	public void Open(string message, Font font = null, MessagePopUpType mType = MessagePopUpType.Invaild,
-	                 Action okEndFunc = null, System.Action cancelEndFunc = null)
+	                 Action okEndFunc = null, Action cancelEndFunc = null)
 	{
 		m_messageText.text = message;
 		if (font != null)
@@ -30,7 +30,7 @@ public class UIPopUpMessage : UIBase
 		}
         initTypeButtons(mType);
 		m_okEndFunc = okEndFunc;
-		m_CanCelEndFunn = cancelEndFunc;
+		m_cancelEndFunc = cancelEndFunc;
 		Open();
 	}
 
@@ -76,9 +76,9 @@ public class UIPopUpMessage : UIBase
 	public void OnClickCanCel()
 	{
 		Close();
-		if (m_CanCelEndFunn != null)
+		if (m_cancelEndFunc != null)
 		{
-			m_CanCelEndFunn();
+			m_cancelEndFunc();
 		}
 	}
 	#endregion

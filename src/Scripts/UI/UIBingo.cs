@@ -78,34 +78,34 @@ public class UIBingo : UIBase
         for (int i = 0; i < 50; i++)
         {
             //Init Item
-            GameObject NewObj = Instantiate(BingoItemIcon);
-            DontDestroyOnLoad(NewObj);
+            GameObject itemIcon = Instantiate(BingoItemIcon);
+            DontDestroyOnLoad(itemIcon);
 
             if (i == 0)
             {
-                NewObj.SetActive(false);
+                itemIcon.SetActive(false);
             }
             else if (i < normalGridCount + 1)
             {
-                NewObj.transform.SetParent(m_BingoNormalGrid);
+                itemIcon.transform.SetParent(m_BingoNormalGrid);
             }
             else if (i < normalGridCount + verticalGridCount +1)
             {
-                NewObj.transform.SetParent(m_BingoVerticalGrid);
+                itemIcon.transform.SetParent(m_BingoVerticalGrid);
             }
             else if (i < normalGridCount + verticalGridCount + horizontalGridCount +1)
             {
-                NewObj.transform.SetParent(m_BingoHorizontalGrid);
+                itemIcon.transform.SetParent(m_BingoHorizontalGrid);
             }
             else if (i == 49)
             {
-                NewObj.transform.SetParent(m_BingoLastItem);
+                itemIcon.transform.SetParent(m_BingoLastItem);
             }
 
-            NewObj.transform.localScale = Vector3.one;
-            NewObj.transform.localPosition = Vector3.one;
+            itemIcon.transform.localScale = Vector3.one;
+            itemIcon.transform.localPosition = Vector3.one;
 
-            UIBingoItem item = NewObj.GetComponent<UIBingoItem>();
+            UIBingoItem item = itemIcon.GetComponent<UIBingoItem>();
             item.Initialize(i);
             //Init Item Number by i
             m_bingoItemIconList.Add(item);
@@ -189,10 +189,10 @@ public class UIBingo : UIBase
         int count = 0;
         if (isRow)
         {
-            indexValue = (TMonoSingleton<GachaManager>.Instance.CurrentGachaId - 1) / 6;
-            while (count < 6)
+            indexValue = (TMonoSingleton<GachaManager>.Instance.CurrentGachaId - 1) / BingoManager.kBingoMaxIndex;
+            while (count < BingoManager.kBingoMaxIndex)
             {
-                m_bingoItemIconList[indexValue * 6 + count + 1].PlayBingoAni();
+                m_bingoItemIconList[indexValue * BingoManager.kBingoMaxIndex + count + 1].PlayBingoAni();
                 count++;
                 yield return new WaitForSeconds(0.1f);
             }
@@ -201,14 +201,14 @@ public class UIBingo : UIBase
         }
         else
         {
-            indexValue = TMonoSingleton<GachaManager>.Instance.CurrentGachaId % 6;
+            indexValue = TMonoSingleton<GachaManager>.Instance.CurrentGachaId % BingoManager.kBingoMaxIndex;
             if (indexValue == 0)
             {
-                indexValue = 6;
+                indexValue = BingoManager.kBingoMaxIndex;
             }
-            while (count < 6)
+            while (count < BingoManager.kBingoMaxIndex)
             {
-                m_bingoItemIconList[indexValue + 6 * count].PlayBingoAni();
+                m_bingoItemIconList[indexValue + BingoManager.kBingoMaxIndex * count].PlayBingoAni();
                 count++;
                 yield return new WaitForSeconds(0.1f);
             }
@@ -222,7 +222,7 @@ public class UIBingo : UIBase
     IEnumerator PlaySpecialAni()
     {
         int count = 1;
-        while (count <=6)
+        while (count <=BingoManager.kBingoMaxIndex)
         {
             m_bingoItemIconList[36 + count].PlayBingoAni();
             m_bingoItemIconList[42 + count].PlayBingoAni();

@@ -108,7 +108,7 @@ public class UIOutfit : UIBase
 		m_stepPosX = 1.0f / 8.0f;
 
 		m_outFitModelList = new List<GameObject>();
-		for (int i = 0; i < 9; i++)
+		for (int i = 0; i < CostumeManager.kModelMax; i++)
 		{
 			m_outFitModelList.Add(m_modelPanelGrid.transform.Find("BearModelSet" + i).gameObject);
 		}
@@ -119,7 +119,7 @@ public class UIOutfit : UIBase
 	/// </summary>
 	void loadGetInfo()
 	{
-		for (int i = 0; i < 9; i++)
+		for (int i = 0; i < CostumeManager.kModelMax; i++)
 		{
 			bool isGet = CostumeManager.Instance.GetOutfitlList[i];
 			Image img = m_outFitModelList[i].transform.Find("Image").GetComponent<Image>();//이미지 받아오기
@@ -148,7 +148,7 @@ public class UIOutfit : UIBase
 	void CheckLion()
 	{
 		var isSpecialItem = BingoManager.Instance.SpecialItemCheck();
-		var isGetItem = CostumeManager.Instance.GetOutfitlList[8];
+		var isGetItem = CostumeManager.Instance.GetOutfitlList[(int)OutfitType.Lion];
 
 		if (isSpecialItem && !isGetItem)
 		{
@@ -176,7 +176,7 @@ public class UIOutfit : UIBase
 	{
 		int focusModelIndex = Mathf.FloorToInt((vec2.x + m_stepPosX * 0.25f) / m_modelPosStepX);
 
-		if (0 <= focusModelIndex && focusModelIndex < 9 && focusModelIndex != m_currentModelId)//끝에서 벗어나지 않으면
+		if (0 <= focusModelIndex && focusModelIndex < CostumeManager.kModelMax && focusModelIndex != m_currentModelId)//끝에서 벗어나지 않으면
 		{
 			SoundManager.Instance.PlaySound(SoundType.kFxList_focus);
 			SetCurrentmodelInfo(focusModelIndex);

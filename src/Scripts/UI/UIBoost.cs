@@ -73,9 +73,9 @@ public class UIBoost : UIBase
         m_lbShieldItem = transform.Find("BackPanel/BoostPanel/ShieldSet/LbShieldItem").GetComponent<Text>();
         m_lbWatchVideo = transform.Find("BackPanel/BoostPanel/LbBoostVideo").GetComponent<Text>();
 
-        m_missionImg = new Image[3];
-        m_missionCheck = new Image[3];
-        for (int i = 0; i < 3; i++)
+        m_missionImg = new Image[MissionManager.kMissionCount];
+        m_missionCheck = new Image[MissionManager.kMissionCount];
+        for (int i = 0; i < MissionManager.kMissionCount; i++)
         {
             m_missionImg[i] = transform.Find(string.Format("BackPanel/MissionPanel/MissionImage{0}", i)).GetComponent<Image>();
             m_missionCheck[i] = transform.Find(string.Format("BackPanel/MissionPanel/CheckIcon{0}", i)).GetComponent<Image>();
@@ -129,7 +129,7 @@ public class UIBoost : UIBase
         m_lbStaminaItem.font = TMonoSingleton<DataManager>.Instance.stringBagStorage.GetFont("ui.boost.stamina");
         m_lbShieldItem.font = TMonoSingleton<DataManager>.Instance.stringBagStorage.GetFont("ui.boost.shield");
 
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < MissionManager.kMissionCount; i++)
         {
             m_missionImg[i].sprite = TMonoSingleton<MissionManager>.Instance.GetSprite(i);
             if (TMonoSingleton<MissionManager>.Instance.IsMissionClear(i))

@@ -26,7 +26,7 @@ public class UIPopupMission : UIBase {
         m_missionText = new List<Text>();
         m_missionLevelText = transform.Find(string.Format("Back/BackPanel/LevelImage/Text")).GetComponent<Text>();
 
-        for(int i = 0; i < 3; i ++)
+        for(int i = 0; i < MissionManager.kMissionCount; i ++)
         {
             m_missionIcons.Add(transform.Find(string.Format("Back/BackPanel/MissionSet/DetailMissionSet{0}/Icon",i)).GetComponent<Image>());
             m_missionChecks.Add(transform.Find(string.Format("Back/BackPanel/MissionSet/DetailMissionSet{0}/Check", i)).GetComponent<Image>());
@@ -41,7 +41,7 @@ public class UIPopupMission : UIBase {
 
     public override void Open()
     {
-        if (TMonoSingleton<MissionManager>.Instance.GetMissionLevel() == 30 && TMonoSingleton<MissionManager>.Instance.IsMissionAllClear() == true)
+        if (TMonoSingleton<MissionManager>.Instance.GetMissionLevel() == MissionManager.kMaxLevel && TMonoSingleton<MissionManager>.Instance.IsMissionAllClear() == true)
             return;
 
         base.Open();
@@ -65,7 +65,7 @@ public class UIPopupMission : UIBase {
     void updateValues()       //미션 팝업창 텍스트 설정
     {
         m_missionLevelText.text = TMonoSingleton<MissionManager>.Instance.GetMissionLevel().ToString("00");
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < MissionManager.kMissionCount; i++)
         {
             bool Isclear = TMonoSingleton<MissionManager>.Instance.GetClear(i);
             m_missionChecks[i].gameObject.SetActive(Isclear);

@@ -17,7 +17,7 @@ public class UIReady : UIBase
 
     public override void Initialize()
     {
-        m_popUp = new UIPopUp(gameObject, 1,  new Action(OnClickBack));
+        m_popUp = new UIPopUp(gameObject, 1,  OnClickBack);
         m_textBlindGiftGold = transform.Find("BackPanel/ButtonPanel/BtGacha/TextGold").GetComponent <Text>();
 
         m_userBossName = transform.Find("BackPanel/BossEditPanel/TextItemName").GetComponent<Text>();

@@ -99,8 +99,7 @@ public class UIBossState : UIBase
 		if (bossHP != m_bossHP)
 			m_aniEffect.gameObject.SetActive (true);
 		
-		Vector3 scale = new Vector3(hpValue, 1.0f, 1.0f);
-		m_bossHPBar.localScale = scale;
+		m_bossHPBar.localScale = new Vector3(hpValue, 1.0f, 1.0f);
 		if(hpValue <= 0.4f)
 		{	
 			m_bossImg.sprite = BossCryImg [m_bossId];

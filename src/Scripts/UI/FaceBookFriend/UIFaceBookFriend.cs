@@ -72,10 +72,10 @@ public class UIFaceBookFriend : UIBase
             {
                 if (Social.localUser.friends != null && Social.localUser.friends.Length > 0)
                 {
-                    List<IUserProfile> ShiftList = new List<IUserProfile>();
-                    ShiftList.AddRange(Social.localUser.friends);
+                    List<IUserProfile> friendList = new List<IUserProfile>();
+                    friendList.AddRange(Social.localUser.friends);
 
-                    for (int i = 0; i < ShiftList.Count; i++)
+                    for (int i = 0; i < friendList.Count; i++)
                     {
                         //新增檢查
                         if (i >= m_uiFBScorePanelList.Count)

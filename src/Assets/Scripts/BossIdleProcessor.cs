@@ -5,7 +5,7 @@ using PelbeLor.Library.Unity;
 public class BossIdleProcessor : IStateProcessor
 {
     private float m_hitTime;
-    private float m_attackStanbyTime;
+    private float m_attackStandbyTime;
 
     private bool m_hit;
 
@@ -26,14 +26,14 @@ public class BossIdleProcessor : IStateProcessor
     {
         m_animator = m_parent.BossAnimator;
 
-        m_attackStanbyTime = GetAttackStandbyTime();
+        m_attackStandbyTime = GetAttackStandbyTime();
         m_animator.Play(m_kIdleanimationString);
         m_parent.SetHitCallback = Hit;
         m_parent.HitAct(true);
         m_hit = false;
 
         TMonoSingleton<UIManager>.Instance.uiEffect.EffectSetActive(EffectState.kHit, true, string.Empty);
-        TMonoSingleton<UIManager>.Instance.uiEffect.GetEffectInfo(EffectState.kHit).SetHitTime(m_attackStanbyTime);
+        TMonoSingleton<UIManager>.Instance.uiEffect.GetEffectInfo(EffectState.kHit).SetHitTime(m_attackStandbyTime);
     }
 
     public void Update(float dt)
@@ -45,8 +45,8 @@ public class BossIdleProcessor : IStateProcessor
             TMonoSingleton<UIManager>.Instance.uiEffect.GetEffectInfo(EffectState.kHit).NextAnimation();
         }
 
-        m_attackStanbyTime -= dt;
-        if (m_attackStanbyTime <= 0)
+        m_attackStandbyTime -= dt;
+        if (m_attackStandbyTime <= 0)
         {
             m_parent.StateController.ChangeState(BossState.kReady, false);
         }
@@ -87,8 +87,8 @@ public class BossIdleProcessor : IStateProcessor
     public float GetAttackStandbyTime()
     {
         float[] _AttackPeriod =  TMonoSingleton<DataManager>.Instance.bossDataStorage.GetBossData(TMonoSingleton<GameManager>.Instance.GetBossID()).attackPeriod;
-        int _count = Random.Range(0, _AttackPeriod.Length);
-        return _AttackPeriod[_count];
+        int _index = Random.Range(0, _AttackPeriod.Length);
+        return _AttackPeriod[_index];
     }
 
     public void Hit()

@@ -141,11 +141,11 @@ public class BossAppearProcessor : IStateProcessor
                 TMonoSingleton<UIManager>.Instance.uiGame.GetUIBossBar.Close();
 				TMonoSingleton<UIManager>.Instance.uiGame.GetUIBossState.Open(m_parent.BossFaceIcon);
 
-                m_parent.GetBossEffect.SupriseOpen();
+                m_parent.GetBossEffect.SurpriseOpen();
                 TMonoSingleton<GameManager>.Instance.gameWorld.character.GetCharacterEffect.CharacterEffectSetActive(CharacterEffectState.kSuprise, true);
                 m_isAppear = false;
             }
-            if(!m_parent.GetBossEffect.IsSupriseOpen())
+            if(!m_parent.GetBossEffect.IsSurpriseOpen())
             {
                 TMonoSingleton<UIManager>.Instance.uiGame.OpenBossTalk();
             }

@@ -35,16 +35,16 @@ public class BossEffect
     }
 
     // Effect Controll
-    public bool IsSupriseOpen()
+    public bool IsSurpriseOpen()
     {
         return m_surprise.gameObject.activeSelf;
     }
-    public void SupriseOpen()
+    public void SurpriseOpen()
     {
         m_surprise.gameObject.SetActive(true);
         m_surpriseAnimator.Play(m_surpriseAnimationString);
     }
-    public void SupriseClose()
+    public void SurpriseClose()
     {
         m_surprise.gameObject.SetActive(false);        
     }
@@ -65,7 +65,7 @@ public class BossEffect
     {
         AttackClose();
         AttackMissClose();
-        SupriseClose();
+        SurpriseClose();
     }
 
     public void AttackOpen(BossHandState _state)

@@ -38,8 +38,8 @@ public class Point : MonoBehaviour
 		//Transform拾い
 		m_pointList = new PointObject[transform.childCount];
 		for (int i = 0; i < m_pointList.Length; i++) {
-			SpriteRenderer indexObj = transform.Find (i.ToString ()).GetComponent<SpriteRenderer> ();
-			m_pointList [i] = new PointObject (indexObj);
+			SpriteRenderer pointRenderer = transform.Find (i.ToString ()).GetComponent<SpriteRenderer> ();
+			m_pointList [i] = new PointObject (pointRenderer);
 		}
 		m_pointActiveList = new List<ActivePoint> ();
 		gameObject.SetActive (false);
@@ -126,11 +126,11 @@ public class Point : MonoBehaviour
 			if (_boss.GetTutorialBossState == TutorialBossState.kTryTwoHandsAttackAvoide) {
 				m_pointList [6].SetActive (_isAct);
 				m_pointList [6].GuideSetActive (_isAct);
-				m_pointList [6].PointSriteRenderer.sprite = NumSet [0];
+				m_pointList [6].PointSpriteRenderer.sprite = NumSet [0];
 				m_pointActiveList.Add (new ActivePoint (m_pointList [6], !_isAct, 0));
 				m_pointList [2].SetActive (_isAct);
 				m_pointList [2].GuideSetActive (_isAct);
-				m_pointList [2].PointSriteRenderer.sprite = NumSet [1];
+				m_pointList [2].PointSpriteRenderer.sprite = NumSet [1];
 				m_pointActiveList.Add (new ActivePoint (m_pointList [2], !_isAct, 1));
 				return;
 			}
@@ -139,7 +139,7 @@ public class Point : MonoBehaviour
 		for (int i = 0; i < _count; i++) {
 			m_pointList [i].SetActive (_isAct);
 			m_pointList [i].GuideSetActive (_isAct);
-			m_pointList [i].PointSriteRenderer.sprite = NumSet [i];
+			m_pointList [i].PointSpriteRenderer.sprite = NumSet [i];
 			m_pointActiveList.Add (new ActivePoint (m_pointList [i], !_isAct, i));
 		}
 		for (int i = _count; i < _count + _redCount; i++) {
@@ -172,27 +172,27 @@ public class Point : MonoBehaviour
 
 public class PointObject
 {
-	public SpriteRenderer PointSriteRenderer;
+	public SpriteRenderer PointSpriteRenderer;
 	public GameObject Guide;
 	public GameObject BombGameObject;
 	
-	public PointObject (SpriteRenderer _pointSriteRenderer)
+	public PointObject (SpriteRenderer _pointSpriteRenderer)
 	{
-		PointSriteRenderer = _pointSriteRenderer;
-		Guide = PointSriteRenderer.transform.Find ("Guide").gameObject;
-		BombGameObject = PointSriteRenderer.transform.Find ("Bomb").gameObject;
+		PointSpriteRenderer = _pointSpriteRenderer;
+		Guide = PointSpriteRenderer.transform.Find ("Guide").gameObject;
+		BombGameObject = PointSpriteRenderer.transform.Find ("Bomb").gameObject;
 	}
 	
 	public void SetActive (bool _isAct)
 	{
-		PointSriteRenderer.gameObject.SetActive (_isAct);
+		PointSpriteRenderer.gameObject.SetActive (_isAct);
 	}
 
 	public void GuideSetActive (bool _isAct)
 	{
 		Guide.SetActive (_isAct);
 		BombGameObject.SetActive (!_isAct);
-		PointSriteRenderer.enabled = _isAct;
+		PointSpriteRenderer.enabled = _isAct;
 	}
 }
 
@@ -211,7 +211,7 @@ public class ActivePoint
 
 	public string GetObjectName ()
 	{
-		return Point.PointSriteRenderer.gameObject.name;
+		return Point.PointSpriteRenderer.gameObject.name;
 	}
 
 	public void Disable ()

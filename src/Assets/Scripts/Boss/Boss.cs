@@ -161,8 +161,8 @@ public class Boss : MonoBehaviour, IEffect
     public void SetModel(int id)
     {
         m_isInitialize =false;
-        BossModelData tempData = TMonoSingleton<DataManager>.Instance.BossModelDataStorage.BossModelDataPack[id];
-        m_bossModelId = tempData.Model;
+        BossModelData modelData = TMonoSingleton<DataManager>.Instance.BossModelDataStorage.BossModelDataPack[id];
+        m_bossModelId = modelData.Model;
         
         if(m_bossModelId == 1000)
         {
@@ -173,19 +173,19 @@ public class Boss : MonoBehaviour, IEffect
         else
         {
             m_bossName = "Boss" + m_bossModelId.ToString("00");
-            m_bossFaceIcon = tempData.FaceSpriteId;
+            m_bossFaceIcon = modelData.FaceSpriteId;
         }
 
         m_bossImg = transform.Find(m_bossName).gameObject;
 
         m_bossImg.transform.Find("Head/AccHat/Item").GetComponent<SpriteRenderer>().sprite
-            = TMonoSingleton<ResourceManager>.Instance.Load<Sprite>("Boss/"+ RandomUtil<string>.GenerateProbResult(tempData.HatList));
+            = TMonoSingleton<ResourceManager>.Instance.Load<Sprite>("Boss/"+ RandomUtil<string>.GenerateProbResult(modelData.HatList));
 
         m_bossImg.transform.Find("Head/AccSungle/Item").GetComponent<SpriteRenderer>().sprite
-            = TMonoSingleton<ResourceManager>.Instance.Load<Sprite>("Boss/"+ RandomUtil<string>.GenerateProbResult(tempData.GlasseList));
+            = TMonoSingleton<ResourceManager>.Instance.Load<Sprite>("Boss/"+ RandomUtil<string>.GenerateProbResult(modelData.GlasseList));
 
         m_bossImg.transform.Find("boss00_body00/AccBody/Item").GetComponent<SpriteRenderer>().sprite
-            = TMonoSingleton<ResourceManager>.Instance.Load<Sprite>("Boss/"+ RandomUtil<string>.GenerateProbResult(tempData.AccList));
+            = TMonoSingleton<ResourceManager>.Instance.Load<Sprite>("Boss/"+ RandomUtil<string>.GenerateProbResult(modelData.AccList));
         
         m_hatSprite = m_bossImg.transform.Find("Head/AccHat/Item").GetComponent<SpriteRenderer>().sprite;
         m_sungleSprite = m_bossImg.transform.Find("Head/AccSungle/Item").GetComponent<SpriteRenderer>().sprite;
@@ -355,8 +355,8 @@ public class Boss : MonoBehaviour, IEffect
 
     private void CheckMission()
     {
-        MissionType tempType = (MissionType)Enum.Parse(typeof(MissionType),m_bossName);
-        TMonoSingleton<GameManager>.Instance.gameWorld.MissionCountDict[tempType]++;
+        MissionType missionType = (MissionType)Enum.Parse(typeof(MissionType),m_bossName);
+        TMonoSingleton<GameManager>.Instance.gameWorld.MissionCountDict[missionType]++;
         TMonoSingleton<GameManager>.Instance.gameWorld.MissionCountDict[MissionType.Boss] ++;
         if(m_hatSprite != null)
             TMonoSingleton<GameManager>.Instance.gameWorld.MissionCountDict[MissionType.BossAccHat] ++;
@@ -397,10 +397,10 @@ public class Boss : MonoBehaviour, IEffect
     {
         if (m_bossModelOrderList == null || m_bossModelOrderList.Count == 0)
             return;
-        SpriteRenderer[] tempArray = m_animator.gameObject.GetComponentsInChildren<SpriteRenderer>(true);
-        for (int i = 0; i < tempArray.Length; i++)
+        SpriteRenderer[] spriteRenderers = m_animator.gameObject.GetComponentsInChildren<SpriteRenderer>(true);
+        for (int i = 0; i < spriteRenderers.Length; i++)
         {
-            tempArray[i].sortingOrder = m_bossModelOrderList[i];
+            spriteRenderers[i].sortingOrder = m_bossModelOrderList[i];
         }
     }
     

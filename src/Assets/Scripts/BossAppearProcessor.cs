@@ -45,11 +45,11 @@ public class BossAppearProcessor : IStateProcessor
 		m_startAppearOrder = _TrBossTree.Find("01/Leaf").GetComponent<SpriteRenderer>().sortingOrder;
 
 		m_lastAppearOrder = _TrBossTree.Find("05/Leaf").GetComponent<SpriteRenderer>().sortingOrder;
-		Vector3 temp = Camera.main.ScreenToWorldPoint(new Vector3(Camera.main.pixelWidth, Camera.main.pixelHeight));
+		Vector3 screenTopRight = Camera.main.ScreenToWorldPoint(new Vector3(Camera.main.pixelWidth, Camera.main.pixelHeight));
 		m_lastAppearStopPos = m_parent.transform.position;
 
 		m_lastAppearPos = m_lastAppearStopPos;
-		m_lastAppearPos.x = temp.x * -1 * 1.2f;
+		m_lastAppearPos.x = screenTopRight.x * -1 * 1.2f;
 
 		m_startAppearScale = new Vector3 (0.3f, 0.3f, 0.3f);
 		m_lastAppearScale = m_parent.transform.localScale;
@@ -77,15 +77,15 @@ public class BossAppearProcessor : IStateProcessor
         TMonoSingleton<SoundManager>.Instance.PlaySound(SoundType.kFxBossAppear, false);
         m_parent.SetBossImgActive(true);
 
-        float _jugdementTime = TMonoSingleton<DataManager>.Instance.bossDataStorage.GetBossData(TMonoSingleton<GameManager>.Instance.GetBossID()).appearTime;
+        float _appearTime = TMonoSingleton<DataManager>.Instance.bossDataStorage.GetBossData(TMonoSingleton<GameManager>.Instance.GetBossID()).appearTime;
         m_hitTime = new float[7];
-        m_hitTime[0] = _jugdementTime * 0.05f;
-        m_hitTime[1] = _jugdementTime * 0.6f;
-        m_hitTime[2] = _jugdementTime * 0.65f;
-        m_hitTime[3] = _jugdementTime * 0.7f;
-        m_hitTime[4] = _jugdementTime * 0.9f;
-        m_hitTime[5] = _jugdementTime * 0.95f;
-        m_hitTime[6] = _jugdementTime + 1f;
+        m_hitTime[0] = _appearTime * 0.05f;
+        m_hitTime[1] = _appearTime * 0.6f;
+        m_hitTime[2] = _appearTime * 0.65f;
+        m_hitTime[3] = _appearTime * 0.7f;
+        m_hitTime[4] = _appearTime * 0.9f;
+        m_hitTime[5] = _appearTime * 0.95f;
+        m_hitTime[6] = _appearTime + 1f;
 
         m_speed = new float[3];
         m_speed[0] = (m_startAppearStopPos.x - m_startAppearPos.x) / m_hitTime[0];
@@ -207,9 +207,9 @@ public class BossAppearProcessor : IStateProcessor
 
 	private void move(float speed, float _dt)
 	{
-		Vector3 _temp = m_parent.transform.position;
-		_temp.x += speed * _dt;
-		m_parent.transform.position = _temp;
+		Vector3 pos = m_parent.transform.position;
+		pos.x += speed * _dt;
+		m_parent.transform.position = pos;
 	}
 
 	private void setBossOrder(int order)

@@ -113,17 +113,17 @@ public class Ball : MonoBehaviour {
 	}
 
 	private void clickedBall() {
-		Vector3 shot = m_startPoint.transform.localScale;
-		shot.x -= Time.timeScale * 0.15f;
-		shot.y -= Time.timeScale * 0.15f;
-		shot.z -= Time.timeScale * 0.15f;
-		m_startPoint.transform.localScale = shot;
+		Vector3 scale = m_startPoint.transform.localScale;
+		scale.x -= Time.timeScale * 0.15f;
+		scale.y -= Time.timeScale * 0.15f;
+		scale.z -= Time.timeScale * 0.15f;
+		m_startPoint.transform.localScale = scale;
 
 		Color cl = m_spriteRenderer.color;
 		cl.a += Time.timeScale * 0.1f;
 		m_spriteRenderer.color = cl;
 
-		if (m_spriteRenderer.color.a >= 1f || shot.x <= 0f) {
+		if (m_spriteRenderer.color.a >= 1f || scale.x <= 0f) {
 			m_spriteRenderer.color = m_hitColor;
 			m_startPoint.SetActive(false);
 			CancelInvoke("clickedBall");

@@ -124,10 +124,7 @@ public class BossCatchEffectBase : MonoBehaviour, IObjectPool
             else
                 _num = (_number % (int)Mathf.Pow(10, i + 1)) / (int)Mathf.Pow(10, i);
 
-            int _ranking = _digit - i;
-            GameObject _obj = CreateNumber(_num, _ranking);
-
-            GetNumList.Add(_obj);  //리스트에 추가
+            GetNumList.Add(CreateNumber(_num, _digit - i));  //리스트에 추가
         }
     }
 

@@ -47,18 +47,18 @@ public class BossAttackMissProcessor : IStateProcessor
 
         TMonoSingleton<GameManager>.Instance.gameWorld.character.StateController.ChangeState(CharacterState.kAvoid, false);
 
-        string _kBossAvoid = "BossAvoid";
+        string _avoidMissionName = "BossAvoid";
         switch (m_parent.CurrentHand)
         {
         case BossHandState.kLeft:
         case BossHandState.kRight:
-            _kBossAvoid += "OneHand";
+            _avoidMissionName += "OneHand";
             break;
         case BossHandState.kTwoHand:
-            _kBossAvoid += "TwoHand";
+            _avoidMissionName += "TwoHand";
             break;
         }
-        MissionType _missionType = (MissionType)System.Enum.Parse(typeof(MissionType), _kBossAvoid);
+        MissionType _missionType = (MissionType)System.Enum.Parse(typeof(MissionType), _avoidMissionName);
         TMonoSingleton<GameManager>.Instance.gameWorld.MissionCountDict[_missionType]++;
     }
 

@@ -42,7 +42,7 @@ public class GameWorld : MonoBehaviour
   int m_currentBossGold         = 0;
   int m_bossGoldProb;
   int m_bossGoldMin;
-  int m_boosGoldMax;
+  int m_bossGoldMax;
   int m_bossClearGold;
 
   int m_fbUserCount;
@@ -257,7 +257,7 @@ public class GameWorld : MonoBehaviour
     TMonoSingleton<ResourceManager>.Instance.RemoveResource("Boss/BossBase");
 
     Resources.UnloadUnusedAssets();
-    System.GC.Collect();
+    GC.Collect();
 
     m_isLoaded = true;
   }
@@ -632,7 +632,7 @@ public class GameWorld : MonoBehaviour
   {
     m_bossGoldProb    = DataManager.Instance.BossModelDataStorage.BossModelDataPack[bossId].CoinProb;
     m_bossGoldMin     = DataManager.Instance.BossModelDataStorage.BossModelDataPack[bossId].CoinMin * (int)(GameStatManager.Instance.AttackDamage * 10);
-    m_boosGoldMax     = DataManager.Instance.BossModelDataStorage.BossModelDataPack[bossId].CoinMax * (int)(GameStatManager.Instance.AttackDamage * 10);
+    m_bossGoldMax     = DataManager.Instance.BossModelDataStorage.BossModelDataPack[bossId].CoinMax * (int)(GameStatManager.Instance.AttackDamage * 10);
     m_bossClearGold   = DataManager.Instance.BossModelDataStorage.BossModelDataPack[bossId].Coin;
 
     if(m_isGameFirstLoad)
@@ -645,7 +645,7 @@ public class GameWorld : MonoBehaviour
   {
     if(UnityEngine.Random.Range(0, 100) < m_bossGoldProb)
     {
-      int addGold = Mathf.RoundToInt(UnityEngine.Random.Range(m_bossGoldMin, m_boosGoldMax) * 0.1f);
+      int addGold = Mathf.RoundToInt(UnityEngine.Random.Range(m_bossGoldMin, m_bossGoldMax) * 0.1f);
 
       TMonoSingleton<UIManager>.Instance.uiEffect.BossCoinEffect(GameManager.Instance.gameWorld.GetInputSystem.currentDirection, addGold);
       addBonusGold(addGold);

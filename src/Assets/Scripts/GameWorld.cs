@@ -433,7 +433,7 @@ public class GameWorld : MonoBehaviour
     
     foreach (var item in m_spawnObject)
     {
-      if(0 < item.GetRigidbody.velocity.y && !item.GetSlached())
+      if(0 < item.GetRigidbody.velocity.y && !item.GetSlashed())
       {        
         float jumpForceY = (worldSize.y * 1.5f) - item.transform.position.y;
 

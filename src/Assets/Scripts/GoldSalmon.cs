@@ -20,7 +20,7 @@ public class GoldSalmon : EnemyBase , IEffect
     {
         base.Initialize();
         m_doEffect = false;
-        PaticleSetActive(false);
+        ParticleSetActive(false);
         
         SoundManager.Instance.PlaySound(SoundType.kFxFishTossSpecial);
 		m_feverYState = -1;
@@ -52,7 +52,7 @@ public class GoldSalmon : EnemyBase , IEffect
         GetRigidbody.velocity = new Vector2( 0, 0);
 
         GetAnimator.Play(_animator);
-        PaticleSetActive(true);
+        ParticleSetActive(true);
 
 		GameManager.Instance.gameWorld.AddScore(_score);
         GameManager.Instance.gameWorld.GetInputSystem.IncreaseContinuosComboCnt();

@@ -20,7 +20,7 @@ public class Salmon : EnemyBase , IEffect
     {
         base.Initialize();
 		m_doEffect = false;
-        PaticleSetActive(false);
+        ParticleSetActive(false);
 		
 		GetAnimator.Play(m_animatorString +Id.ToString());
 
@@ -53,7 +53,7 @@ public class Salmon : EnemyBase , IEffect
         GetRigidbody.velocity = new Vector2(0, 0);
 		
 		GetAnimator.Play(_animator);
-        PaticleSetActive(true);
+        ParticleSetActive(true);
 
         GameManager.Instance.gameWorld.AddScore(_score);
         GameManager.Instance.gameWorld.GetInputSystem.IncreaseContinuosComboCnt();

@@ -17,7 +17,7 @@ public class Turtle : EnemyBase, IEffect
     {
         base.Initialize();
         m_doEffect = false;
-        PaticleSetActive(false);
+        ParticleSetActive(false);
         SoundManager.Instance.PlaySound(SoundType.kFxFishTossSpecial);
     }
 
@@ -45,7 +45,7 @@ public class Turtle : EnemyBase, IEffect
 
 		GetRigidbody.velocity = new Vector2(0, 0);
         GetAnimator.Play(_animator);
-        PaticleSetActive(true);
+        ParticleSetActive(true);
 
         GameManager.Instance.gameWorld.AddScore(_score);
         GameManager.Instance.gameWorld.IncreaseFishCount();

@@ -17,7 +17,7 @@ public class Unagi : EnemyBase, IEffect
     {
         base.Initialize();
         m_doEffect = false;
-        PaticleSetActive(false);
+        ParticleSetActive(false);
         SoundManager.Instance.PlaySound(SoundType.kFxFishTossSpecial);
     }
 
@@ -43,7 +43,7 @@ public class Unagi : EnemyBase, IEffect
 		}
         GetRigidbody.velocity = new Vector2(0, 0);
         GetAnimator.Play(_animator);
-        PaticleSetActive(true);
+        ParticleSetActive(true);
 
         GameManager.Instance.gameWorld.AddScore(_score);
         GameManager.Instance.gameWorld.IncreaseFishCount();

@@ -5,7 +5,7 @@ using PelbeLor.Library.Unity;
 public class Bomb : EnemyBase
                    , IEffect
 {
-    GameObject m_paticle;
+    GameObject m_particle;
 
     #region 애니메이션 State 이름 지정
     const string m_kBomShiled = "Bomb_Shiled";
@@ -43,7 +43,7 @@ public class Bomb : EnemyBase
     
         GetRigidbody.velocity = velo;
 
-        PaticleSetActive(true);
+        ParticleSetActive(true);
 
         SoundManager.Instance.PlaySound(SoundType.kFxBombToss);
         SoundManager.Instance.PlaySound(SoundType.kFxBombBurning, true);
@@ -89,7 +89,7 @@ public class Bomb : EnemyBase
 
         GetRigidbody.velocity = new Vector2(0, 0);
         GetAnimator.Play(aniName);
-        PaticleSetActive(false);
+        ParticleSetActive(false);
 
         GameManager.Instance.gameWorld.character.SetDeadType(DeadType.kBomb);
 

@@ -4,7 +4,7 @@ using PelbeLor.Library.Unity;
 public class Bottle : EnemyBase
                     , IEffect
 {
-    GameObject   m_paticle;
+    GameObject   m_particle;
 
     const string m_kShieldString = "bottle_shield";
 
@@ -17,7 +17,7 @@ public class Bottle : EnemyBase
     public override void Initialize()
     {
         base.Initialize();
-        PaticleSetActive(true);
+        ParticleSetActive(true);
 
         // 사운드
         SoundManager.Instance.PlaySound(SoundType.kFxBottleToss);
@@ -50,7 +50,7 @@ public class Bottle : EnemyBase
 
         GetRigidbody.velocity = new Vector2(0, 0);
         GetAnimator.Play(aniName);
-        PaticleSetActive(false);
+        ParticleSetActive(false);
 
         GameManager.Instance.gameWorld.GetEffectCreateBox.SetEffectPosition(
             transform.position);

@@ -18,7 +18,7 @@ public class CatFish : EnemyBase
     {
         base.Initialize();
         m_doEffect = false;
-        PaticleSetActive(false);
+        ParticleSetActive(false);
         SoundManager.Instance.PlaySound(SoundType.kFxFishTossSpecial);
     }
     public void DoEffect(Collider2D collider)
@@ -45,7 +45,7 @@ public class CatFish : EnemyBase
 
         GetRigidbody.velocity = new Vector2(0, 0);
         GetAnimator.Play(aniName);
-        PaticleSetActive(true);
+        ParticleSetActive(true);
 
         // IngameeEffect Double
         float effectTime = TMonoSingleton<DataManager>.Instance.gameDataStorage.GetGameData(1).

@@ -49,7 +49,7 @@ public abstract class EnemyBase : MonoBehaviour
         get { return m_animator; }
     }
 
-    GameObject m_doEffectPaticle;
+    GameObject m_doEffectParticle;
 
     Vector2 m_beforeVelocity;
 
@@ -80,7 +80,7 @@ public abstract class EnemyBase : MonoBehaviour
 
     BoxCollider2D m_collider;
 
-    public bool GetSlached()
+    public bool GetSlashed()
     {
         return m_isSlashed;
     }
@@ -111,13 +111,13 @@ public abstract class EnemyBase : MonoBehaviour
         m_rigidbody      = GetComponent<Rigidbody2D>();
         m_animator       = GetComponent<Animator>();
         // effect
-        m_doEffectPaticle = transform.Find("Nomal").gameObject;
+        m_doEffectParticle = transform.Find("Nomal").gameObject;
         float slowPowerRate = 0.43f;
         float slowGravity = 0.2f;
-        float nomalPowerRate = 1f;
+        float normalPowerRate = 1f;
         m_physicalData = new Dictionary<bool, PhysicalData>();
         m_physicalData.Add(true, new PhysicalData(slowPowerRate, slowGravity));
-        m_physicalData.Add(false, new PhysicalData(nomalPowerRate, nomalPowerRate));
+        m_physicalData.Add(false, new PhysicalData(normalPowerRate, normalPowerRate));
 
         m_isSlashed = false;
     }
@@ -192,9 +192,9 @@ public abstract class EnemyBase : MonoBehaviour
             m_rigidbody.velocity *= m_physicalData[_isSlow].ForceRate;
         }
     }
-    public void PaticleSetActive(bool _isAct)
+    public void ParticleSetActive(bool _isAct)
     {
-        m_doEffectPaticle.SetActive(_isAct);
+        m_doEffectParticle.SetActive(_isAct);
     }
 
     #region IObjectpool
@@ -235,9 +235,9 @@ public abstract class EnemyBase : MonoBehaviour
     // 퍼펙트인지 파악
     protected bool isPerfect()
     {
-        Vector2 tourchedPos = GameManager.Instance.gameWorld.GetInputSystem.GetPos();
-        Vector2 originalPos = new Vector2(tourchedPos.x - transform.position.x,
-                                          tourchedPos.y - transform.position.y);
+        Vector2 touchedPos = GameManager.Instance.gameWorld.GetInputSystem.GetPos();
+        Vector2 originalPos = new Vector2(touchedPos.x - transform.position.x,
+                                          touchedPos.y - transform.position.y);
 
         Vector2 slopedPoint = m_collider.transform.parent.rotation * originalPos;
 

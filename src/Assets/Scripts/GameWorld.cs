@@ -615,7 +615,7 @@ public class GameWorld : MonoBehaviour
     }
     else
     {
-      m_spawner.SetMdoelBoss(modelId);
+      m_spawner.SetModelBoss(modelId);
     }
 
     m_boss = m_spawner.SpawnBoss(modelId);
@@ -637,7 +637,7 @@ public class GameWorld : MonoBehaviour
 
     if(m_isGameFirstLoad)
     {
-      m_spawner.SetMdoelBoss(bossId);
+      m_spawner.SetModelBoss(bossId);
     }
   }
 

@@ -31,7 +31,7 @@ public class Spawner : MonoBehaviour, IPreloadable
         }
 
         // 보스의 등장 연출은 FirstInit 때의 자리와 크기에서 끝난다
-        GameObject boss = Instantiate(TMonoSingleton<ResourceManager>.Instance.Load<GameObject>(m_kBossPrefab)) as GameObject;
+        GameObject boss = Instantiate(TMonoSingleton<ResourceManager>.Instance.Load<GameObject>(m_kBossPrefab));
         boss.transform.SetParent(transform);
         m_boss = boss.GetComponent<Boss>();
         m_boss.FirstInit();
@@ -50,12 +50,12 @@ public class Spawner : MonoBehaviour, IPreloadable
         return spawnList;
     }
 
-    public void SetMdoelBoss(int modelId)
+    public void SetModelBoss(int modelId)
     {
         m_boss.SetModel(modelId);
     }
 
-    // 모델은 SetMdoelBoss 로 이미 정해져 있다
+    // 모델은 SetModelBoss 로 이미 정해져 있다
     public Boss SpawnBoss(int modelId)
     {
         m_boss.gameObject.SetActive(true);
@@ -65,7 +65,7 @@ public class Spawner : MonoBehaviour, IPreloadable
 
     EnemyBase createEnemy(GameObject prefab)
     {
-        GameObject enemy = Instantiate(prefab) as GameObject;
+        GameObject enemy = Instantiate(prefab);
         enemy.transform.SetParent(transform);
         enemy.SetActive(false);
         return enemy.GetComponent<EnemyBase>();

@@ -343,7 +343,7 @@ public class GameWorld : MonoBehaviour
     InitMissionCountDict();
     m_isComboFeverTime = false;
 
-    m_inputSystem.InitCountinuosComboCnt(true);
+    m_inputSystem.InitContinuousComboCnt(true);
     m_fishEffectTimer.ClearEffectList();
 
     TMonoSingleton<UIManager>.Instance.uiGame.GetUITimer.InitTimer(m_gameTimer);

@@ -15,10 +15,10 @@ public class InputSystem : MonoBehaviour
 
     float m_afterLastKill;
 
-    int m_continuosComboCnt;
+    int m_continuousComboCnt;
     public int GetContinuosComboCnt
     {
-        get { return m_continuosComboCnt; }
+        get { return m_continuousComboCnt; }
     }
 
     int m_bestComboCount;
@@ -42,7 +42,7 @@ public class InputSystem : MonoBehaviour
         m_claw = transform.Find("Claw").GetComponent<Claw>();
         m_claw.Initialize();
 
-        m_continuosComboCnt = 0;
+        m_continuousComboCnt = 0;
         m_afterLastKill = 0;
     }
 
@@ -166,7 +166,7 @@ public class InputSystem : MonoBehaviour
 
     bool checkDirection(Vector3 _currentPos)
     {
-        m_currentDirection = getCurrentDircetion(_currentPos.x);
+        m_currentDirection = getCurrentDirection(_currentPos.x);
 
         bool isPossible;
         if (m_currentDirection != ClawDirection.kInvalid && m_beforeDirection == m_currentDirection)
@@ -184,7 +184,7 @@ public class InputSystem : MonoBehaviour
         return isPossible;
     }
 
-    ClawDirection getCurrentDircetion(float currentPosX)
+    ClawDirection getCurrentDirection(float currentPosX)
     {
         ClawDirection direction;
         if (currentPosX - m_beforePos.x < 0)
@@ -234,21 +234,21 @@ public class InputSystem : MonoBehaviour
 
     public void IncreaseContinuosComboCnt()
     {
-        ++m_continuosComboCnt;
+        ++m_continuousComboCnt;
 
-        if(m_bestComboCount < m_continuosComboCnt)
+        if(m_bestComboCount < m_continuousComboCnt)
         {
-            m_bestComboCount = m_continuosComboCnt;
+            m_bestComboCount = m_continuousComboCnt;
         }
 
-        int addPlayTime = TMonoSingleton<DataManager>.Instance.gameDataStorage.GetGameData(1).SalmonContinueScore;
-        GameManager.Instance.gameWorld.AddScore(addPlayTime);
+        int addScore = TMonoSingleton<DataManager>.Instance.gameDataStorage.GetGameData(1).SalmonContinueScore;
+        GameManager.Instance.gameWorld.AddScore(addScore);
         GameManager.Instance.gameWorld.GetEffectCreateBox.SetFixEffectPosition(new Vector3(1.15f, 4, 0));
-        UIManager.Instance.uiGame.GetUIBossBar.SetComboValue(m_continuosComboCnt);
+        UIManager.Instance.uiGame.GetUIBossBar.SetComboValue(m_continuousComboCnt);
         GameManager.Instance.gameWorld.MissionCountDict[MissionType.Combo] = m_bestComboCount;
     }
 
-    public void InitCountinuosComboCnt(bool isGameStart = false)
+    public void InitContinuousComboCnt(bool isGameStart = false)
     {
         if (isGameStart)
         {
@@ -259,8 +259,8 @@ public class InputSystem : MonoBehaviour
             GameManager.Instance.gameWorld.MissionCountDict[MissionType.Miss] += 1;
 
         }
-        m_continuosComboCnt = 0;
-        UIManager.Instance.uiGame.GetUIBossBar.SetComboValue(m_continuosComboCnt);        
+        m_continuousComboCnt = 0;
+        UIManager.Instance.uiGame.GetUIBossBar.SetComboValue(m_continuousComboCnt);        
     }
 
     public float GetPosX()

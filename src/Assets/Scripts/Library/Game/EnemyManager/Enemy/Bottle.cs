@@ -63,7 +63,7 @@ public class Bottle : EnemyBase
         GameManager.Instance.gameWorld.AddTime(addTime);
 
         //KillCnt 초기화
-        GameManager.Instance.gameWorld.GetInputSystem.InitCountinuosComboCnt();
+        GameManager.Instance.gameWorld.GetInputSystem.InitContinuousComboCnt();
 
         // 업적용카운트
         GameManager.Instance.gameWorld.SpecialFishCountDict[AchievementType.kBottle]++;

@@ -224,7 +224,7 @@ public abstract class EnemyBase : MonoBehaviour
             {
                 if (!GameManager.Instance.gameWorld.IsComboFeverTime)
                 {
-                    GameManager.Instance.gameWorld.GetInputSystem.InitCountinuosComboCnt();
+                    GameManager.Instance.gameWorld.GetInputSystem.InitContinuousComboCnt();
                 }
             }
 

@@ -26,7 +26,7 @@ public class BossTests
     /// <summary> Fills the gauge with what a slice does (Salmon.DoEffect: the combo, then the fish count); the boss comes out and stands idle. </summary>
     internal static void ToBoss(Game g)
     {
-        while (!GameManager.Instance.IsBossBattle()) { World.GetInputSystem.IncreaseContinuosComboCnt(); World.IncreaseFishCount(); }
+        while (!GameManager.Instance.IsBossBattle()) { World.GetInputSystem.IncreaseContinuousComboCnt(); World.IncreaseFishCount(); }
         g.Until(() => IsBoss(BossState.kIdle), 10);
     }
 
@@ -84,10 +84,10 @@ public class BossTests
     public void AFullGauge_BringsTheBossOutOfTheLeftTree_WithSurpriseTalkAndBattleBanner()
     {
         using var g = Round();
-        World.GetInputSystem.IncreaseContinuosComboCnt();
+        World.GetInputSystem.IncreaseContinuousComboCnt();
         World.IncreaseFishCount();
         Assert.False(GameManager.Instance.IsBossBattle());
-        while (!GameManager.Instance.IsBossBattle()) { World.GetInputSystem.IncreaseContinuosComboCnt(); World.IncreaseFishCount(); }
+        while (!GameManager.Instance.IsBossBattle()) { World.GetInputSystem.IncreaseContinuousComboCnt(); World.IncreaseFishCount(); }
 
         // it peeks out of the tree, small, to the tree's 00; the bear is surprised, then the boss talks
         Assert.True(IsBoss(BossState.kAppear));

@@ -55,7 +55,7 @@ public class GoldSalmon : EnemyBase , IEffect
         ParticleSetActive(true);
 
 		GameManager.Instance.gameWorld.AddScore(_score);
-        GameManager.Instance.gameWorld.GetInputSystem.IncreaseContinuosComboCnt();
+        GameManager.Instance.gameWorld.GetInputSystem.IncreaseContinuousComboCnt();
         GameManager.Instance.gameWorld.IncreaseFishCount();
         GameManager.Instance.gameWorld.GetInputSystem.IncreaseComboCount();
 

@@ -56,7 +56,7 @@ public class Salmon : EnemyBase , IEffect
         ParticleSetActive(true);
 
         GameManager.Instance.gameWorld.AddScore(_score);
-        GameManager.Instance.gameWorld.GetInputSystem.IncreaseContinuosComboCnt();
+        GameManager.Instance.gameWorld.GetInputSystem.IncreaseContinuousComboCnt();
         GameManager.Instance.gameWorld.IncreaseFishCount();
         GameManager.Instance.gameWorld.SpecialFishCountDict[AchievementType.kTotalSalmon]++;
 		

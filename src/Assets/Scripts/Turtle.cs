@@ -50,7 +50,7 @@ public class Turtle : EnemyBase, IEffect
         GameManager.Instance.gameWorld.AddScore(_score);
         GameManager.Instance.gameWorld.IncreaseFishCount();
         GameManager.Instance.gameWorld.GetInputSystem.IncreaseComboCount();
-        GameManager.Instance.gameWorld.GetInputSystem.IncreaseContinuosComboCnt();
+        GameManager.Instance.gameWorld.GetInputSystem.IncreaseContinuousComboCnt();
 
         GameManager.Instance.gameWorld.SpecialFishCountDict[AchievementType.kTurtle]++;
         GameManager.Instance.gameWorld.MissionCountDict[MissionType.Turtle]++;

@@ -48,7 +48,7 @@ public class Unagi : EnemyBase, IEffect
         GameManager.Instance.gameWorld.AddScore(_score);
         GameManager.Instance.gameWorld.IncreaseFishCount();
         GameManager.Instance.gameWorld.GetInputSystem.IncreaseComboCount();
-        GameManager.Instance.gameWorld.GetInputSystem.IncreaseContinuosComboCnt();
+        GameManager.Instance.gameWorld.GetInputSystem.IncreaseContinuousComboCnt();
 
         // Add Time
 		float	_addTime = DataManager.Instance.gameDataStorage.GetGameData(1).UnagiAddPlayTime;

@@ -232,7 +232,7 @@ public class InputSystem : MonoBehaviour
         m_afterLastKill = 0;
     }
 
-    public void IncreaseContinuosComboCnt()
+    public void IncreaseContinuousComboCnt()
     {
         ++m_continuousComboCnt;
 

@@ -56,7 +56,7 @@ public class CatFish : EnemyBase
         TMonoSingleton<BuffManager>.Instance.AddBuff(new BuffDouble(effectTime));
 
         GameManager.Instance.gameWorld.AddScore(addScore);
-        GameManager.Instance.gameWorld.GetInputSystem.IncreaseContinuosComboCnt();
+        GameManager.Instance.gameWorld.GetInputSystem.IncreaseContinuousComboCnt();
         GameManager.Instance.gameWorld.IncreaseFishCount();
 
         // 업적용카운트

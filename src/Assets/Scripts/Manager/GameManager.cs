@@ -270,16 +270,16 @@ public class GameManager : TMonoSingleton<GameManager>, IPreloadable {
     public bool IsStageClear(int fishCount)
     {
         //stage fishCount calc and boss spawn
-        if (m_gameWorld.GetInputSystem.GetContinuosComboCnt > 0)
+        if (m_gameWorld.GetInputSystem.GetContinuousComboCnt > 0)
         {
             int idx;
-            if (m_gameWorld.GetInputSystem.GetContinuosComboCnt > 100)
+            if (m_gameWorld.GetInputSystem.GetContinuousComboCnt > 100)
             {
                 idx = 100;
             }
             else
             {
-                idx = m_gameWorld.GetInputSystem.GetContinuosComboCnt;
+                idx = m_gameWorld.GetInputSystem.GetContinuousComboCnt;
             }
 
             var value = DataManager.Instance.ComboDataStorage.GetComboData(idx).increaseValue;

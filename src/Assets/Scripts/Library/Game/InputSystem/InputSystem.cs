@@ -16,7 +16,7 @@ public class InputSystem : MonoBehaviour
     float m_afterLastKill;
 
     int m_continuousComboCnt;
-    public int GetContinuosComboCnt
+    public int GetContinuousComboCnt
     {
         get { return m_continuousComboCnt; }
     }

@@ -27,7 +27,7 @@ public class CharacterLoseProcessor : PelbeLor.Library.IStateProcessor
 		PelbeLor.Library.Unity.TMonoSingleton<GameManager>.Instance.gameWorld.DisableComboFeverTime ();
 
 		//Clear input data
-		PelbeLor.Library.Unity.TMonoSingleton<GameManager>.Instance.gameWorld.GetInputSystem.ResetCalwCombo ();
+		PelbeLor.Library.Unity.TMonoSingleton<GameManager>.Instance.gameWorld.GetInputSystem.ResetClawCombo ();
 		//finish input
 		PelbeLor.Library.Unity.TMonoSingleton<GameManager>.Instance.gameWorld.GetInputSystem.gameObject.SetActive (false);
 

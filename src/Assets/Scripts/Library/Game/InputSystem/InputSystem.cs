@@ -133,7 +133,7 @@ public class InputSystem : MonoBehaviour
         m_claw.SetClawColor(color);
     }
 
-    public void ResetCalwCombo()
+    public void ResetClawCombo()
     {
         m_comboCnt = 0;
     }

@@ -663,7 +663,7 @@ public class GameWorld : MonoBehaviour
     m_boss = null;
   }
 
-  public void Puase()
+  public void Pause()
   {
     m_isPause = true;
   }

@@ -429,7 +429,7 @@ public class GameManager : TMonoSingleton<GameManager>, IPreloadable {
 
     public void Pause()
     {
-        m_gameWorld.Puase();
+        m_gameWorld.Pause();
     }
 
     public void Resume()

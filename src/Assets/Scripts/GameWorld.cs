@@ -472,7 +472,7 @@ public class GameWorld : MonoBehaviour
     }
   }
 
-  public void IncreateBossCount()
+  public void IncreaseBossCount()
   {
     ++m_bossCount;
   }

@@ -34,7 +34,7 @@ public class CharacterWinProcessor : PelbeLor.Library.IStateProcessor
 		PelbeLor.Library.Unity.TMonoSingleton<GameManager>.Instance.gameWorld.AddScore((int)score);
 		PelbeLor.Library.Unity.TMonoSingleton<GameManager>.Instance.gameWorld.GetEffectCreateBox.PopBossCatch ((int)score, gold);
 
-		PelbeLor.Library.Unity.TMonoSingleton<GameManager>.Instance.gameWorld.IncreateBossCount();
+		PelbeLor.Library.Unity.TMonoSingleton<GameManager>.Instance.gameWorld.IncreaseBossCount();
 
 		PelbeLor.Library.Unity.TMonoSingleton<UIManager>.Instance.uiEffect.EffectSetActive(EffectState.kResult, true, "_appear" );
 		PelbeLor.Library.Unity.TMonoSingleton<UIManager>.Instance.uiEffect.SetResult( m_kWinAnimationString );

@@ -420,7 +420,7 @@ public class GameWorld : MonoBehaviour
     {
       if (!GameManager.Instance.IsBossBattle())
       {
-        GameManager.Instance.BgController.RemuseBackGroundAni();
+        GameManager.Instance.BgController.ResumeBackGroundAni();
       }
     }
 

@@ -21,7 +21,7 @@ public class CharacterLoseProcessor : PelbeLor.Library.IStateProcessor
 		PelbeLor.Library.Unity.TMonoSingleton<SoundManager>.Instance.StopSound (SoundType.kFxBombBurning);
 		PelbeLor.Library.Unity.TMonoSingleton<SoundManager>.Instance.StopSound (PelbeLor.Library.Unity.TMonoSingleton<SoundManager>.Instance.CurrentBgmType);
 
-		PelbeLor.Library.Unity.TMonoSingleton<GameManager>.Instance.BgController.RemuseBackGroundAni();
+		PelbeLor.Library.Unity.TMonoSingleton<GameManager>.Instance.BgController.ResumeBackGroundAni();
 
 		PelbeLor.Library.Unity.TMonoSingleton<BuffManager>.Instance.RemoveBuffAll ();
 		PelbeLor.Library.Unity.TMonoSingleton<GameManager>.Instance.gameWorld.DisableComboFeverTime ();

@@ -32,7 +32,7 @@ public class BackGroundController : MonoBehaviour
         }
     }
 
-    public void RemuseBackGroundAni()
+    public void ResumeBackGroundAni()
     {
         m_BackAni.speed = 1;
         m_aniTree.enabled = false;
@@ -69,6 +69,6 @@ public class BackGroundController : MonoBehaviour
             itr.FastForward(playTime);
         }
 
-        StartCoroutine(STSUtility.SleepEndEvent(RemuseBackGroundAni, playTime));
+        StartCoroutine(STSUtility.SleepEndEvent(ResumeBackGroundAni, playTime));
     }
 }

@@ -442,7 +442,7 @@ public class GameManager : TMonoSingleton<GameManager>, IPreloadable {
     {
         StopSpawn();
         //stop game
-        m_bgController.RemuseBackGroundAni();
+        m_bgController.ResumeBackGroundAni();
         m_gameWorld.StopGame();
         BoostManager.Instance.InitBoost();
         BuffManager.Instance.RemoveBuffAll();

@@ -31,7 +31,7 @@ public class BossAttackProcessor : IStateProcessor
     {
         m_animator = m_parent.BossAnimator.GetComponent<Animator>();
 
-        TMonoSingleton<GameManager>.Instance.gameWorld.AddTime(-(m_parent.AttackPower - TMonoSingleton<GameStatManager>.Instance.BoosDamageBonus));
+        TMonoSingleton<GameManager>.Instance.gameWorld.AddTime(-(m_parent.AttackPower - TMonoSingleton<GameStatManager>.Instance.BossDamageBonus));
         m_attackMotionTime = TMonoSingleton<DataManager>.Instance.bossDataStorage.GetBossData(TMonoSingleton<GameManager>.Instance.GetBossID()).attackMotionTime;
         m_parent.GetBossEffect.AttackOpen(m_parent.CurrentHand);
         TMonoSingleton<UIManager>.Instance.uiEffect.EffectSetActive(EffectState.kJudgement, true, string.Empty);

@@ -90,7 +90,7 @@ public class GameStatManager : TMonoSingleton<GameStatManager>
   }
 
 
-  public float BoosDamageBonus
+  public float BossDamageBonus
   {
     get
     {

@@ -224,7 +224,7 @@ public class GameManager : TMonoSingleton<GameManager>, IPreloadable {
             possibleList.RemoveAll(x => x.Key == BuffHelper.BuffTypeToSpawnType(buffType));
         }
 
-        foreach (var specialType in SpawnHelper.GetSpeicalTypeList())
+        foreach (var specialType in SpawnHelper.GetSpecialTypeList())
         {
             if (m_gameWorld.IsSpawnTypeExists(specialType))
             {

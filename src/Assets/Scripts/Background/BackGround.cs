@@ -8,7 +8,7 @@ public class BackGround : MonoBehaviour
     const string m_dayString = "day";
     const string m_nightString = "night";
 
-    GameObject m_starts;
+    GameObject m_stars;
     GameObject m_moon;
 
     Dictionary<int, Dictionary<int, Color>> m_colorSet;
@@ -17,14 +17,14 @@ public class BackGround : MonoBehaviour
     {
         m_spriteRenderSet = GetComponentsInChildren<SpriteRenderer>(true);
         Transform sky = transform.Find("Sky");
-        m_starts = sky.Find("Stars").gameObject;
+        m_stars = sky.Find("Stars").gameObject;
         m_moon = sky.Find("Moon").gameObject;
 
-        Color ownDayColor = new Color(0, (float)0x73 / (float)0xff, (float)0x6a / (float)0xff, 1);
-        Color ownNightColor = new Color((float)0x02 / (float)0xff, (float)0x5f / (float)0xff, (float)0x4a / (float)0xff, 1);
+        Color groundDayColor = new Color(0, (float)0x73 / (float)0xff, (float)0x6a / (float)0xff, 1);
+        Color groundNightColor = new Color((float)0x02 / (float)0xff, (float)0x5f / (float)0xff, (float)0x4a / (float)0xff, 1);
 
-        Color wavedayColor = new Color (0, (float)0xA9 / (float)0xff, (float)0x9F / (float)0xff,1);
-        Color waveNightColor = new Color (0, (float)0x38 / (float)0xff, (float)0x44 / (float)0xff,1);
+        Color skyDayColor = new Color (0, (float)0xA9 / (float)0xff, (float)0x9F / (float)0xff,1);
+        Color skyNightColor = new Color (0, (float)0x38 / (float)0xff, (float)0x44 / (float)0xff,1);
 
         Color CloudDayColor = new Color (0x80/(float)0xff, (float)0xD4 / (float)0xff, (float)0xCF / (float)0xff,1);
         Color CloudNightColor = new Color ((float)0x4d / (float)0xff, (float)0x74/ (float)0xff, (float)0x7C/ (float)0xff,1);
@@ -41,13 +41,13 @@ public class BackGround : MonoBehaviour
         string Cloud01 = "Cloud01";
         string Water = "Water";
 
-        Dictionary<int, Color> ownColorDic = new Dictionary<int, Color>();
-        ownColorDic.Add(m_dayString.GetHashCode(), ownDayColor);
-        ownColorDic.Add(m_nightString.GetHashCode(), ownNightColor);
+        Dictionary<int, Color> groundColorDic = new Dictionary<int, Color>();
+        groundColorDic.Add(m_dayString.GetHashCode(), groundDayColor);
+        groundColorDic.Add(m_nightString.GetHashCode(), groundNightColor);
 
-        Dictionary<int, Color> waveColorDic = new Dictionary<int, Color>();
-        waveColorDic.Add(m_dayString.GetHashCode(), wavedayColor);
-        waveColorDic.Add(m_nightString.GetHashCode(), waveNightColor);
+        Dictionary<int, Color> skyColorDic = new Dictionary<int, Color>();
+        skyColorDic.Add(m_dayString.GetHashCode(), skyDayColor);
+        skyColorDic.Add(m_nightString.GetHashCode(), skyNightColor);
 
         Dictionary<int, Color> cloudColorDic = new Dictionary<int, Color>();
         cloudColorDic.Add(m_dayString.GetHashCode(), CloudDayColor);
@@ -62,8 +62,8 @@ public class BackGround : MonoBehaviour
         waterColorDic.Add(m_nightString.GetHashCode(), WaterNightColor);
 
         m_colorSet = new Dictionary<int, Dictionary<int, Color>>();
-        m_colorSet.Add(Ground.GetHashCode(),ownColorDic);
-        m_colorSet.Add(Sky.GetHashCode(),waveColorDic);
+        m_colorSet.Add(Ground.GetHashCode(),groundColorDic);
+        m_colorSet.Add(Sky.GetHashCode(),skyColorDic);
         m_colorSet.Add(Cloud00.GetHashCode(), cloudColorDic);
         m_colorSet.Add(Cloud01.GetHashCode(), cloud01ColorDic);
         m_colorSet.Add(Water.GetHashCode(), waterColorDic);
@@ -101,7 +101,7 @@ public class BackGround : MonoBehaviour
             }
         } 
 
-        m_starts.SetActive(false);
+        m_stars.SetActive(false);
         m_moon.SetActive(false);
     }
 
@@ -129,7 +129,7 @@ public class BackGround : MonoBehaviour
             }
         }
 
-        m_starts.SetActive(true);
+        m_stars.SetActive(true);
         m_moon.SetActive(true);
     }
 

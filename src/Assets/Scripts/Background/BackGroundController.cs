@@ -44,10 +44,10 @@ public class BackGroundController : MonoBehaviour
 
     public void FastForward(float dTime,float time)
     {
-        StartCoroutine(fastFoward(dTime,time));
+        StartCoroutine(fastForward(dTime,time));
     }
 
-    IEnumerator fastFoward(float delayTime,float playTime)
+    IEnumerator fastForward(float delayTime,float playTime)
     {
         long start = System.DateTime.UtcNow.Ticks;
         float updateTime = 0.0f;

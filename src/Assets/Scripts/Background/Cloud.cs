@@ -4,7 +4,7 @@ public class Cloud : MonoBehaviour
 {
     bool m_pause;
     float m_initPosX;
-    float m_destinyPosX;
+    float m_destinationPosX;
 
     float m_speed;
     bool m_isFastForward;
@@ -19,7 +19,7 @@ public class Cloud : MonoBehaviour
         float initpos = screenPos + width;
 
         m_initPosX = initpos;
-        m_destinyPosX = -initpos;
+        m_destinationPosX = -initpos;
         m_pause = false;
         m_isFastForward = false;
 
@@ -32,7 +32,7 @@ public class Cloud : MonoBehaviour
         {
             Move();
 
-            if (this.transform.position.x < m_destinyPosX)
+            if (this.transform.position.x < m_destinationPosX)
             {
                 InitPos();
                 RandomSpeed();
@@ -62,10 +62,10 @@ public class Cloud : MonoBehaviour
 
     void Move()
     {
-        Vector3 dir = this.transform.position;
-        dir.x += -m_speed * Time.deltaTime;
+        Vector3 pos = this.transform.position;
+        pos.x += -m_speed * Time.deltaTime;
 
-        this.transform.position = dir;
+        this.transform.position = pos;
     }
 
     void RandomSpeed()

@@ -7,7 +7,7 @@ public class TextEffectCombo : TextEffectComboBase {
 	void Awake()
 	{
 		InitbasicInfo();
-		ImgHlafWidth =GetAnimator.transform.Find("combo00").GetComponent<SpriteRenderer>().bounds.extents.x * 0.8f;
+		ImgHalfWidth =GetAnimator.transform.Find("combo00").GetComponent<SpriteRenderer>().bounds.extents.x * 0.8f;
 		m_cameraSize = Camera.main.ScreenToWorldPoint(new Vector3(Camera.main.pixelWidth,Camera.main.pixelHeight));
 	}
 	
@@ -51,12 +51,12 @@ public class TextEffectCombo : TextEffectComboBase {
 		else
 		 	_startPos = _pos.x;
 
-		if(_startPos > (m_cameraSize.x/2) - ImgHlafWidth)
+		if(_startPos > (m_cameraSize.x/2) - ImgHalfWidth)
 		{
 			_startPos = m_cameraSize.x - _digit * _cameraXSize - (_cameraXSize * 5);
 			_pos.x = _startPos;					
 		}
-		else if(_startPos < -(m_cameraSize.x/2) + ImgHlafWidth)
+		else if(_startPos < -(m_cameraSize.x/2) + ImgHalfWidth)
 		{
 			_startPos = -(m_cameraSize.x/2);
 			_pos.x = _startPos;

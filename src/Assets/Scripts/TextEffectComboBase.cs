@@ -5,16 +5,16 @@ using PelbeLor.Library.Unity;
 public class TextEffectComboBase : TextEffectBase {
 
 	public Sprite[]	NumSet;
-	float 			m_imgHlafWidth;
+	float 			m_imgHalfWidth;
 	List<GameObject>	m_numList;
 	#region Data
-	public float ImgHlafWidth
+	public float ImgHalfWidth
 	{
 		get{
-			return m_imgHlafWidth;
+			return m_imgHalfWidth;
 		}
 		set{
-			m_imgHlafWidth = value;
+			m_imgHalfWidth = value;
 		}
 	}
 
@@ -60,7 +60,7 @@ public class TextEffectComboBase : TextEffectBase {
 		_parent.transform.localScale = scaleVec3;
 
 		Vector3 _pos = transform.position;
-		_pos.x += m_imgHlafWidth +(_digit) * NumSet[_num].bounds.extents.x * 2 * scaleVec3.x;
+		_pos.x += m_imgHalfWidth +(_digit) * NumSet[_num].bounds.extents.x * 2 * scaleVec3.x;
 
 		_parent.transform.position = _pos;
 		_empty.transform.SetParent(_parent.transform);

@@ -8,7 +8,7 @@ public class Bomb : EnemyBase
     GameObject m_particle;
 
     #region 애니메이션 State 이름 지정
-    const string m_kBomShiled = "Bomb_Shiled";
+    const string m_kBombShield = "Bomb_Shiled";
     #endregion
 
     #region LifeCycle
@@ -61,7 +61,7 @@ public class Bomb : EnemyBase
         if (TMonoSingleton<BoostManager>.Instance.BoostUse(BoostType.kShield))
         {
             Debug.Log("BoostManager.Instance.BoostUse");
-            GetAnimator.Play(m_kBomShiled);
+            GetAnimator.Play(m_kBombShield);
             UIManager.Instance.uiGame.UpdateBoostBomb();
 
             if (GameManager.Instance.gameWorld.GetInputSystem.currentDirection

@@ -42,7 +42,7 @@ public class GameWorld : MonoBehaviour
   int m_currentBossGold         = 0;
   int m_bossGoldProb;
   int m_bossGoldMin;
-  int m_boosGoldMax;
+  int m_bossGoldMax;
   int m_bossClearGold;
 
   int m_fbUserCount;
@@ -257,7 +257,7 @@ public class GameWorld : MonoBehaviour
     TMonoSingleton<ResourceManager>.Instance.RemoveResource("Boss/BossBase");
 
     Resources.UnloadUnusedAssets();
-    System.GC.Collect();
+    GC.Collect();
 
     m_isLoaded = true;
   }
@@ -343,7 +343,7 @@ public class GameWorld : MonoBehaviour
     InitMissionCountDict();
     m_isComboFeverTime = false;
 
-    m_inputSystem.InitCountinuosComboCnt(true);
+    m_inputSystem.InitContinuousComboCnt(true);
     m_fishEffectTimer.ClearEffectList();
 
     TMonoSingleton<UIManager>.Instance.uiGame.GetUITimer.InitTimer(m_gameTimer);
@@ -420,7 +420,7 @@ public class GameWorld : MonoBehaviour
     {
       if (!GameManager.Instance.IsBossBattle())
       {
-        GameManager.Instance.BgController.RemuseBackGroundAni();
+        GameManager.Instance.BgController.ResumeBackGroundAni();
       }
     }
 
@@ -433,7 +433,7 @@ public class GameWorld : MonoBehaviour
     
     foreach (var item in m_spawnObject)
     {
-      if(0 < item.GetRigidbody.velocity.y && !item.GetSlached())
+      if(0 < item.GetRigidbody.velocity.y && !item.GetSlashed())
       {        
         float jumpForceY = (worldSize.y * 1.5f) - item.transform.position.y;
 
@@ -472,7 +472,7 @@ public class GameWorld : MonoBehaviour
     }
   }
 
-  public void IncreateBossCount()
+  public void IncreaseBossCount()
   {
     ++m_bossCount;
   }
@@ -615,7 +615,7 @@ public class GameWorld : MonoBehaviour
     }
     else
     {
-      m_spawner.SetMdoelBoss(modelId);
+      m_spawner.SetModelBoss(modelId);
     }
 
     m_boss = m_spawner.SpawnBoss(modelId);
@@ -632,12 +632,12 @@ public class GameWorld : MonoBehaviour
   {
     m_bossGoldProb    = DataManager.Instance.BossModelDataStorage.BossModelDataPack[bossId].CoinProb;
     m_bossGoldMin     = DataManager.Instance.BossModelDataStorage.BossModelDataPack[bossId].CoinMin * (int)(GameStatManager.Instance.AttackDamage * 10);
-    m_boosGoldMax     = DataManager.Instance.BossModelDataStorage.BossModelDataPack[bossId].CoinMax * (int)(GameStatManager.Instance.AttackDamage * 10);
+    m_bossGoldMax     = DataManager.Instance.BossModelDataStorage.BossModelDataPack[bossId].CoinMax * (int)(GameStatManager.Instance.AttackDamage * 10);
     m_bossClearGold   = DataManager.Instance.BossModelDataStorage.BossModelDataPack[bossId].Coin;
 
     if(m_isGameFirstLoad)
     {
-      m_spawner.SetMdoelBoss(bossId);
+      m_spawner.SetModelBoss(bossId);
     }
   }
 
@@ -645,7 +645,7 @@ public class GameWorld : MonoBehaviour
   {
     if(UnityEngine.Random.Range(0, 100) < m_bossGoldProb)
     {
-      int addGold = Mathf.RoundToInt(UnityEngine.Random.Range(m_bossGoldMin, m_boosGoldMax) * 0.1f);
+      int addGold = Mathf.RoundToInt(UnityEngine.Random.Range(m_bossGoldMin, m_bossGoldMax) * 0.1f);
 
       TMonoSingleton<UIManager>.Instance.uiEffect.BossCoinEffect(GameManager.Instance.gameWorld.GetInputSystem.currentDirection, addGold);
       addBonusGold(addGold);
@@ -663,7 +663,7 @@ public class GameWorld : MonoBehaviour
     m_boss = null;
   }
 
-  public void Puase()
+  public void Pause()
   {
     m_isPause = true;
   }

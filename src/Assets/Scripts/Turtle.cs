@@ -17,7 +17,7 @@ public class Turtle : EnemyBase, IEffect
     {
         base.Initialize();
         m_doEffect = false;
-        PaticleSetActive(false);
+        ParticleSetActive(false);
         SoundManager.Instance.PlaySound(SoundType.kFxFishTossSpecial);
     }
 
@@ -45,12 +45,12 @@ public class Turtle : EnemyBase, IEffect
 
 		GetRigidbody.velocity = new Vector2(0, 0);
         GetAnimator.Play(_animator);
-        PaticleSetActive(true);
+        ParticleSetActive(true);
 
         GameManager.Instance.gameWorld.AddScore(_score);
         GameManager.Instance.gameWorld.IncreaseFishCount();
         GameManager.Instance.gameWorld.GetInputSystem.IncreaseComboCount();
-        GameManager.Instance.gameWorld.GetInputSystem.IncreaseContinuosComboCnt();
+        GameManager.Instance.gameWorld.GetInputSystem.IncreaseContinuousComboCnt();
 
         GameManager.Instance.gameWorld.SpecialFishCountDict[AchievementType.kTurtle]++;
         GameManager.Instance.gameWorld.MissionCountDict[MissionType.Turtle]++;

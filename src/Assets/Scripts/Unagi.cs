@@ -17,7 +17,7 @@ public class Unagi : EnemyBase, IEffect
     {
         base.Initialize();
         m_doEffect = false;
-        PaticleSetActive(false);
+        ParticleSetActive(false);
         SoundManager.Instance.PlaySound(SoundType.kFxFishTossSpecial);
     }
 
@@ -43,12 +43,12 @@ public class Unagi : EnemyBase, IEffect
 		}
         GetRigidbody.velocity = new Vector2(0, 0);
         GetAnimator.Play(_animator);
-        PaticleSetActive(true);
+        ParticleSetActive(true);
 
         GameManager.Instance.gameWorld.AddScore(_score);
         GameManager.Instance.gameWorld.IncreaseFishCount();
         GameManager.Instance.gameWorld.GetInputSystem.IncreaseComboCount();
-        GameManager.Instance.gameWorld.GetInputSystem.IncreaseContinuosComboCnt();
+        GameManager.Instance.gameWorld.GetInputSystem.IncreaseContinuousComboCnt();
 
         // Add Time
 		float	_addTime = DataManager.Instance.gameDataStorage.GetGameData(1).UnagiAddPlayTime;

@@ -21,13 +21,13 @@ public class CharacterLoseProcessor : PelbeLor.Library.IStateProcessor
 		PelbeLor.Library.Unity.TMonoSingleton<SoundManager>.Instance.StopSound (SoundType.kFxBombBurning);
 		PelbeLor.Library.Unity.TMonoSingleton<SoundManager>.Instance.StopSound (PelbeLor.Library.Unity.TMonoSingleton<SoundManager>.Instance.CurrentBgmType);
 
-		PelbeLor.Library.Unity.TMonoSingleton<GameManager>.Instance.BgController.RemuseBackGroundAni();
+		PelbeLor.Library.Unity.TMonoSingleton<GameManager>.Instance.BgController.ResumeBackGroundAni();
 
 		PelbeLor.Library.Unity.TMonoSingleton<BuffManager>.Instance.RemoveBuffAll ();
 		PelbeLor.Library.Unity.TMonoSingleton<GameManager>.Instance.gameWorld.DisableComboFeverTime ();
 
 		//Clear input data
-		PelbeLor.Library.Unity.TMonoSingleton<GameManager>.Instance.gameWorld.GetInputSystem.ResetCalwCombo ();
+		PelbeLor.Library.Unity.TMonoSingleton<GameManager>.Instance.gameWorld.GetInputSystem.ResetClawCombo ();
 		//finish input
 		PelbeLor.Library.Unity.TMonoSingleton<GameManager>.Instance.gameWorld.GetInputSystem.gameObject.SetActive (false);
 

@@ -32,7 +32,7 @@ public class BackGroundController : MonoBehaviour
         }
     }
 
-    public void RemuseBackGroundAni()
+    public void ResumeBackGroundAni()
     {
         m_BackAni.speed = 1;
         m_aniTree.enabled = false;
@@ -44,10 +44,10 @@ public class BackGroundController : MonoBehaviour
 
     public void FastForward(float dTime,float time)
     {
-        StartCoroutine(fastFoward(dTime,time));
+        StartCoroutine(fastForward(dTime,time));
     }
 
-    IEnumerator fastFoward(float delayTime,float playTime)
+    IEnumerator fastForward(float delayTime,float playTime)
     {
         long start = System.DateTime.UtcNow.Ticks;
         float updateTime = 0.0f;
@@ -69,6 +69,6 @@ public class BackGroundController : MonoBehaviour
             itr.FastForward(playTime);
         }
 
-        StartCoroutine(STSUtility.SleepEndEvent(RemuseBackGroundAni, playTime));
+        StartCoroutine(STSUtility.SleepEndEvent(ResumeBackGroundAni, playTime));
     }
 }

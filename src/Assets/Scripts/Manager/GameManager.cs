@@ -224,7 +224,7 @@ public class GameManager : TMonoSingleton<GameManager>, IPreloadable {
             possibleList.RemoveAll(x => x.Key == BuffHelper.BuffTypeToSpawnType(buffType));
         }
 
-        foreach (var specialType in SpawnHelper.GetSpeicalTypeList())
+        foreach (var specialType in SpawnHelper.GetSpecialTypeList())
         {
             if (m_gameWorld.IsSpawnTypeExists(specialType))
             {
@@ -270,16 +270,16 @@ public class GameManager : TMonoSingleton<GameManager>, IPreloadable {
     public bool IsStageClear(int fishCount)
     {
         //stage fishCount calc and boss spawn
-        if (m_gameWorld.GetInputSystem.GetContinuosComboCnt > 0)
+        if (m_gameWorld.GetInputSystem.GetContinuousComboCnt > 0)
         {
             int idx;
-            if (m_gameWorld.GetInputSystem.GetContinuosComboCnt > 100)
+            if (m_gameWorld.GetInputSystem.GetContinuousComboCnt > 100)
             {
                 idx = 100;
             }
             else
             {
-                idx = m_gameWorld.GetInputSystem.GetContinuosComboCnt;
+                idx = m_gameWorld.GetInputSystem.GetContinuousComboCnt;
             }
 
             var value = DataManager.Instance.ComboDataStorage.GetComboData(idx).increaseValue;
@@ -429,7 +429,7 @@ public class GameManager : TMonoSingleton<GameManager>, IPreloadable {
 
     public void Pause()
     {
-        m_gameWorld.Puase();
+        m_gameWorld.Pause();
     }
 
     public void Resume()
@@ -442,7 +442,7 @@ public class GameManager : TMonoSingleton<GameManager>, IPreloadable {
     {
         StopSpawn();
         //stop game
-        m_bgController.RemuseBackGroundAni();
+        m_bgController.ResumeBackGroundAni();
         m_gameWorld.StopGame();
         BoostManager.Instance.InitBoost();
         BuffManager.Instance.RemoveBuffAll();

@@ -5,10 +5,10 @@ using PelbeLor.Library.Unity;
 public class Bomb : EnemyBase
                    , IEffect
 {
-    GameObject m_paticle;
+    GameObject m_particle;
 
     #region 애니메이션 State 이름 지정
-    const string m_kBomShiled = "Bomb_Shiled";
+    const string m_kBombShield = "Bomb_Shiled";
     #endregion
 
     #region LifeCycle
@@ -43,7 +43,7 @@ public class Bomb : EnemyBase
     
         GetRigidbody.velocity = velo;
 
-        PaticleSetActive(true);
+        ParticleSetActive(true);
 
         SoundManager.Instance.PlaySound(SoundType.kFxBombToss);
         SoundManager.Instance.PlaySound(SoundType.kFxBombBurning, true);
@@ -61,7 +61,7 @@ public class Bomb : EnemyBase
         if (TMonoSingleton<BoostManager>.Instance.BoostUse(BoostType.kShield))
         {
             Debug.Log("BoostManager.Instance.BoostUse");
-            GetAnimator.Play(m_kBomShiled);
+            GetAnimator.Play(m_kBombShield);
             UIManager.Instance.uiGame.UpdateBoostBomb();
 
             if (GameManager.Instance.gameWorld.GetInputSystem.currentDirection
@@ -89,7 +89,7 @@ public class Bomb : EnemyBase
 
         GetRigidbody.velocity = new Vector2(0, 0);
         GetAnimator.Play(aniName);
-        PaticleSetActive(false);
+        ParticleSetActive(false);
 
         GameManager.Instance.gameWorld.character.SetDeadType(DeadType.kBomb);
 

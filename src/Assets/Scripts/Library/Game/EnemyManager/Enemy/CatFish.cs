@@ -18,7 +18,7 @@ public class CatFish : EnemyBase
     {
         base.Initialize();
         m_doEffect = false;
-        PaticleSetActive(false);
+        ParticleSetActive(false);
         SoundManager.Instance.PlaySound(SoundType.kFxFishTossSpecial);
     }
     public void DoEffect(Collider2D collider)
@@ -45,7 +45,7 @@ public class CatFish : EnemyBase
 
         GetRigidbody.velocity = new Vector2(0, 0);
         GetAnimator.Play(aniName);
-        PaticleSetActive(true);
+        ParticleSetActive(true);
 
         // IngameeEffect Double
         float effectTime = TMonoSingleton<DataManager>.Instance.gameDataStorage.GetGameData(1).
@@ -56,7 +56,7 @@ public class CatFish : EnemyBase
         TMonoSingleton<BuffManager>.Instance.AddBuff(new BuffDouble(effectTime));
 
         GameManager.Instance.gameWorld.AddScore(addScore);
-        GameManager.Instance.gameWorld.GetInputSystem.IncreaseContinuosComboCnt();
+        GameManager.Instance.gameWorld.GetInputSystem.IncreaseContinuousComboCnt();
         GameManager.Instance.gameWorld.IncreaseFishCount();
 
         // 업적용카운트

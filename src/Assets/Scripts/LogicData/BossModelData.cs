@@ -15,7 +15,7 @@ public class BossModelData
     public int FaceSpriteId;
     public string Name;
 
-    public static BossModelData LoadFromPlist(PelbeLor.Library.Data.PList plist)
+    public static BossModelData LoadFromPlist(PList plist)
     {
         BossModelData newData = new BossModelData();
 

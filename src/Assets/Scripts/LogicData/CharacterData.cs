@@ -6,7 +6,7 @@ public class CharacterData
     public int characterPower;
     public float surpriseTime;
 
-    public static CharacterData LoadFromPlist(PelbeLor.Library.Data.PList plist)
+    public static CharacterData LoadFromPlist(PList plist)
     {
         return new CharacterData { characterHP = (int)plist["characterHP"], characterPower = (int)plist["attack"],
             surpriseTime = (float)plist["surpriseTime"] };

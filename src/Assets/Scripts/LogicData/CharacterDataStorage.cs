@@ -12,14 +12,14 @@ public class CharacterDataStorage : LogicDataStorageBase
         Load(path + fileName);
     }
 
-    public override void Load(PelbeLor.Library.Data.PList plist)
+    public override void Load(PList plist)
     {
         m_characterDataPack = new Dictionary<int, CharacterData>();
 
         foreach(var data in plist)
         {
             int key = int.Parse(data.Key);
-            CharacterData value = CharacterData.LoadFromPlist((PelbeLor.Library.Data.PList)data.Value);
+            CharacterData value = CharacterData.LoadFromPlist((PList)data.Value);
 
             m_characterDataPack.Add(key, value);
         }

@@ -5,7 +5,7 @@ public class ComboData
 	public int combo;
 	public float increaseValue;
 	
-	public static ComboData LoadFromPlist(PelbeLor.Library.Data.PList plist)
+	public static ComboData LoadFromPlist(PList plist)
 	{
 		return new ComboData{
 			combo = (int)plist["combo"],

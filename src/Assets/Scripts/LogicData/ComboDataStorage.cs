@@ -12,14 +12,14 @@ public class ComboDataStorage : LogicDataStorageBase
 		Load(path + fileName);
 	}
 	
-	public override void Load(PelbeLor.Library.Data.PList plist)
+	public override void Load(PList plist)
 	{
 		m_comboDataPack = new Dictionary<int, ComboData>();
 		
 		foreach(var data in plist)
 		{
 			int key = int.Parse(data.Key);
-			ComboData value = ComboData.LoadFromPlist((PelbeLor.Library.Data.PList)data.Value);
+			ComboData value = ComboData.LoadFromPlist((PList)data.Value);
 			
 			m_comboDataPack.Add(key, value);
 		}

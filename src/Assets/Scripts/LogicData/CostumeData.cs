@@ -11,7 +11,7 @@ public class CostumeData
     public float cashPrice;
     public float itemProbability;
 
-    public static CostumeData LoadFromPlist(PelbeLor.Library.Data.PList plist)
+    public static CostumeData LoadFromPlist(PList plist)
     {
         return new CostumeData
         {

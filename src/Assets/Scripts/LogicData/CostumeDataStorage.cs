@@ -19,14 +19,14 @@ public class CostumeDataStorage : LogicDataStorageBase
         Load(path + fileName);
     }
 
-    public override void Load(PelbeLor.Library.Data.PList plist)
+    public override void Load(PList plist)
     {
         m_costumeDataPack = new Dictionary<int, CostumeData>();
 
         foreach (var data in plist)
         {
             int key = int.Parse(data.Key);
-            CostumeData value = CostumeData.LoadFromPlist((PelbeLor.Library.Data.PList)data.Value);
+            CostumeData value = CostumeData.LoadFromPlist((PList)data.Value);
 
             m_costumeDataPack.Add(key, value);
         }

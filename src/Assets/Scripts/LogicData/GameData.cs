@@ -32,7 +32,7 @@ public class GameData
     public float scoreUpValue;
     public int timeUpValue;
 
-    public static GameData LoadFromPlist(PelbeLor.Library.Data.PList plist)
+    public static GameData LoadFromPlist(PList plist)
     {
         return new GameData
         {

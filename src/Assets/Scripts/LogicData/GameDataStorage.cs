@@ -12,14 +12,14 @@ public class GameDataStorage : LogicDataStorageBase
         Load(path + fileName);
     }
 
-    public override void Load(PelbeLor.Library.Data.PList plist)
+    public override void Load(PList plist)
     {
 		m_gameDataPack = new Dictionary<int, GameData>();
 		
 		foreach(var data in plist)
 		{
 			int key = int.Parse(data.Key);
-			GameData value = GameData.LoadFromPlist((PelbeLor.Library.Data.PList)data.Value);
+			GameData value = GameData.LoadFromPlist((PList)data.Value);
 			
 			m_gameDataPack.Add(key, value);
 		}

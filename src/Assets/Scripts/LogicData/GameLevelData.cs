@@ -16,7 +16,7 @@ public class GameLevelData
     public int spawnConProb;
     public int spawnDirectProb;
 
-    public static GameLevelData LoadFromPlist(PelbeLor.Library.Data.PList plist)
+    public static GameLevelData LoadFromPlist(PList plist)
     {
         return new GameLevelData
         {

@@ -12,14 +12,14 @@ public class GameLevelDataStorage : LogicDataStorageBase
         Load(path + fileName);
     }
 
-    public override void Load(PelbeLor.Library.Data.PList plist)
+    public override void Load(PList plist)
     {
         m_gameLevelDataPack = new Dictionary<int, GameLevelData>();
 
         foreach(var data in plist)
         {
             int key = int.Parse(data.Key);
-            GameLevelData value = GameLevelData.LoadFromPlist((PelbeLor.Library.Data.PList)data.Value);
+            GameLevelData value = GameLevelData.LoadFromPlist((PList)data.Value);
 
             m_gameLevelDataPack.Add(key, value);
         }

@@ -7,7 +7,7 @@ public class GameStageData
     public List<int> levelSet;
     public List<int> bossSet;
 
-    public static GameStageData LoadFromPlist(PelbeLor.Library.Data.PList plist)
+    public static GameStageData LoadFromPlist(PList plist)
     {
         GameStageData data = new GameStageData();
         data.bossSpawnFishCount = (int)plist["bossSpawnFishCount"];

@@ -12,14 +12,14 @@ public class GameStageDataStorage : LogicDataStorageBase
         Load(path + fileName);
     }
 
-    public override void Load(PelbeLor.Library.Data.PList plist)
+    public override void Load(PList plist)
     {
         m_gameStageDataPack = new Dictionary<int, GameStageData>();
 
         foreach(var data in plist)
         {
             int key = int.Parse(data.Key);
-            GameStageData value = GameStageData.LoadFromPlist((PelbeLor.Library.Data.PList)data.Value);
+            GameStageData value = GameStageData.LoadFromPlist((PList)data.Value);
 
             m_gameStageDataPack.Add(key, value);
         }

@@ -9,13 +9,12 @@ public abstract class LogicDataStorageBase : ILogicDataStorage
 {
     public void Load(string path)
     {
-        string fileName = path;
-        TextAsset asset = TMonoSingleton<ResourceManager>.Instance.Load<TextAsset>(fileName);
+        TextAsset asset = TMonoSingleton<ResourceManager>.Instance.Load<TextAsset>(path);
 
         MemoryStream ms = new MemoryStream(asset.bytes);
         XmlReaderSettings xmlReaderSetting = new XmlReaderSettings() { ProhibitDtd = false, XmlResolver = null };
         Load(new PList(XmlReader.Create(ms, xmlReaderSetting)));
     }
 
-    abstract public void Load(PelbeLor.Library.Data.PList plist);
+    abstract public void Load(PList plist);
 }

@@ -11,7 +11,7 @@ public class MissionData
     public int rewardValue;
     public int completeCost; // 완료 비용.
 
-    public static MissionData LoadFromPlist(PelbeLor.Library.Data.PList plist)
+    public static MissionData LoadFromPlist(PList plist)
     {
         return new MissionData {
             text = (string)plist["text"], level = (int)plist["level"],

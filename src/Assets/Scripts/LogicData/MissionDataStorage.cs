@@ -13,14 +13,14 @@ public class MissionDataStorage : LogicDataStorageBase
         Load(path + fileName);
     }
 
-    public override void Load(PelbeLor.Library.Data.PList plist)
+    public override void Load(PList plist)
     {
         m_MissionDataPack = new Dictionary<int, MissionData>();
 
         foreach(var data in plist)
         {
             int key = int.Parse(data.Key);
-            MissionData value = MissionData.LoadFromPlist((PelbeLor.Library.Data.PList)data.Value);
+            MissionData value = MissionData.LoadFromPlist((PList)data.Value);
 
             m_MissionDataPack.Add(key, value);
         }

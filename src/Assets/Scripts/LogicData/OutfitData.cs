@@ -11,7 +11,7 @@ public class OutfitData
     public float cashPrice;
     public string unlockCondition;
 
-    public static OutfitData LoadFromPlist(PelbeLor.Library.Data.PList plist)
+    public static OutfitData LoadFromPlist(PList plist)
     {
         return new OutfitData
         {

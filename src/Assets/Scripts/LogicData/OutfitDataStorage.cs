@@ -12,14 +12,14 @@ public class OutfitDataStorage : LogicDataStorageBase
         Load(path + fileName);
     }
 
-    public override void Load(PelbeLor.Library.Data.PList plist)
+    public override void Load(PList plist)
     {
         OutfitDataPack = new Dictionary<int, OutfitData>();
 
         foreach (var data in plist)
         {
             int key = int.Parse(data.Key);
-            OutfitData value = OutfitData.LoadFromPlist((PelbeLor.Library.Data.PList)data.Value);
+            OutfitData value = OutfitData.LoadFromPlist((PList)data.Value);
 
             OutfitDataPack.Add(key, value);
         }

@@ -12,14 +12,14 @@ public class PurchaseDataStorage : LogicDataStorageBase
         Load(path + fileName);
     }
 
-    public override void Load(PelbeLor.Library.Data.PList plist)
+    public override void Load(PList plist)
     {
         m_PurchaseDataPack = new Dictionary<int, PurchaseData>();
 
         foreach (var data in plist)
         {
             int key = int.Parse(data.Key);
-            PurchaseData value = PurchaseData.LoadFromPlist((PelbeLor.Library.Data.PList)data.Value);
+            PurchaseData value = PurchaseData.LoadFromPlist((PList)data.Value);
 
             m_PurchaseDataPack.Add(key, value);
         }

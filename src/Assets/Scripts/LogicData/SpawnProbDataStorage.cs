@@ -21,7 +21,7 @@ public class SpawnProbDataStorage : LogicDataStorageBase
         }
     }
 
-    public override void Load(PelbeLor.Library.Data.PList plist)
+    public override void Load(PList plist)
     {
         m_spawnProbData = new Dictionary<int, List<KeyValuePair<SpawnType, int>>>();
 
@@ -30,7 +30,7 @@ public class SpawnProbDataStorage : LogicDataStorageBase
             int key = int.Parse(data.Key);
             var value = new List<KeyValuePair<SpawnType, int>>();
 
-            foreach (var item in (PelbeLor.Library.Data.PList)data.Value)
+            foreach (var item in (PList)data.Value)
             {
                 value.Add(new KeyValuePair<SpawnType, int>((SpawnType)Enum.Parse(typeof(SpawnType), item.Key), (int)item.Value));
             }

@@ -7,7 +7,7 @@ public class UpgradeData
 	public float attackDamage;
 	public int price;
 	
-	public static UpgradeData LoadFromPlist(PelbeLor.Library.Data.PList plist)
+	public static UpgradeData LoadFromPlist(PList plist)
 	{
 		return new UpgradeData{
 			scoreBonus = (float)plist["scoreBonus"],

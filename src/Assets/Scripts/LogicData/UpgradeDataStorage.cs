@@ -12,14 +12,14 @@ public class UpgradeDataStorage : LogicDataStorageBase
 		Load(path + fileName);
 	}
 	
-	public override void Load(PelbeLor.Library.Data.PList plist)
+	public override void Load(PList plist)
 	{
 		m_comboDataPack = new Dictionary<int, UpgradeData>();
 		
 		foreach(var data in plist)
 		{
 			int key = int.Parse(data.Key);
-			UpgradeData value = UpgradeData.LoadFromPlist((PelbeLor.Library.Data.PList)data.Value);
+			UpgradeData value = UpgradeData.LoadFromPlist((PList)data.Value);
 			
 			m_comboDataPack.Add(key, value);
 		}

@@ -3,7 +3,7 @@ using PelbeLor.Library.Data;
 
 public class UpgradeDataStorage : LogicDataStorageBase
 {
-	private Dictionary<int, UpgradeData> m_comboDataPack;
+	private Dictionary<int, UpgradeData> m_upgradeDataPack;
 	
 	public UpgradeDataStorage(string path)
 	{
@@ -14,24 +14,24 @@ public class UpgradeDataStorage : LogicDataStorageBase
 	
 	public override void Load(PList plist)
 	{
-		m_comboDataPack = new Dictionary<int, UpgradeData>();
+		m_upgradeDataPack = new Dictionary<int, UpgradeData>();
 		
 		foreach(var data in plist)
 		{
 			int key = int.Parse(data.Key);
 			UpgradeData value = UpgradeData.LoadFromPlist((PList)data.Value);
 			
-			m_comboDataPack.Add(key, value);
+			m_upgradeDataPack.Add(key, value);
 		}
 	}
 	
 	public UpgradeData GetUpgradeData (int key)
 	{
-		return m_comboDataPack[key];
+		return m_upgradeDataPack[key];
 	}
 	
 	public int GetMaxStage()
 	{
-		return m_comboDataPack.Count;
+		return m_upgradeDataPack.Count;
 	}
 }

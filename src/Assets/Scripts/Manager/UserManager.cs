@@ -139,14 +139,14 @@ public class UserManager : TMonoSingleton<UserManager>
 
 	private void saveProperty()
 	{
-		ObscuredPrefs.SetString("UserProperty", PelbeLor.Library.Utility.BytesToBase64String(BinaryUtil<UserProperty>.Serialize(this.m_userProperty)));
+		ObscuredPrefs.SetString("UserProperty", Utility.BytesToBase64String(BinaryUtil<UserProperty>.Serialize(this.m_userProperty)));
 	}
 
 	private void loadProperty()
 	{
 		if (ObscuredPrefs.HasKey("UserProperty"))
 		{
-			this.m_userProperty = BinaryUtil<UserProperty>.Deserialize(PelbeLor.Library.Utility.Base64StringToBytes(ObscuredPrefs.GetString("UserProperty")));
+			this.m_userProperty = BinaryUtil<UserProperty>.Deserialize(Utility.Base64StringToBytes(ObscuredPrefs.GetString("UserProperty")));
 			if (this.m_userProperty == null)
 			{
 				this.initProperty();
@@ -206,8 +206,7 @@ public class UserManager : TMonoSingleton<UserManager>
 		{
 			this.m_userProperty.ItemProbList.Add(1f);
 		}
-		Array values = Enum.GetValues(typeof(AchievementType));
-		foreach (AchievementType achievementType in values)
+		foreach (AchievementType achievementType in Enum.GetValues(typeof(AchievementType)))
 		{
 			this.m_userProperty.AchievementList.Add(0);
 		}
@@ -221,7 +220,7 @@ public class UserManager : TMonoSingleton<UserManager>
 
 	public void IncreaseScoreBonus()
 	{
-		if (this.m_userProperty.ScoreBonusLevel < 20)
+		if (this.m_userProperty.ScoreBonusLevel < m_kUpgradeMaxLevel)
 		{
 			this.m_userProperty.ScoreBonusLevel++;
 			this.saveProperty();
@@ -230,7 +229,7 @@ public class UserManager : TMonoSingleton<UserManager>
 
 	public void IncreaseStamniaBonus()
 	{
-		if (this.m_userProperty.StaminaLevel < 20)
+		if (this.m_userProperty.StaminaLevel < m_kUpgradeMaxLevel)
 		{
 			this.m_userProperty.StaminaLevel++;
 			this.saveProperty();
@@ -239,7 +238,7 @@ public class UserManager : TMonoSingleton<UserManager>
 
 	public void IncreaseAttackDamage()
 	{
-		if (this.m_userProperty.AttakDamageLevel < 20)
+		if (this.m_userProperty.AttakDamageLevel < m_kUpgradeMaxLevel)
 		{
 			this.m_userProperty.AttakDamageLevel++;
 			this.saveProperty();
@@ -261,13 +260,13 @@ public class UserManager : TMonoSingleton<UserManager>
 
 	public void UpdateFreeCoinTime()
 	{
-		this.m_userProperty.FreeCoinTime = PelbeLor.Library.Utility.ConvertToUnixTimestamp(DateTime.UtcNow);
+		this.m_userProperty.FreeCoinTime = Utility.ConvertToUnixTimestamp(DateTime.UtcNow);
 		this.saveProperty();
 	}
 
 	public void UpdateDailyFreeCoinTime()
 	{
-		this.m_userProperty.DailyFreeCoinTime = PelbeLor.Library.Utility.ConvertToUnixTimestamp(DateTime.UtcNow);
+		this.m_userProperty.DailyFreeCoinTime = Utility.ConvertToUnixTimestamp(DateTime.UtcNow);
 		this.saveProperty();
 	}
 

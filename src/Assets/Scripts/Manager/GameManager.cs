@@ -553,55 +553,55 @@ public class GameManager : TMonoSingleton<GameManager>, IPreloadable {
     {
         if (null != DRABEROGameServiceManager.Instance && DRABEROGameServiceManager.Instance.IsAuthenticateSuccessed)
         {
-            bool isAllArchivement = true;
+            bool isAllAchievement = true;
 
-            isAllArchivement = DRABEROGameServiceManager.Instance.UnLockAchievement("salmon_catcher", UserManager.Instance.AchievementList[0] * 0.1f) && isAllArchivement;
-            isAllArchivement = DRABEROGameServiceManager.Instance.UnLockAchievement("salmon_hunter", UserManager.Instance.AchievementList[0] * 0.02f) && isAllArchivement;
-            isAllArchivement = DRABEROGameServiceManager.Instance.UnLockAchievement("salmon_slayer", UserManager.Instance.AchievementList[0] * 0.01f) && isAllArchivement;
-            isAllArchivement = DRABEROGameServiceManager.Instance.UnLockAchievement("lucky_day", UserManager.Instance.AchievementList[1]) && isAllArchivement;
-            isAllArchivement = DRABEROGameServiceManager.Instance.UnLockAchievement("healthy_food", UserManager.Instance.AchievementList[2]) && isAllArchivement;
-            isAllArchivement = DRABEROGameServiceManager.Instance.UnLockAchievement("slow_time", UserManager.Instance.AchievementList[3]) && isAllArchivement;
-            isAllArchivement = DRABEROGameServiceManager.Instance.UnLockAchievement("double_point", UserManager.Instance.AchievementList[4]) && isAllArchivement;
-            isAllArchivement = DRABEROGameServiceManager.Instance.UnLockAchievement("garbage_man", UserManager.Instance.AchievementList[5] * 10) && isAllArchivement;
-            isAllArchivement = DRABEROGameServiceManager.Instance.UnLockAchievement("bomb_squad", UserManager.Instance.AchievementList[6] * 10) && isAllArchivement;
-            isAllArchivement = DRABEROGameServiceManager.Instance.UnLockAchievement("revenger", UserManager.Instance.AchievementList[7] * 1) && isAllArchivement;
-            isAllArchivement = DRABEROGameServiceManager.Instance.UnLockAchievement("big_bear", UserManager.Instance.AchievementList[8]) && isAllArchivement;
-            isAllArchivement = DRABEROGameServiceManager.Instance.UnLockAchievement("coin_collector", UserManager.Instance.AchievementList[9] * 0.01f) && isAllArchivement;
-            isAllArchivement = DRABEROGameServiceManager.Instance.UnLockAchievement("we_bears", CostumeManager.Instance.GetBearCount() * 1.0f / 9 * 100) && isAllArchivement;
-            isAllArchivement = DRABEROGameServiceManager.Instance.UnLockAchievement("item_collector", (UserManager.Instance.GetItemList.Count - 1) * 1.0f / 49 * 100) && isAllArchivement;
-            if (UserManager.Instance.AchievementList[10] >= 7)
+            isAllAchievement = DRABEROGameServiceManager.Instance.UnLockAchievement("salmon_catcher", UserManager.Instance.AchievementList[(int)AchievementType.kTotalSalmon] * 0.1f) && isAllAchievement;
+            isAllAchievement = DRABEROGameServiceManager.Instance.UnLockAchievement("salmon_hunter", UserManager.Instance.AchievementList[(int)AchievementType.kTotalSalmon] * 0.02f) && isAllAchievement;
+            isAllAchievement = DRABEROGameServiceManager.Instance.UnLockAchievement("salmon_slayer", UserManager.Instance.AchievementList[(int)AchievementType.kTotalSalmon] * 0.01f) && isAllAchievement;
+            isAllAchievement = DRABEROGameServiceManager.Instance.UnLockAchievement("lucky_day", UserManager.Instance.AchievementList[(int)AchievementType.kGoldSalmon]) && isAllAchievement;
+            isAllAchievement = DRABEROGameServiceManager.Instance.UnLockAchievement("healthy_food", UserManager.Instance.AchievementList[(int)AchievementType.kUnagi]) && isAllAchievement;
+            isAllAchievement = DRABEROGameServiceManager.Instance.UnLockAchievement("slow_time", UserManager.Instance.AchievementList[(int)AchievementType.kTurtle]) && isAllAchievement;
+            isAllAchievement = DRABEROGameServiceManager.Instance.UnLockAchievement("double_point", UserManager.Instance.AchievementList[(int)AchievementType.kCatFish]) && isAllAchievement;
+            isAllAchievement = DRABEROGameServiceManager.Instance.UnLockAchievement("garbage_man", UserManager.Instance.AchievementList[(int)AchievementType.kBottle] * 10) && isAllAchievement;
+            isAllAchievement = DRABEROGameServiceManager.Instance.UnLockAchievement("bomb_squad", UserManager.Instance.AchievementList[(int)AchievementType.kBomb] * 10) && isAllAchievement;
+            isAllAchievement = DRABEROGameServiceManager.Instance.UnLockAchievement("revenger", UserManager.Instance.AchievementList[(int)AchievementType.kBossCount] * 1) && isAllAchievement;
+            isAllAchievement = DRABEROGameServiceManager.Instance.UnLockAchievement("big_bear", UserManager.Instance.AchievementList[(int)AchievementType.kPlayCount]) && isAllAchievement;
+            isAllAchievement = DRABEROGameServiceManager.Instance.UnLockAchievement("coin_collector", UserManager.Instance.AchievementList[(int)AchievementType.kTotalCoin] * 0.01f) && isAllAchievement;
+            isAllAchievement = DRABEROGameServiceManager.Instance.UnLockAchievement("we_bears", CostumeManager.Instance.GetBearCount() * 1.0f / CostumeManager.kModelMax * 100) && isAllAchievement;
+            isAllAchievement = DRABEROGameServiceManager.Instance.UnLockAchievement("item_collector", (UserManager.Instance.GetItemList.Count - 1) * 1.0f / 49 * 100) && isAllAchievement;
+            if (UserManager.Instance.AchievementList[(int)AchievementType.kBestBossCountOnce] >= 7)
             {
                 DRABEROGameServiceManager.Instance.UnLockAchievement("magnificent_seven", 100);
             }
             else
             {
-                isAllArchivement = false;
+                isAllAchievement = false;
             }
 
-            if (UserManager.Instance.AchievementList[11] >= 150)
+            if (UserManager.Instance.AchievementList[(int)AchievementType.kBestComboCountOnce] >= 150)
             {
                 DRABEROGameServiceManager.Instance.UnLockAchievement("master_fisher", 100);
             }
             else
             {
-                isAllArchivement = false;
+                isAllAchievement = false;
             }
 
-            if(UserManager.Instance.AchievementList[12] > 10000)
+            if(UserManager.Instance.AchievementList[(int)AchievementType.kBestScore] > 10000)
             {
                 DRABEROGameServiceManager.Instance.UnLockAchievement("cook", 100);
             }
             else
             {
-                isAllArchivement = false;
+                isAllAchievement = false;
             }
 
 
             DRABEROGameServiceManager.Instance.ReportScoreLeaderBoard("high_scores",  UserManager.Instance.GetBestScore);
 
-            DRABEROGameServiceManager.Instance.ReportScoreLeaderBoard("sliced_fishes", UserManager.Instance.AchievementList[0]);
+            DRABEROGameServiceManager.Instance.ReportScoreLeaderBoard("sliced_fishes", UserManager.Instance.AchievementList[(int)AchievementType.kTotalSalmon]);
 
-            if (isAllArchivement == true && CostumeManager.Instance.GetOutfitlList[(int)OutfitType.Cow] == false)
+            if (isAllAchievement == true && CostumeManager.Instance.GetOutfitlList[(int)OutfitType.Cow] == false)
             {
                 UIManager.Instance.uiEffect.GetBearEffect(OutfitType.Cow);
                 CostumeManager.Instance.SetOutfitList(OutfitType.Cow);

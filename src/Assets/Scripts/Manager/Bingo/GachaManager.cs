@@ -33,8 +33,8 @@ public class GachaManager : TMonoSingleton<GachaManager>{
     }
 
     void loadAniController() {
-        var obj = Instantiate(ResourceManager.Instance.Load<GameObject>("Prefabs/GameScene/GachaSet"));
-        m_aniController = obj.GetComponent<GachaAniController>();
+        var gachaSet = Instantiate(ResourceManager.Instance.Load<GameObject>("Prefabs/GameScene/GachaSet"));
+        m_aniController = gachaSet.GetComponent<GachaAniController>();
         m_aniController.Initialize();
 
         m_isAniControllerLoaded = true;

@@ -187,7 +187,7 @@ public class BossTests
         g.Until(() => GameObject.Find("/UIEffect/Result/Star/fx_result_star2").GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("fx_result_star01"), 2);
 
         g.Until(() => Game.Active<UIBossBar>() != null, 3);
-        Assert.Equal(2, GameManager.Instance.CurrrentStage);
+        Assert.Equal(2, GameManager.Instance.CurrentStage);
         Assert.False(GameManager.Instance.IsBossBattle());
         g.Until(() => Game.Active<EnemyBase>() != null, 5);
     }

@@ -173,7 +173,7 @@ public class ServiceTests
         {
             BossTests.ToBoss(game);
             BossTests.Beat(game);
-            game.Until(() => GameManager.Instance.CurrrentStage == stage + 1, 5);
+            game.Until(() => GameManager.Instance.CurrentStage == stage + 1, 5);
         }
         var bar = UIManager.Instance.uiGame.GetUIBossBar.transform.Find("Bear/UserBear").GetComponent<RawImage>();
         Assert.True(bar.gameObject.activeInHierarchy);

@@ -353,7 +353,7 @@ public class GameWorld : MonoBehaviour
     m_isPause = true;
     m_isBomb  = false;
 
-    m_nextBossSpawnFishCount =  DataManager.Instance.gameStageDataStorage.GetStageData(GameManager.Instance.CurrrentStage).bossSpawnFishCount;
+    m_nextBossSpawnFishCount =  DataManager.Instance.gameStageDataStorage.GetStageData(GameManager.Instance.CurrentStage).bossSpawnFishCount;
 
     m_inputSystem.gameObject.SetActive(false);
 

@@ -43,7 +43,7 @@ public class GameManager : TMonoSingleton<GameManager>, IPreloadable {
     bool m_isWaitLoading;
     #endregion
 
-    public int CurrrentStage { get { return m_currentStage; } }
+    public int CurrentStage { get { return m_currentStage; } }
 
     [SerializeField]
     private int m_gamePlayCount;

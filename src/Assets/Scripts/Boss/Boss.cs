@@ -182,7 +182,7 @@ public class Boss : MonoBehaviour, IEffect
             = TMonoSingleton<ResourceManager>.Instance.Load<Sprite>("Boss/"+ RandomUtil<string>.GenerateProbResult(tempData.HatList));
 
         m_bossImg.transform.Find("Head/AccSungle/Item").GetComponent<SpriteRenderer>().sprite
-            = TMonoSingleton<ResourceManager>.Instance.Load<Sprite>("Boss/"+ RandomUtil<string>.GenerateProbResult(tempData.GlasseList));
+            = TMonoSingleton<ResourceManager>.Instance.Load<Sprite>("Boss/"+ RandomUtil<string>.GenerateProbResult(tempData.GlassesList));
 
         m_bossImg.transform.Find("boss00_body00/AccBody/Item").GetComponent<SpriteRenderer>().sprite
             = TMonoSingleton<ResourceManager>.Instance.Load<Sprite>("Boss/"+ RandomUtil<string>.GenerateProbResult(tempData.AccList));

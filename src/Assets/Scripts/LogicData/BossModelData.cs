@@ -9,7 +9,7 @@ public class BossModelData
     public int CoinMin;
     public int CoinMax;
     public List<string> HatList;
-    public List<string> GlasseList;
+    public List<string> GlassesList;
     public List<string> AccList;
     public List<string> BossSpeechList;
     public int FaceSpriteId;
@@ -33,10 +33,10 @@ public class BossModelData
             newData.HatList.Add(objectName);
         }
 
-        newData.GlasseList = new List<string>();
+        newData.GlassesList = new List<string>();
         foreach(string objectName in (List<object>)plist["glasses"])
         {
-            newData.GlasseList.Add(objectName);
+            newData.GlassesList.Add(objectName);
         }
 
         newData.AccList = new List<string>();

@@ -46,7 +46,7 @@ public class GoldSalmon : EnemyBase , IEffect
 		{
 			_animator = "Die";
 			GameManager.Instance.gameWorld.GetEffectCreateBox.PopSmashEffectNomal();
-			_score 	=	DataManager.Instance.gameDataStorage.GetGameData(1).SalmonNomalScore;
+			_score 	=	DataManager.Instance.gameDataStorage.GetGameData(1).SalmonNormalScore;
 		}
 		
         GetRigidbody.velocity = new Vector2( 0, 0);

@@ -47,7 +47,7 @@ public class Salmon : EnemyBase , IEffect
 			_animator = "Die";
 			SoundManager.Instance.PlaySound(SoundType.kFxFishCut);
 			GameManager.Instance.gameWorld.GetEffectCreateBox.PopSmashEffectNomal();
-			_score 	=	DataManager.Instance.gameDataStorage.GetGameData(1).SalmonNomalScore;
+			_score 	=	DataManager.Instance.gameDataStorage.GetGameData(1).SalmonNormalScore;
 		}
 
         GetRigidbody.velocity = new Vector2(0, 0);

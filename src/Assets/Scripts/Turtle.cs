@@ -40,7 +40,7 @@ public class Turtle : EnemyBase, IEffect
 		{
 			_animator = "Die";
 			GameManager.Instance.gameWorld.GetEffectCreateBox.PopSmashEffectNomal();
-			_score 	=	DataManager.Instance.gameDataStorage.GetGameData(1).SalmonNomalScore;
+			_score 	=	DataManager.Instance.gameDataStorage.GetGameData(1).SalmonNormalScore;
 		}
 
 		GetRigidbody.velocity = new Vector2(0, 0);

@@ -3,7 +3,7 @@ using PelbeLor.Library.Data;
 public class GameData
 {
     // 기본 연어, 콤보 연어, 퍼펙트 연어, 컨티뉴 연어 점수
-    public int SalmonNomalScore;
+    public int SalmonNormalScore;
     public int SalmonComboScore;
     public int SalmonPerfectScore;
     public int SalmonContinueScore;
@@ -36,7 +36,7 @@ public class GameData
     {
         return new GameData
         {
-            SalmonNomalScore = (int)plist["salmonNomalScore"],
+            SalmonNormalScore = (int)plist["salmonNomalScore"],
             SalmonComboScore = (int)plist["salmonComboScore"],
             SalmonPerfectScore = (int)plist["salmonPerfectScore"],
             SalmonContinueScore = (int)plist["salmonContinueScore"],

@@ -40,7 +40,7 @@ public class CatFish : EnemyBase
         {
             aniName = "Die";
             GameManager.Instance.gameWorld.GetEffectCreateBox.PopSmashEffectNomal();
-            addScore = TMonoSingleton<DataManager>.Instance.gameDataStorage.GetGameData(1).SalmonNomalScore;
+            addScore = TMonoSingleton<DataManager>.Instance.gameDataStorage.GetGameData(1).SalmonNormalScore;
         }
 
         GetRigidbody.velocity = new Vector2(0, 0);

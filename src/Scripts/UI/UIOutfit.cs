@@ -400,7 +400,7 @@ public class UIOutfit : UIBase
         SoundManager.Instance.PlaySound(SoundType.kFxButton);
 		if (UserManager.Instance.ChangeCoin(-DataManager.Instance.UpgradeDataStorage.GetUpgradeData(UserManager.Instance.StaminaLevel).price))
 		{
-			UserManager.Instance.IncreaseStamniaBonus();
+			UserManager.Instance.IncreaseStaminaBonus();
 			UpdateUpgradeValues();
 			UIManager.Instance.uiNotice.UpdateCoin();
 		}

@@ -227,7 +227,7 @@ public class UserManager : TMonoSingleton<UserManager>
 		}
 	}
 
-	public void IncreaseStamniaBonus()
+	public void IncreaseStaminaBonus()
 	{
 		if (this.m_userProperty.StaminaLevel < m_kUpgradeMaxLevel)
 		{

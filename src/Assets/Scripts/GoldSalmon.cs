@@ -65,7 +65,7 @@ public class GoldSalmon : EnemyBase , IEffect
         GameManager.Instance.gameWorld.MissionCountDict[MissionType.GoldSalmon]++;
 
 		float	_totalFeverTime = ( DataManager.Instance.gameDataStorage.GetGameData(1).GoldsalmonFeverTime + GameStatManager.Instance.FeverTime);
-		float   _interval = GameManager.Instance.GetCurrentLevelData().continousInterval;
+		float   _interval = GameManager.Instance.GetCurrentLevelData().continuousInterval;
 
 		int	  _allTime =(int)(_totalFeverTime/ _interval);
                

@@ -10,7 +10,7 @@ public class GameLevelData
 
     public int probId;
 
-    public float continousInterval;
+    public float continuousInterval;
     public float feverQuantity;
 
     public int spawnConProb;
@@ -22,7 +22,7 @@ public class GameLevelData
         {
             spawnDelay = (float)plist["spawnDelay"], spawnInterval = (float)plist["spawnInterval"],
                 quantityMin = (int)plist["quantityMin"], quantityMax = (int)plist["quantityMax"], probId = (int)plist["probId"],
-                continousInterval = (float)plist["continousInterval"], feverQuantity = (float)plist["feverQuantity"],
+                continuousInterval = (float)plist["continousInterval"], feverQuantity = (float)plist["feverQuantity"],
                 spawnConProb = (int)plist["spawnConProb"], spawnDirectProb = (int)plist["spawnDirectProb"]
         };
     }

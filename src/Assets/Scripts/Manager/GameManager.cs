@@ -183,7 +183,7 @@ public class GameManager : TMonoSingleton<GameManager>, IPreloadable {
                 {
                     setLevelIndex(m_levelIndex + 1);
                 });
-            }, quantity, m_levelData.continousInterval);
+            }, quantity, m_levelData.continuousInterval);
         }
 
         m_currentSpawnProcess.Start();

@@ -46,7 +46,7 @@ public class GoldSalmon : EnemyBase , IEffect
 		{
 			_animator = "Die";
 			GameManager.Instance.gameWorld.GetEffectCreateBox.PopSmashEffectNomal();
-			_score 	=	DataManager.Instance.gameDataStorage.GetGameData(1).SalmonNomalScore;
+			_score 	=	DataManager.Instance.gameDataStorage.GetGameData(1).SalmonNormalScore;
 		}
 		
         GetRigidbody.velocity = new Vector2( 0, 0);
@@ -65,7 +65,7 @@ public class GoldSalmon : EnemyBase , IEffect
         GameManager.Instance.gameWorld.MissionCountDict[MissionType.GoldSalmon]++;
 
 		float	_totalFeverTime = ( DataManager.Instance.gameDataStorage.GetGameData(1).GoldsalmonFeverTime + GameStatManager.Instance.FeverTime);
-		float   _interval = GameManager.Instance.GetCurrentLevelData().continousInterval;
+		float   _interval = GameManager.Instance.GetCurrentLevelData().continuousInterval;
 
 		int	  _allTime =(int)(_totalFeverTime/ _interval);
                

@@ -182,7 +182,7 @@ public class Boss : MonoBehaviour, IEffect
             = TMonoSingleton<ResourceManager>.Instance.Load<Sprite>("Boss/"+ RandomUtil<string>.GenerateProbResult(modelData.HatList));
 
         m_bossImg.transform.Find("Head/AccSungle/Item").GetComponent<SpriteRenderer>().sprite
-            = TMonoSingleton<ResourceManager>.Instance.Load<Sprite>("Boss/"+ RandomUtil<string>.GenerateProbResult(modelData.GlasseList));
+            = TMonoSingleton<ResourceManager>.Instance.Load<Sprite>("Boss/"+ RandomUtil<string>.GenerateProbResult(modelData.GlassesList));
 
         m_bossImg.transform.Find("boss00_body00/AccBody/Item").GetComponent<SpriteRenderer>().sprite
             = TMonoSingleton<ResourceManager>.Instance.Load<Sprite>("Boss/"+ RandomUtil<string>.GenerateProbResult(modelData.AccList));

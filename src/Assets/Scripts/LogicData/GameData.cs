@@ -3,7 +3,7 @@ using PelbeLor.Library.Data;
 public class GameData
 {
     // 기본 연어, 콤보 연어, 퍼펙트 연어, 컨티뉴 연어 점수
-    public int SalmonNomalScore;
+    public int SalmonNormalScore;
     public int SalmonComboScore;
     public int SalmonPerfectScore;
     public int SalmonContinueScore;
@@ -32,11 +32,11 @@ public class GameData
     public float scoreUpValue;
     public int timeUpValue;
 
-    public static GameData LoadFromPlist(PelbeLor.Library.Data.PList plist)
+    public static GameData LoadFromPlist(PList plist)
     {
         return new GameData
         {
-            SalmonNomalScore = (int)plist["salmonNomalScore"],
+            SalmonNormalScore = (int)plist["salmonNomalScore"],
             SalmonComboScore = (int)plist["salmonComboScore"],
             SalmonPerfectScore = (int)plist["salmonPerfectScore"],
             SalmonContinueScore = (int)plist["salmonContinueScore"],

@@ -10,19 +10,19 @@ public class GameLevelData
 
     public int probId;
 
-    public float continousInterval;
+    public float continuousInterval;
     public float feverQuantity;
 
     public int spawnConProb;
     public int spawnDirectProb;
 
-    public static GameLevelData LoadFromPlist(PelbeLor.Library.Data.PList plist)
+    public static GameLevelData LoadFromPlist(PList plist)
     {
         return new GameLevelData
         {
             spawnDelay = (float)plist["spawnDelay"], spawnInterval = (float)plist["spawnInterval"],
                 quantityMin = (int)plist["quantityMin"], quantityMax = (int)plist["quantityMax"], probId = (int)plist["probId"],
-                continousInterval = (float)plist["continousInterval"], feverQuantity = (float)plist["feverQuantity"],
+                continuousInterval = (float)plist["continousInterval"], feverQuantity = (float)plist["feverQuantity"],
                 spawnConProb = (int)plist["spawnConProb"], spawnDirectProb = (int)plist["spawnDirectProb"]
         };
     }

@@ -112,8 +112,7 @@ public class Character : MonoBehaviour, IEffect
 
 		SpriteRenderer[] renders = transform.GetComponentsInChildren<SpriteRenderer> (true);
 		for (int i = 0; i < renders.Length; ++i) {
-			SpriteRenderer render = renders [i];
-			render.sortingOrder += 60;
+			renders [i].sortingOrder += 60;
 		}
 
 		gameObject.SetActive( false );
@@ -143,9 +142,9 @@ public class Character : MonoBehaviour, IEffect
 		m_characterImg.SetActive (_isAct);
 	}
 
-	public void SetCharacterItem(Sprite sptire)
+	public void SetCharacterItem(Sprite sprite)
 	{
-		m_ItemRenderer.sprite = sptire;
+		m_ItemRenderer.sprite = sprite;
 	}
 
 	public void InitDeadType()

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 public class CharacterDieProcessor : PelbeLor.Library.IStateProcessor
 {
-	float m_hitTime;
+	float m_dieTime;
 
 	Character m_parent;
 
@@ -29,7 +29,7 @@ public class CharacterDieProcessor : PelbeLor.Library.IStateProcessor
 
 	public void Begin()
 	{
-		m_hitTime = 0.0f;
+		m_dieTime = 0.0f;
 
 		BossHandState bossHandState = PelbeLor.Library.Unity.TMonoSingleton<GameManager>.Instance.GetCurrentBoss ().CurrentHand;
 		m_animationString = m_dieMotionStringData[bossHandState];
@@ -51,9 +51,9 @@ public class CharacterDieProcessor : PelbeLor.Library.IStateProcessor
 			return;
 		}
 
-		m_hitTime += dt;
+		m_dieTime += dt;
 
-		if( m_hitTime >= stateInfo.length )
+		if( m_dieTime >= stateInfo.length )
 		{
 			m_animationString = "DisAppear";
 			m_animator.Play(m_animationString);

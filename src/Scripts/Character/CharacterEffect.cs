@@ -28,14 +28,14 @@ public class CharacterEffect
 		string surpriseAniString = "fx_surprise";
 		string shineAniString = "fx_win_belt";
 		string feverAniString = "fx_fever";
-		Animator surpriseAniator = surpriseTransform.Find (surpriseAniString).GetComponent<Animator> ();
-		Animator shineAniator = shineTransform.Find (shineAniString).GetComponent<Animator> ();
-		Animator feverAnitor = feverTransform.Find (feverAniString).GetComponent<Animator> ();
+		Animator surpriseAnimator = surpriseTransform.Find (surpriseAniString).GetComponent<Animator> ();
+		Animator shineAnimator = shineTransform.Find (shineAniString).GetComponent<Animator> ();
+		Animator feverAnimator = feverTransform.Find (feverAniString).GetComponent<Animator> ();
 
 		m_characterEffectData = new Dictionary<CharacterEffectState, CharacterEffectData> ();
-		m_characterEffectData.Add(CharacterEffectState.kSuprise, new CharacterEffectData( surpriseTransform.gameObject, surpriseAniator, surpriseAniString ));
-		m_characterEffectData.Add(CharacterEffectState.kShine, new CharacterEffectData( shineTransform.gameObject, shineAniator, shineAniString ));
-		m_characterEffectData.Add(CharacterEffectState.kFever, new CharacterEffectData( feverTransform.gameObject, feverAnitor, feverAniString ));
+		m_characterEffectData.Add(CharacterEffectState.kSuprise, new CharacterEffectData( surpriseTransform.gameObject, surpriseAnimator, surpriseAniString ));
+		m_characterEffectData.Add(CharacterEffectState.kShine, new CharacterEffectData( shineTransform.gameObject, shineAnimator, shineAniString ));
+		m_characterEffectData.Add(CharacterEffectState.kFever, new CharacterEffectData( feverTransform.gameObject, feverAnimator, feverAniString ));
 	}
 
 	public void AttackOpen( int dir )

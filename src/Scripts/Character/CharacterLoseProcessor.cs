@@ -50,8 +50,7 @@ public class CharacterLoseProcessor : PelbeLor.Library.IStateProcessor
 		} else {
 			if (PelbeLor.Library.Unity.TMonoSingleton<UIManager>.Instance.uiEffect.IsEffectActive (m_currentEffectState) == false) 
 			{
-				bool isUpGradeTouchMonsterDead = m_parent.GetDeadType == DeadType.kBoss;
-				PelbeLor.Library.Unity.TMonoSingleton<UIManager>.Instance.uiEffect.DisableAll (isUpGradeTouchMonsterDead);
+				PelbeLor.Library.Unity.TMonoSingleton<UIManager>.Instance.uiEffect.DisableAll (m_parent.GetDeadType == DeadType.kBoss);
 
 				PelbeLor.Library.Unity.TMonoSingleton<UIManager>.Instance.PopUpClose ();
 

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class CharacterWinProcessor : PelbeLor.Library.IStateProcessor
 {
-	float m_hitTime;
+	float m_winTime;
 
 	Character m_parent;
 
@@ -19,7 +19,7 @@ public class CharacterWinProcessor : PelbeLor.Library.IStateProcessor
 	{
 		PelbeLor.Library.Unity.TMonoSingleton<SoundManager>.Instance.PlaySound (SoundType.kFxPlayerWin);
 
-		m_hitTime = 1.5f;
+		m_winTime = 1.5f;
 		m_animator.Play (m_kWinAnimationString);
 		m_parent.GetCharacterEffect.AttackClose ();
 		m_parent.GetCharacterEffect.CharacterEffectSetActive (CharacterEffectState.kShine, true);
@@ -47,9 +47,9 @@ public class CharacterWinProcessor : PelbeLor.Library.IStateProcessor
 
 	public void Update( float dt )
 	{
-		m_hitTime -= dt;
+		m_winTime -= dt;
 
-		if( m_hitTime <= 0.0f )
+		if( m_winTime <= 0.0f )
 		{
 			PelbeLor.Library.Unity.TMonoSingleton<GameManager>.Instance.ClearBoss();
 			PelbeLor.Library.Unity.TMonoSingleton<GameManager>.Instance.gameWorld.character.StateController.ChangeState( CharacterState.kIdle );

@@ -12,9 +12,9 @@ public class TutorialSlice : ITutorial
     private Vector3 m_fishObjectVec = Vector3.zero;
     private float m_minFingerHeight = 0f;
     private float m_minFingerWide = 0f;
-    private Vector3 m_initFingerPostion = Vector3.zero;
+    private Vector3 m_initFingerPosition = Vector3.zero;
     private List<EnemyBase> m_fishObjectList;
-    private float orignalDistance = 0.0f;
+    private float originalDistance = 0.0f;
 
 
     public void Initialize()
@@ -23,7 +23,7 @@ public class TutorialSlice : ITutorial
         m_fishObjectHold = false;
         m_minFingerHeight = 0f;
         m_minFingerWide = 0f;
-        m_initFingerPostion = Vector3.zero;
+        m_initFingerPosition = Vector3.zero;
         m_waitTime = 0f;
         m_waitSecond = false;
 
@@ -36,7 +36,7 @@ public class TutorialSlice : ITutorial
             TutorialManager.Instance.GuideFinger.SetActive(false);
         }
 
-        orignalDistance = 0.0f;
+        originalDistance = 0.0f;
     }
 
     public void ReStart()
@@ -45,7 +45,7 @@ public class TutorialSlice : ITutorial
         m_fishObjectHold = false;
         m_minFingerHeight = 0f;
         m_minFingerWide = 0f;
-        m_initFingerPostion = Vector3.zero;
+        m_initFingerPosition = Vector3.zero;
         m_waitTime = 0f;
         m_waitSecond = false;
 
@@ -133,14 +133,14 @@ public class TutorialSlice : ITutorial
                             TutorialManager.Instance.GuideFinger.SetActive(true);
 
                             m_minFingerWide += TutorialManager.Instance.GuideFinger.GetComponentInChildren<SpriteRenderer>().bounds.size.x / 2f ;
-                            m_minFingerWide -= TutorialManager.Instance.GuideFinger.GetComponentInChildren<SpriteRenderer>().bounds.size.x * 1.0f * 0.4f;
+                            m_minFingerWide -= TutorialManager.Instance.GuideFinger.GetComponentInChildren<SpriteRenderer>().bounds.size.x * 0.4f;
 
                             m_minFingerHeight = TutorialManager.Instance.GuideFinger.GetComponentInChildren<SpriteRenderer>().bounds.size.y / 2f;
                             m_minFingerHeight += TutorialManager.Instance.GuideFinger.GetComponentInChildren<SpriteRenderer>().bounds.size.y / 2f;
-                            m_initFingerPostion = new Vector3(movePosition.x + m_minFingerWide, movePosition.y - m_minFingerHeight, 0f);
+                            m_initFingerPosition = new Vector3(movePosition.x + m_minFingerWide, movePosition.y - m_minFingerHeight, 0f);
 
                             TutorialManager.Instance.GuideFinger.SetActive(true);
-                            TutorialManager.Instance.GuideFinger.transform.position = m_initFingerPostion;
+                            TutorialManager.Instance.GuideFinger.transform.position = m_initFingerPosition;
 
                             TutorialManager.Instance.GuideArrow.GetComponentInChildren<SpriteRenderer>().sortingOrder
                                 = m_fishObjectList[0].GetComponentInChildren<SpriteRenderer>().sortingOrder - 1;
@@ -153,15 +153,14 @@ public class TutorialSlice : ITutorial
 
                             if (distance > TutorialManager.Instance.GuideArrow.GetComponentInChildren<SpriteRenderer>().bounds.size.y)
                             {
-                                if (orignalDistance == 0.0f) orignalDistance = TutorialManager.Instance.GuideArrow.GetComponentInChildren<SpriteRenderer>().bounds.size.y;                                
-                                TutorialManager.Instance.GuideArrow.transform.localScale = new Vector3(1, (distance / orignalDistance), 1);
+                                if (originalDistance == 0.0f) originalDistance = TutorialManager.Instance.GuideArrow.GetComponentInChildren<SpriteRenderer>().bounds.size.y;                                
+                                TutorialManager.Instance.GuideArrow.transform.localScale = new Vector3(1, (distance / originalDistance), 1);
                             }
 
                             float AngleTriangle = Vector3.Angle(movePosition2 - movePosition, Vector3.right);
                             if(AngleTriangle > 90.0f)
                             {
-                                float Angle = AngleTriangle - 90f;
-                                AngleTriangle = Angle;
+                                AngleTriangle = AngleTriangle - 90f;
                             }
 
                             if (movePosition.y > movePosition2.y)

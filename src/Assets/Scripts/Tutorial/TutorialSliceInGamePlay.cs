@@ -6,7 +6,7 @@ public class TutorialSliceInGamePlay : ITutorial
     private float m_minFingerWide = 0f;
     private float m_timePassed = 0f;
     private bool sliceStarted = false;
-    private Vector3 m_initFingerPostion = Vector3.zero;
+    private Vector3 m_initFingerPosition = Vector3.zero;
 
 
     public void Initialize()
@@ -16,7 +16,7 @@ public class TutorialSliceInGamePlay : ITutorial
         m_minFingerHeight = 0f;
         sliceStarted = false;
 
-        m_initFingerPostion = Vector3.zero;
+        m_initFingerPosition = Vector3.zero;
     }
 
     public void ReStart()
@@ -26,7 +26,7 @@ public class TutorialSliceInGamePlay : ITutorial
         m_minFingerHeight = 0f;
         sliceStarted = false;
 
-        m_initFingerPostion = Vector3.zero;
+        m_initFingerPosition = Vector3.zero;
 
         Start();
     }
@@ -56,8 +56,8 @@ public class TutorialSliceInGamePlay : ITutorial
 
                     m_minFingerHeight = TutorialManager.Instance.GuideFinger.GetComponentInChildren<SpriteRenderer>().bounds.size.y / 2f;
                     m_minFingerHeight += TutorialManager.Instance.GuideFinger.GetComponentInChildren<SpriteRenderer>().bounds.size.y / 2f;
-                    m_initFingerPostion = new Vector3(-1f - m_minFingerWide, 0f - m_minFingerHeight, 0f);
-                    TutorialManager.Instance.GuideFinger.transform.position = m_initFingerPostion;
+                    m_initFingerPosition = new Vector3(-1f - m_minFingerWide, 0f - m_minFingerHeight, 0f);
+                    TutorialManager.Instance.GuideFinger.transform.position = m_initFingerPosition;
                     TutorialManager.Instance.GuideFinger.GetComponentInChildren<SpriteRenderer>().sortingOrder = 100;
                 }
 
@@ -83,7 +83,7 @@ public class TutorialSliceInGamePlay : ITutorial
 
         if (TutorialManager.Instance.GuideFinger.transform.position.x >= 1f)
         {
-            TutorialManager.Instance.GuideFinger.transform.position = m_initFingerPostion;
+            TutorialManager.Instance.GuideFinger.transform.position = m_initFingerPosition;
             sliceStarted = false;
             m_timePassed = GameManager.Instance.gameWorld.GetTime;
             TutorialManager.Instance.GuideFinger.SetActive(false);

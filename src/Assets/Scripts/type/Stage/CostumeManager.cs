@@ -20,7 +20,7 @@ public class CostumeManager : TMonoSingleton<CostumeManager> ,IPreloadable
 
 	List<Sprite> m_costumeItemIconSpriteList;
 
-	Material m_grayScaleMatreial;
+	Material m_grayScaleMaterial;
 
 	const string m_kCurrentOutfit = "CurrentOutfit";
 	OutfitType m_currentOutfitType;
@@ -63,7 +63,7 @@ public class CostumeManager : TMonoSingleton<CostumeManager> ,IPreloadable
 		m_character = GameManager.Instance.gameWorld.character;
 		m_costumeItemSpriteList = new List<Sprite> ();
 		m_costumeItemIconSpriteList = new List<Sprite> ();
-		m_grayScaleMatreial = ResourceManager.Instance.Load<Material> ("Material/GrayScale");
+		m_grayScaleMaterial = ResourceManager.Instance.Load<Material> ("Material/GrayScale");
 		yield return null;
 		ChangeCostume (UserManager.Instance.GetCurrentItemId);
 		callback ();
@@ -97,7 +97,7 @@ public class CostumeManager : TMonoSingleton<CostumeManager> ,IPreloadable
 
 	public Material GetGreyScaleMaterial ()
 	{
-		return m_grayScaleMatreial;
+		return m_grayScaleMaterial;
 	}
 
 	public void ChangeCurrentOutfit (OutfitType oType)

@@ -53,7 +53,7 @@ public class EffectCreateBox : MonoBehaviour ,IPreloadable
 
 	public void Initialize ()
 	{
-		m_activeTextList = new System.Collections.Generic.List<GameObject> ();
+		m_activeTextList = new List<GameObject> ();
 	}
 
 	public void Load (System.Action callback)

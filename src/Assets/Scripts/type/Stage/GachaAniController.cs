@@ -6,12 +6,12 @@ public class GachaAniController : MonoBehaviour
 	Animator m_gachaAni;
 	GameObject m_gachaFx;
 	GameObject m_gachaItem;
-	GameObject m_gachaPaticle;
+	GameObject m_gachaParticle;
 	GachaState m_gachaState;
 
 	GameWorld m_gameWorld;
 	Animator m_characterAni;
-	SpriteRenderer m_itemSpirte;
+	SpriteRenderer m_itemSprite;
 
 	// Use this for initialization
 	public void Initialize()
@@ -20,16 +20,16 @@ public class GachaAniController : MonoBehaviour
 		m_gachaAni = transform.Find ("gacha").GetComponent<Animator>();
 		m_gachaFx = transform.Find ("gacha_fx").gameObject;
 		m_gachaItem = transform.Find ("gacha_item").gameObject;
-		m_gachaPaticle = transform.Find ("gacha_paticle").gameObject;
+		m_gachaParticle = transform.Find ("gacha_paticle").gameObject;
 		m_gameWorld = TMonoSingleton<GameManager>.Instance.gameWorld;
-		m_itemSpirte = m_gachaItem.transform.Find ("item_icon00").GetComponent<SpriteRenderer> ();
+		m_itemSprite = m_gachaItem.transform.Find ("item_icon00").GetComponent<SpriteRenderer> ();
 		m_characterAni = m_gameWorld.transform.Find ("Character/Character").GetComponent<Animator> ();
 	}
 
 	const string m_kStrGachaIdle = "gacha03";
 	const string m_kStrTap = "gacha02";
 	const string m_kStrCharInsert = "GachaBearInsert";
-	const string m_kStrAttackLeft = "cha_gacha_open";
+	const string m_kStrCharOpen = "cha_gacha_open";
 
 	public void PlayInsertAni()
 	{
@@ -61,10 +61,10 @@ public class GachaAniController : MonoBehaviour
 		{
 		case GachaState.kTap:
 			TMonoSingleton<SoundManager>.Instance.StopSound (SoundType.kFxGachaShuffle);
-			m_itemSpirte.sprite =TMonoSingleton<CostumeManager>.Instance.GetItemIconSprite (TMonoSingleton<GachaManager>.Instance.CurrentGachaId);
+			m_itemSprite.sprite =TMonoSingleton<CostumeManager>.Instance.GetItemIconSprite (TMonoSingleton<GachaManager>.Instance.CurrentGachaId);
 			m_gachaAni.Play (m_kStrGachaIdle);
 			m_gachaFx.SetActive (true);
-			m_characterAni.Play (m_kStrAttackLeft);
+			m_characterAni.Play (m_kStrCharOpen);
 			TMonoSingleton<SoundManager>.Instance.PlaySound (SoundType.kFxPlayerSwipe);
 			break;
 
@@ -77,14 +77,14 @@ public class GachaAniController : MonoBehaviour
 
 	public void PlayItemAni()
 	{
-		m_gachaPaticle.SetActive (true);
+		m_gachaParticle.SetActive (true);
 		m_gachaItem.SetActive (true);
 	}
 	public void SetGachaAniEndValues()
 	{
 		m_gachaFx.SetActive (false);
 		m_gachaItem.SetActive (false);
-		m_gachaPaticle.SetActive (false);
+		m_gachaParticle.SetActive (false);
 	}
 
 	public void CloseGacha()
@@ -96,14 +96,14 @@ public class GachaAniController : MonoBehaviour
 
 	public void PlayGetRewardItem(int rewardItemId)
 	{
-		m_itemSpirte.sprite =  TMonoSingleton<CostumeManager>.Instance.GetItemIconSprite (rewardItemId);
+		m_itemSprite.sprite =  TMonoSingleton<CostumeManager>.Instance.GetItemIconSprite (rewardItemId);
 		m_gachaFx.SetActive (true);
 	}
 
 
 	public void PlayBuyGacha()
 	{
-		m_itemSpirte.sprite =  TMonoSingleton<CostumeManager>.Instance.GetItemIconSprite (TMonoSingleton<GachaManager>.Instance.CurrentGachaId);
+		m_itemSprite.sprite =  TMonoSingleton<CostumeManager>.Instance.GetItemIconSprite (TMonoSingleton<GachaManager>.Instance.CurrentGachaId);
 		m_gachaFx.SetActive (true);
 	}
 }

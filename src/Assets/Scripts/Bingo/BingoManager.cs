@@ -17,12 +17,12 @@ public class BingoManager : TMonoSingleton<BingoManager>
 	}
 	public void BingoCheck(int itemId)
 	{
-		LowCheck(itemId);
+		RowCheck(itemId);
 		ColCheck(itemId);
 
 	}
 
-	public void LowCheck(int itemId)
+	public void RowCheck(int itemId)
 	{
 		int row = (itemId-1)/kBingoMaxIndex;
 		RewardRowItemId =0;

@@ -14,10 +14,10 @@ public class DraberoNativeManager : TMonoSingleton<DraberoNativeManager>
     public override void Initialize()
     {
         DraberoNative.Init();
-        getBetweenContury();
+        getCountryCodes();
     }
 
-    private void getBetweenContury()
+    private void getCountryCodes()
     {
         DraberoNative.Instance.OnNetworkContryIsoEvent += ((x) =>
         {

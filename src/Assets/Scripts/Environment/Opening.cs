@@ -22,8 +22,7 @@ public class Opening : MonoBehaviour {
 
     private void skipScene()
     {
-        GameObject temp = GameObject.Find("LoadingScene");
-        temp.transform.Find("NewSet").gameObject.SetActive(true);
+        GameObject.Find("LoadingScene").transform.Find("NewSet").gameObject.SetActive(true);
         Destroy(GameObject.Find("IntroScene"));
     }
 }

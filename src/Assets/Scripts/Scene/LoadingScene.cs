@@ -33,13 +33,9 @@ public class LoadingScene : MonoBehaviour
     {
         int tipIndex = UnityEngine.Random.Range(0,12);
 
-        string key;
-
-        key = "tip." + tipIndex.ToString("00");
-
         string tipText;
 
-        tipText = DataManager.Instance.stringBagStorage.GetString(key);
+        tipText = DataManager.Instance.stringBagStorage.GetString("tip." + tipIndex.ToString("00"));
 
         tipText = tipText.Replace( "\\n" , "\n" );
 

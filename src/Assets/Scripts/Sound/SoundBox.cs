@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class SoundBox : MonoBehaviour
 {
-    public const int kCilpMax = 30;
+    public const int kClipMax = 30;
 
     public AudioClip[] BmgClip;
     public AudioClip[] FxClip;

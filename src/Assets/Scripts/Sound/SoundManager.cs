@@ -15,7 +15,7 @@ public class SoundManager : TMonoSingleton<SoundManager>
     private ObjectPool<SoundPlayer> m_soundPlayerPool;
 
     private bool m_SoundFxActive = false;
-    private bool m_SoundBmgActive = false;
+    private bool m_SoundBgmActive = false;
 
     private SoundType m_currentBgmType;
     public SoundType CurrentBgmType { get { return m_currentBgmType; } }

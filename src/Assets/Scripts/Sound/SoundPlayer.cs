@@ -23,7 +23,7 @@ public class SoundPlayer : MonoBehaviour, IObjectPool
         m_audioSource.Stop();
     }
 
-    public void Remsume()
+    public void Resume()
     {
         m_audioSource.Play();
     }

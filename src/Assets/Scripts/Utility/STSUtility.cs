@@ -18,11 +18,11 @@ public class STSUtility : MonoBehaviour
         EndFunc();
     }
 
-    public static IEnumerator WaitSetInitValues(Func<bool> boolFucn, Action EndFunc, float limitTime)
+    public static IEnumerator WaitSetInitValues(Func<bool> boolFunc, Action EndFunc, float limitTime)
     {
         long startTime = DateTime.UtcNow.Ticks;
         float updateTime = 0.0f;
-        while (updateTime < limitTime || !boolFucn())
+        while (updateTime < limitTime || !boolFunc())
         {
             updateTime = (DateTime.UtcNow.Ticks - startTime) * 0.0000001f;
             yield return null;

@@ -313,7 +313,7 @@ public class UIEffect : UIBase
 	void InitializeCoin(Coin coin)
 	{
 		coin.gameObject.SetActive (true);
-		coin.ResetValuse (m_isBossCoinEffect);
+		coin.ResetValues (m_isBossCoinEffect);
 	}
 
 	Coin CreateCoin()

@@ -29,7 +29,7 @@ public class Coin : MonoBehaviour, IObjectPool
 		return !gameObject.activeSelf;
 	}
 
-	public void ResetValuse(bool isBossEffect)
+	public void ResetValues(bool isBossEffect)
 	{
 		float size = UnityEngine.Random.Range(400,800) * 0.001f;		
 		transform.localRotation = Quaternion.Euler(new Vector3(0, 0, UnityEngine.Random.Range(0, 180)));

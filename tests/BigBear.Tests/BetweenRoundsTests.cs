@@ -127,10 +127,10 @@ public class BetweenRoundsTests
     {
         using var game = new Game().ToMenu();
         for (int reward = 37; reward <= 48; reward++) UserManager.Instance.AddGetItem(reward);
-        Assert.False(CostumeManager.Instance.GetOutfitlList[(int)OutfitType.Lion]);
+        Assert.False(CostumeManager.Instance.GetOutfitList[(int)OutfitType.Lion]);
 
         game.Run("click UIMenu.OnClickOutFit");
-        Assert.True(CostumeManager.Instance.GetOutfitlList[(int)OutfitType.Lion]);
+        Assert.True(CostumeManager.Instance.GetOutfitList[(int)OutfitType.Lion]);
         Assert.Contains(49, UserManager.Instance.GetItemList);
     }
 

@@ -51,7 +51,7 @@ public class MissionsOptionsPauseTests
         Assert.Contains("\"Lv.06\"", game.Output);
 
         using var again = new Game(game.DataPath).ToMenu();
-        Assert.True(CostumeManager.Instance.GetOutfitlList[(int)OutfitType.Panda]);
+        Assert.True(CostumeManager.Instance.GetOutfitList[(int)OutfitType.Panda]);
         Assert.Equal(6, MissionManager.Instance.GetMissionLevel());
     }
 

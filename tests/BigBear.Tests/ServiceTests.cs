@@ -112,10 +112,10 @@ public class ServiceTests
         UserManager.Instance.UpdateAchievementList(AchievementType.kBestBossCountOnce, 7, false);
         UserManager.Instance.UpdateAchievementList(AchievementType.kBestComboCountOnce, 150, false);
         UserManager.Instance.UpdateAchievementList(AchievementType.kBestScore, 10001, false);
-        Assert.False(CostumeManager.Instance.GetOutfitlList[(int)OutfitType.Cow]);
+        Assert.False(CostumeManager.Instance.GetOutfitList[(int)OutfitType.Cow]);
 
         using var again = new Game(first.DataPath).ToMenu();
-        Assert.True(CostumeManager.Instance.GetOutfitlList[(int)OutfitType.Cow]);
+        Assert.True(CostumeManager.Instance.GetOutfitList[(int)OutfitType.Cow]);
     }
 
     [Fact]
@@ -189,7 +189,7 @@ public class ServiceTests
         Assert.Contains("com.unity3d.player.UnityPlayer.currentActivity.startActivity(android.content.Intent)", AndroidJavaObject.Calls);
         Thread.Sleep(3100);    // the share screen is left after more than 3 s
         game.Run("resume");
-        Assert.True(CostumeManager.Instance.GetOutfitlList[(int)OutfitType.Lion]);
+        Assert.True(CostumeManager.Instance.GetOutfitList[(int)OutfitType.Lion]);
     }
 
     [Fact]
@@ -202,6 +202,6 @@ public class ServiceTests
         Assert.Contains(AndroidJavaObject.Calls, c => c.StartsWith("new java.io.File(") && File.Exists(c.Substring(17, c.Length - 18)));
         Thread.Sleep(3100);
         game.Run("resume");
-        Assert.False(CostumeManager.Instance.GetOutfitlList[(int)OutfitType.Lion]);
+        Assert.False(CostumeManager.Instance.GetOutfitList[(int)OutfitType.Lion]);
     }
 }

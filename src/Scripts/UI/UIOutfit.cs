@@ -121,7 +121,7 @@ public class UIOutfit : UIBase
 	{
 		for (int i = 0; i < 9; i++)
 		{
-			bool isGet = CostumeManager.Instance.GetOutfitlList[i];
+			bool isGet = CostumeManager.Instance.GetOutfitList[i];
 			Image img = m_outFitModelList[i].transform.Find("Image").GetComponent<Image>();//이미지 받아오기
 			Image imgHead = m_outFitModelList[i].transform.Find("ImageHead").GetComponent<Image>();
 			img.sprite = OutfitModelBodys[i];
@@ -148,7 +148,7 @@ public class UIOutfit : UIBase
 	void CheckLion()
 	{
 		var isSpecialItem = BingoManager.Instance.SpecialItemCheck();
-		var isGetItem = CostumeManager.Instance.GetOutfitlList[8];
+		var isGetItem = CostumeManager.Instance.GetOutfitList[8];
 
 		if (isSpecialItem && !isGetItem)
 		{
@@ -202,7 +202,7 @@ public class UIOutfit : UIBase
 	void SetCurrentmodelInfo(int modelNumId)
 	{
 		m_currentModelId = modelNumId;
-		bool isGetModel = CostumeManager.Instance.GetOutfitlList[m_currentModelId];
+		bool isGetModel = CostumeManager.Instance.GetOutfitList[m_currentModelId];
 
 		GameObject lockBackImg = m_outFitModelList[m_currentModelId].transform.Find("LockBack").gameObject;
 		Text lockText = lockBackImg.transform.Find("TextMission").GetComponent<Text>();
@@ -247,14 +247,14 @@ public class UIOutfit : UIBase
 		{
 			m_btSelected.SetActive(true);
 		}
-		else if (CostumeManager.Instance.GetOutfitlList[modelNumId])//하지만 안했었지만 갖고있는 경우
+		else if (CostumeManager.Instance.GetOutfitList[modelNumId])//하지만 안했었지만 갖고있는 경우
 		{
 			m_btSelect.SetActive(true);
 		}
 		else//갖고있지 않는 경우
 		{
 			m_btPurchase.SetActive(true);
-			if (CostumeManager.Instance.GetOutfitlList[modelNumId])
+			if (CostumeManager.Instance.GetOutfitList[modelNumId])
 				m_purchaseText.text = "Select";
 
 			else

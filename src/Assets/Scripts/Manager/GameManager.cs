@@ -601,7 +601,7 @@ public class GameManager : TMonoSingleton<GameManager>, IPreloadable {
 
             DRABEROGameServiceManager.Instance.ReportScoreLeaderBoard("sliced_fishes", UserManager.Instance.AchievementList[0]);
 
-            if (isAllArchivement == true && CostumeManager.Instance.GetOutfitlList[(int)OutfitType.Cow] == false)
+            if (isAllArchivement == true && CostumeManager.Instance.GetOutfitList[(int)OutfitType.Cow] == false)
             {
                 UIManager.Instance.uiEffect.GetBearEffect(OutfitType.Cow);
                 CostumeManager.Instance.SetOutfitList(OutfitType.Cow);

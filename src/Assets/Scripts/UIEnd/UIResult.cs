@@ -603,7 +603,7 @@ public class UIResult : UIBase
 
             if(TMonoSingleton<GameManager>.Instance.IsClearUserBoss)
             {
-                if ((DateTime.UtcNow - m_preShareClickTime).TotalSeconds > m_kShareLimitSecond && !TMonoSingleton<CostumeManager>.Instance.GetOutfitlList[(int)OutfitType.Lion])
+                if ((DateTime.UtcNow - m_preShareClickTime).TotalSeconds > m_kShareLimitSecond && !TMonoSingleton<CostumeManager>.Instance.GetOutfitList[(int)OutfitType.Lion])
                 {
                     TMonoSingleton<UIManager>.Instance.uiEffect.GetBearEffect(OutfitType.Lion);
                     TMonoSingleton<CostumeManager>.Instance.SetOutfitList(OutfitType.Lion);

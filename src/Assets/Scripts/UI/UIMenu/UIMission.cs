@@ -151,14 +151,14 @@ public class UIMission : UIBase
 
 						// level -1이 m_unlockLevel과 같을 때.
 						if (TMonoSingleton<MissionManager>.Instance.GetMissionLevel() - 1 == m_unlockLevel 
-							&& !TMonoSingleton<CostumeManager>.Instance.GetOutfitlList[m_unlockLevel / 5])
+							&& !TMonoSingleton<CostumeManager>.Instance.GetOutfitList[m_unlockLevel / 5])
 						{
 							TMonoSingleton<UIManager>.Instance.uiEffect.GetBearEffect((OutfitType)(m_unlockLevel / 5));
 							TMonoSingleton<CostumeManager>.Instance.SetOutfitList((OutfitType)(m_unlockLevel / 5)); 
 						}
 
 						// 이전이 30레벨이고, 해금되지 않은 캐릭터일 경우 30레벨 해금인데 에러가 나서 체크.
-						if (currentLevel == 30 && !TMonoSingleton<CostumeManager>.Instance.GetOutfitlList[m_unlockLevel / 5])
+						if (currentLevel == 30 && !TMonoSingleton<CostumeManager>.Instance.GetOutfitList[m_unlockLevel / 5])
 						{
 							TMonoSingleton<UIManager>.Instance.uiEffect.GetBearEffect((OutfitType)(m_unlockLevel / 5));
 							TMonoSingleton<CostumeManager>.Instance.SetOutfitList((OutfitType)(m_unlockLevel / 5));

@@ -33,7 +33,7 @@ public class CostumeManager : TMonoSingleton<CostumeManager> ,IPreloadable
 
 	List<bool> m_getOutfitList;
 
-	public List<bool> GetOutfitlList {
+	public List<bool> GetOutfitList {
 		get {
 			return m_getOutfitList;
 		}

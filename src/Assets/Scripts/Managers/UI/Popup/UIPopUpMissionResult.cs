@@ -60,7 +60,7 @@ public class UIPopUpMissionResult : UIBase
 			// 이미지가바뀔때 레벨표시 최신화되서 -1감소
 			if (MissionManager.Instance.GetMissionLevel() - 1 == m_unlockLevel)
 			{
-				if (!CostumeManager.Instance.GetOutfitlList[(int)m_unlockLevel/5])
+				if (!CostumeManager.Instance.GetOutfitList[(int)m_unlockLevel/5])
 				{
 					UIManager.Instance.uiEffect.GetBearEffect((OutfitType)(m_unlockLevel / 5));
 					CostumeManager.Instance.SetOutfitList((OutfitType)(m_unlockLevel / 5));
@@ -69,7 +69,7 @@ public class UIPopUpMissionResult : UIBase
 
 			if (currentMissionLevel == 30)
 			{
-				if (!CostumeManager.Instance.GetOutfitlList[(int)m_unlockLevel / 5])
+				if (!CostumeManager.Instance.GetOutfitList[(int)m_unlockLevel / 5])
 				{
 					UIManager.Instance.uiEffect.GetBearEffect((OutfitType)(m_unlockLevel / 5));
 					CostumeManager.Instance.SetOutfitList((OutfitType)(m_unlockLevel / 5));

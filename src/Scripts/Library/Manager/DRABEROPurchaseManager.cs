@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using PelbeLor.Library.Unity;
 using DG.Tweening;
-using Stores;
 using UnityEngine.Purchasing;
 
 namespace PelbeLor.Library

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using MonoBehaviours;
 using UnityEngine;
 using PelbeLor.Library.Unity;
 using SmartLocalization;

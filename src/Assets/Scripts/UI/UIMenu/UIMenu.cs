@@ -9,8 +9,6 @@ using IgaworksUnityAOS;
 using PelbeLor.Library.GoogleServices;
 using System.Text;
 
-using Stores;
-
 public class UIMenu : UIBase
 {
 	public Sprite[] ButtonAndroid;

@@ -16,20 +16,20 @@ namespace PelbeLor.Library
         #endregion
 
         #region Local Notification
-        private const string m_kPucshCountKey = "pushCount";
+        private const string m_kPushCountKey = "pushCount";
         private int m_pushCount; //시작 번호는 1부터
         #endregion
 
         public override void Initialize()
         {
-            if (PlayerPrefs.HasKey(m_kPucshCountKey))
+            if (PlayerPrefs.HasKey(m_kPushCountKey))
             {
-                m_pushCount = PlayerPrefs.GetInt(m_kPucshCountKey);
+                m_pushCount = PlayerPrefs.GetInt(m_kPushCountKey);
             }
             else
             {
                 m_pushCount = 1;
-                PlayerPrefs.SetInt(m_kPucshCountKey, m_pushCount);
+                PlayerPrefs.SetInt(m_kPushCountKey, m_pushCount);
             }
 
             LocalNotificationReset();
@@ -116,7 +116,7 @@ namespace PelbeLor.Library
             LocalNotification.SendNotification(m_pushCount, seconds, title, message, new Color32(0xff, 0x44, 0x44, 255), true, true, true, string.Empty);
 
             ++m_pushCount;
-            PlayerPrefs.SetInt(m_kPucshCountKey, m_pushCount);
+            PlayerPrefs.SetInt(m_kPushCountKey, m_pushCount);
 
             Debug.Log("LocalNotificationSet m_pushCount :" + m_pushCount);
         }
@@ -129,7 +129,7 @@ namespace PelbeLor.Library
             LocalNotification.SendNotification(m_pushCount, (long)deadLine.TotalSeconds, title, message, new Color32(0xff, 0x44, 0x44, 255), true, true, true, string.Empty);
 
             ++m_pushCount;
-            PlayerPrefs.SetInt(m_kPucshCountKey, m_pushCount);
+            PlayerPrefs.SetInt(m_kPushCountKey, m_pushCount);
 
             Debug.Log("LocalNotificationSet m_pushCount :" + m_pushCount);
         }
@@ -149,7 +149,7 @@ namespace PelbeLor.Library
             LocalNotification.SendNotification(m_pushCount, (long)deadLine.TotalSeconds, title, message, new Color32(0xff, 0x44, 0x44, 255), true, true, true, string.Empty);
 
             ++m_pushCount;
-            PlayerPrefs.SetInt(m_kPucshCountKey, m_pushCount);
+            PlayerPrefs.SetInt(m_kPushCountKey, m_pushCount);
 
             Debug.Log("LocalNotificationSet m_pushCount :" + m_pushCount);
         }
@@ -165,7 +165,7 @@ namespace PelbeLor.Library
             }
 
             m_pushCount = 1;
-            PlayerPrefs.SetInt(m_kPucshCountKey, m_pushCount);
+            PlayerPrefs.SetInt(m_kPushCountKey, m_pushCount);
         }
         #endregion
     }

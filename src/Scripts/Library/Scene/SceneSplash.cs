@@ -37,32 +37,32 @@ public class SceneSplash : MonoBehaviour
         m_updateTime = 0.0f;
 
         //최대한 비율을 맞춤.
-        float sceenOffsetWidth = Screen.width;
-        float sceenOffsetHeight = Screen.height;
+        float screenOffsetWidth = Screen.width;
+        float screenOffsetHeight = Screen.height;
 
         //for UISize
-        foreach (UITexture obj in Logo)
+        foreach (UITexture logoTexture in Logo)
         {
-            sceenOffsetWidth = Screen.width;
-            sceenOffsetHeight = Screen.height;
+            screenOffsetWidth = Screen.width;
+            screenOffsetHeight = Screen.height;
             if (Application.platform == RuntimePlatform.IPhonePlayer)
             {
-                sceenOffsetHeight = obj.height * sceenOffsetWidth / obj.width;
+                screenOffsetHeight = logoTexture.height * screenOffsetWidth / logoTexture.width;
             }
             else
             {
-                if (sceenOffsetWidth / obj.width > sceenOffsetHeight / obj.height)
+                if (screenOffsetWidth / logoTexture.width > screenOffsetHeight / logoTexture.height)
                 {
                     //가로기준 => 세로 결정
-                    sceenOffsetHeight = obj.height * sceenOffsetWidth / obj.width;
+                    screenOffsetHeight = logoTexture.height * screenOffsetWidth / logoTexture.width;
                 }
                 else
                 {
                     //세로기준 => 가로 결정
-                    sceenOffsetWidth = obj.width * sceenOffsetHeight / obj.height;
+                    screenOffsetWidth = logoTexture.width * screenOffsetHeight / logoTexture.height;
                 }
             }
-            obj.SetRect(-sceenOffsetWidth / 2, -sceenOffsetHeight / 2, sceenOffsetWidth, sceenOffsetHeight);
+            logoTexture.SetRect(-screenOffsetWidth / 2, -screenOffsetHeight / 2, screenOffsetWidth, screenOffsetHeight);
         }
 
         //맨 처음 Logo를 최고 우선 순위로
@@ -180,9 +180,9 @@ public class SceneSplash : MonoBehaviour
     void SetAlpha(float a)
     {
         //색깔은 여전히 검은 색이나 투명도는 그대로
-        Color Alpha = logo.color;
-        Alpha.a = a;
-        logo.color = Alpha;
+        Color color = logo.color;
+        color.a = a;
+        logo.color = color;
     }
     #endregion
 }

@@ -203,16 +203,16 @@ namespace PelbeLor.Library
             //인증 되었다면. 
             if (Social.localUser.authenticated)
             {
-                bool isLock = false;
+                bool isUnlocked = false;
 
                 //value는 퍼센테이지.
                 Social.ReportProgress(m_achievementDict[achievementId][Application.platform], value, (bool success) =>
                 {
                     Debug.Log(achievementId + " Unlock " + success);
-                    isLock = success;
+                    isUnlocked = success;
                 });
 
-                if (isLock == false || value == 100.0f)
+                if (isUnlocked == false || value == 100.0f)
                 {
                     return true;
                 }

@@ -14,7 +14,7 @@ namespace PelbeLor.Library
         {
             m_processorMap = new Dictionary<T, IStateProcessor>();
 
-            m_kInvalidState             = (T)Enum.Parse(typeof(T), ((Int32)0).ToString());
+            m_kInvalidState             = (T)Enum.Parse(typeof(T), 0.ToString());
             m_currentState              = m_kInvalidState;
         }
         #endregion

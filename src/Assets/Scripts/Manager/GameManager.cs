@@ -63,7 +63,7 @@ public class GameManager : TMonoSingleton<GameManager>, IPreloadable {
             m_lobbyCOunt = value;
             if (m_lobbyCOunt % 3 == 0 && m_lobbyCOunt != 0)
             {
-                DRABEROAdManager.Instance.ShowIronSourceInterstisial(true);
+                DRABEROAdManager.Instance.ShowIronSourceInterstitial(true);
             }
         }
     }

@@ -286,7 +286,7 @@ public class UIResult : UIBase
         if (TMonoSingleton<GameManager>.Instance.GamePlayCount % 3 == 0 && 
             TMonoSingleton<GameManager>.Instance.GamePlayCount != 0)
         {
-            TMonoSingleton<DRABEROAdManager>.Instance.ShowIronSourceInterstisial(false);
+            TMonoSingleton<DRABEROAdManager>.Instance.ShowIronSourceInterstitial(false);
         }
 
         TMonoSingleton<SoundManager>.Instance.PlaySound(SoundType.kFxButton, false);

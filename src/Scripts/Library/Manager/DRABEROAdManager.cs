@@ -34,7 +34,7 @@ namespace PelbeLor.Library
         }
 
         // isLobby : 로비(상점, 의상 화면)에서 부르면 true, 결과 화면에서 부르면 false
-        public void ShowIronSourceInterstisial(bool isLobby)
+        public void ShowIronSourceInterstitial(bool isLobby)
         {
             if (CheckNoAds())
             {

@@ -254,7 +254,7 @@ namespace PelbeLor.Library
         /// <summary>
         /// 업적 확인 UI 보여주기
         /// </summary>
-        public void ShowAchievenmentUI()
+        public void ShowAchievementUI()
         {
             if (Social.localUser.authenticated)
             {

@@ -45,7 +45,7 @@ public class UIGameService : UIBase
 	public void OnClickAchievement()
 	{
 		TMonoSingleton<SoundManager>.Instance.PlaySound( SoundType.kFxButton );
-		TMonoSingleton<DRABEROGameServiceManager>.Instance.ShowAchievenmentUI();
+		TMonoSingleton<DRABEROGameServiceManager>.Instance.ShowAchievementUI();
 	}
 
 	void setSwitchPlatformButtons()

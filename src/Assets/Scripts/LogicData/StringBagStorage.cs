@@ -96,7 +96,7 @@ public class StringBagStorage : LogicDataStorageBase
 		ChangeLanguage(language);
 	}
 	
-	public override void Load (PelbeLor.Library.Data.PList plist)
+	public override void Load (PList plist)
 	{
 		m_stringBag = new Dictionary<int, String>();
 		foreach (var item in plist)
